@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour; it only marks the object it is attached to.
+/// </summary>
+public class StaminaFueruPanelCtrl : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

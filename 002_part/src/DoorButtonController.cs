@@ -1,0 +1,42 @@
+using UnityEngine;
+using System;
+using Boo.Lang;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+/// <summary>
+/// Sits two levels below the ButtonDoorSetController, as child of a colour set, and forwards
+/// presses to it.
+/// </summary>
+[System.Serializable]
+public class DoorButtonController : baseObject
+{
+	private ButtonDoorSetController buttonDoorSetCon;
+
+	private nimaoMoveController nimaoCon;
+
+	private MouseController mouseController;
+
+	public override void Start()
+	{
+		isActioning = false;
+		buttonDoorSetCon = ((ButtonDoorSetController)((Component)((Component)this).transform.parent.parent).GetComponent(typeof(ButtonDoorSetController)));
+		GameObject gameObject = GameObject.Find("MouseController(Clone)");
+		if ((bool)gameObject)
+		{
+			mouseController = (MouseController)gameObject.GetComponent(typeof(MouseController));
+		}
+	}
+
+	public override void Update()
+	{
+	}
+
+	public override void doAction()
+	{
+		// Presses are ignored while this button is still mid-action.
+		if (!RuntimeServices.ToBool(isActioning))
+		{
+			buttonDoorSetCon.onButton();
+		}
+	}
+}

@@ -1,0 +1,23 @@
+[System.Serializable]
+public class FlyCloudController : baseObject
+{
+	public FlyCloudController()
+	{
+	}
+	
+	public override void Update()
+	{
+	}
+	
+	/// <summary>
+	/// Plays the wobble only when idle, so repeated touches from a platform moving every frame do
+	/// not restart it.
+	/// </summary>
+	public override void doTouchingAction(UnityEngine.Transform _pushTransform)
+	{
+		if (!((UnityEngine.Component)(this)).GetComponent<UnityEngine.Animation>().isPlaying)
+		{
+			((UnityEngine.Component)(this)).GetComponent<UnityEngine.Animation>().Play("onPush");
+		}
+	}
+}

@@ -1,0 +1,36 @@
+/// <summary>
+/// A touch target that forwards the character's touch to the switch-capable baseObject on its
+/// parent.
+/// </summary>
+[System.Serializable]
+public class TouchPointController : baseObject
+{
+	private baseObject parentSwitchController;
+	
+	public TouchPointController()
+	{
+	}
+	
+	public override void Start()
+	{
+		UnityEngine.Transform parentTrans = this.transform.parent;
+		this.parentSwitchController = ((baseObject)(((UnityEngine.Component)(((UnityEngine.Component)(parentTrans)).gameObject.GetComponent(typeof(baseObject)))) as baseObject));
+	}
+	
+	public override void Update()
+	{
+	}
+	
+	public override void doTouchedAction(UnityEngine.Transform _pushTransform)
+	{
+		if (((UnityEngine.Object)(this.parentSwitchController)))
+		{
+			// Only the character object named "nimaoSet" triggers the switch, which ignores other
+			// pushers such as platforms.
+			if (_pushTransform.gameObject.name == "nimaoSet")
+			{
+				this.parentSwitchController.doSwitchAction(((bool)(true)));
+			}
+		}
+	}
+}

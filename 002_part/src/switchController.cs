@@ -1,0 +1,36 @@
+using System;
+using UnityEngine;
+
+    /// <summary>
+    /// A single switch; its action is passed on to the set two levels up in the hierarchy.
+    /// </summary>
+    [Serializable]
+    public class switchController : baseObject
+    {
+        private SwitchSetController switchSetCon;
+        private nimaoMoveController nimaoCon;
+        private MouseController mouseController;
+
+        public override void Start()
+        {
+            switchSetCon = (SwitchSetController) transform.parent.parent.GetComponent(typeof (SwitchSetController));
+            nimaoCon =
+                (nimaoMoveController)
+                  GameObject.Find("nimaoSet").GetComponent(typeof (nimaoMoveController));
+            // The mouse controller may be absent, so it stays null in that case.
+            var mouseContro = GameObject.Find("MouseController(Clone)");
+            if (mouseContro)
+            {
+                mouseController = (MouseController)mouseContro.GetComponent(typeof(MouseController));
+            }
+        }
+
+        public override void Update()
+        {
+        }
+
+        public override void doAction()
+        {
+            switchSetCon.doSwitch();
+        }
+    }

@@ -1,0 +1,98 @@
+/// <summary>
+/// Same route logic as the base, with thrusters: particles along the sides for x travel and
+/// front/back for z travel.
+/// </summary>
+[System.Serializable]
+public class takeFlyElevatorController : elevatorController
+{
+	public UnityEngine.ParticleEmitter leftParticle;
+	
+	public UnityEngine.ParticleEmitter rightParticle;
+	
+	public UnityEngine.ParticleEmitter forwardParticle;
+	
+	public UnityEngine.ParticleEmitter backParticle;
+	
+	public takeFlyElevatorController()
+	{
+	}
+	
+	public override UnityEngine.Vector3 findTargetPosition(UnityEngine.Vector3 position)
+	{
+		ElevatorDirectData direct = base.getDirect(position);
+		UnityEngine.Vector3 targetPosition = position;
+		if (direct != null)
+		{
+			if (direct.directType != ElevatorDirect.pass)
+			{
+				this.saveDirect = direct;
+			}
+		}
+		if (this.saveDirect.directType == ElevatorDirect.up)
+		{
+			targetPosition.y = targetPosition.y + 0.8f;
+			this.moveStep = new UnityEngine.Vector3(0, this.elevatorSpeed, 0);
+		}
+		else
+		{
+			if (this.saveDirect.directType == ElevatorDirect.down)
+			{
+				targetPosition.y = targetPosition.y - 0.8f;
+				this.moveStep = new UnityEngine.Vector3(0, -this.elevatorSpeed, 0);
+			}
+			else
+			{
+				if (this.saveDirect.directType == ElevatorDirect.forword)
+				{
+					targetPosition.x = targetPosition.x + 0.8f;
+					this.moveStep = new UnityEngine.Vector3(this.elevatorSpeed, 0, 0);
+					// Emitters are only switched on here and all four are switched off only at a
+					// spot, so those set for an earlier axis keep emitting after a turn.
+					this.leftParticle.emit = ((bool)(true));
+					this.rightParticle.emit = ((bool)(true));
+				}
+				else
+				{
+					if (this.saveDirect.directType == ElevatorDirect.back)
+					{
+						targetPosition.x = targetPosition.x - 0.8f;
+						this.moveStep = new UnityEngine.Vector3(-this.elevatorSpeed, 0, 0);
+						this.leftParticle.emit = ((bool)(true));
+						this.rightParticle.emit = ((bool)(true));
+					}
+					else
+					{
+						if (this.saveDirect.directType == ElevatorDirect.left)
+						{
+							targetPosition.z = targetPosition.z + 0.8f;
+							this.moveStep = new UnityEngine.Vector3(0, 0, this.elevatorSpeed);
+							this.forwardParticle.emit = ((bool)(true));
+							this.backParticle.emit = ((bool)(true));
+						}
+						else
+						{
+							if (this.saveDirect.directType == ElevatorDirect.right)
+							{
+								targetPosition.z = targetPosition.z - 0.8f;
+								this.moveStep = new UnityEngine.Vector3(0, 0, -this.elevatorSpeed);
+								this.forwardParticle.emit = ((bool)(true));
+								this.backParticle.emit = ((bool)(true));
+							}
+							else
+							{
+								if (this.saveDirect.directType == ElevatorDirect.spot)
+								{
+									this.forwardParticle.emit = ((bool)(false));
+									this.backParticle.emit = ((bool)(false));
+									this.leftParticle.emit = ((bool)(false));
+									this.rightParticle.emit = ((bool)(false));
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+		return targetPosition;
+	}
+}
