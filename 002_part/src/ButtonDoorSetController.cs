@@ -30,7 +30,7 @@ public class ButtonDoorSetController : baseObject
 		isRedButtonOff = true;
 	}
 
-	public override void Start()
+	public virtual void Start()
 	{
 		blueButtonSet = ((Component)this).transform.Find("blueButtonSet");
 		redButtonSet = ((Component)this).transform.Find("redButtonSet");
@@ -40,7 +40,7 @@ public class ButtonDoorSetController : baseObject
 		gc = ((GameController)((Component)((Component)this).transform.root).GetComponent(typeof(GameController)));
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 	}
 
@@ -48,7 +48,7 @@ public class ButtonDoorSetController : baseObject
 	/// Flips the active colour only when every linked box reports it can move; otherwise nothing
 	/// changes, neither buttons nor boxes.
 	/// </summary>
-	public override void onButton()
+	public virtual void onButton()
 	{
 		Array offButtons = new Array();
 		Array onButtons = new Array();

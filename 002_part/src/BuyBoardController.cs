@@ -7,7 +7,7 @@ public class BuyBoardController : ButtonDelegate {
 	private gameUIController gameui;
 	
 	// Use this for initialization
-	override public void  Start (){
+	virtual public void  Start (){
 		// Expects a GameController on the root object.
 		GameController gameCon = (GameController)transform.root.GetComponent(typeof(GameController));
 		gameui = gameCon.uiController;
@@ -18,7 +18,7 @@ public class BuyBoardController : ButtonDelegate {
 	}
 	
 	// Update is called once per frame
-	override public void  Update (){
+	virtual public void  Update (){
 	
 	}
 	

@@ -16,7 +16,7 @@ public class DoorButtonController : baseObject
 
 	private MouseController mouseController;
 
-	public override void Start()
+	public virtual void Start()
 	{
 		isActioning = false;
 		buttonDoorSetCon = ((ButtonDoorSetController)((Component)((Component)this).transform.parent.parent).GetComponent(typeof(ButtonDoorSetController)));
@@ -27,7 +27,7 @@ public class DoorButtonController : baseObject
 		}
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 	}
 

@@ -34,7 +34,7 @@ public class EndSceneController : ButtonDelegate{
 	private UIType uiStatus;
 	
 	// Use this for initialization
-	override public void  Start () {
+	virtual public void  Start () {
 	
 		int unlockedFlag = SaveLoadController.getGetAllJellyInfo();
 		for (int i = 0; i < SaveLoadController.MAX_STAGE_IDX; i ++){
@@ -118,7 +118,7 @@ public class EndSceneController : ButtonDelegate{
 		uiStatus = UIType.normal;
 	}
 	
-	override public void Update () {
+	virtual public void Update () {
 		switch(uiStatus){
 		case UIType.normal:
 			if (Input.GetKeyUp("space")){

@@ -5,7 +5,7 @@ public class FlyCloudController : baseObject
 	{
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 	}
 	

@@ -16,7 +16,7 @@ public class FlyCloudSetController : baseObject
 	{
 	}
 	
-	public override void Start()
+	public virtual void Start()
 	{
 		base.isActioning = ((bool)(false));
 		this.myTransform = this.transform;
@@ -27,7 +27,7 @@ public class FlyCloudSetController : baseObject
 		this.cloudSet.transform.parent = this.myTransform;
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 	}
 	

@@ -30,12 +30,12 @@ public class GoalBoxController : baseObject
 		isActive = true;
 	}
 	
-	public override void Start()
+	public virtual void Start()
 	{
 		setGoalActive(isActive);
 	}
 	
-	public override void setGoalActive(bool _isActive)
+	public virtual void setGoalActive(bool _isActive)
 	{
 		isActive = _isActive;
 		if(isActive)
@@ -59,7 +59,7 @@ public class GoalBoxController : baseObject
 	/// Shows the active look and animation but leaves isActive false; onActiveInEnd sets it when
 	/// the animation finishes.
 	/// </summary>
-	public override void unlockGoalBox(){
+	public virtual void unlockGoalBox(){
 		goalActiveObj.SetActiveRecursively(true);
 		normalPartical.GetComponent<ParticleEmitter>().emit = true;
 		normalPartical.active = true;
@@ -78,14 +78,14 @@ public class GoalBoxController : baseObject
 		sdc.createStar(new Vector2(newStarPos.x,newStarPos.y));
 	}
 	
-	public override void onActiveInEnd(){
+	public virtual void onActiveInEnd(){
 		isActive = true;
 		Camera tempCamera = Camera.main;
 		cameraController tempCameraController = (cameraController)((cameraController)tempCamera.gameObject.GetComponent(typeof(cameraController)));
 		tempCameraController.onGoal();
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		
 	}

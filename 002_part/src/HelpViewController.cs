@@ -12,7 +12,7 @@ public class HelpViewController : ButtonDelegate {
 	private int pageCount = 0;
 	
 	// Use this for initialization
-	override public void  Start (){
+	virtual public void  Start (){
 		displayPage(pageCount);
 	}
 	
@@ -46,7 +46,7 @@ public class HelpViewController : ButtonDelegate {
 		}
 	}
 	
-	override public void  Update (){
+	virtual public void  Update (){
 		// The space key acts the same as the Next button.
 		if (Input.GetKeyUp("space")){
 			nextPage();

@@ -166,7 +166,7 @@ public class MouseController : baseController {
 	}
 
 	//方向リセット
-	public override void resetDir() {
+	public virtual void resetDir() {
 		up = false;
 		right = false;
 		left = false;

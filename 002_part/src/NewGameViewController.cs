@@ -5,7 +5,7 @@ public class NewGameViewController : ButtonDelegate {
 	public StageSelectViewController stageViewCon;
 	public StageListController stageListCon;
 
-	public override void Start () {
+	public virtual void Start () {
 		if(GetComponent<AudioSource>()){
 			if(SaveLoadController.getSoundSetting())
 				GetComponent<AudioSource>().Play();
@@ -14,7 +14,7 @@ public class NewGameViewController : ButtonDelegate {
 		stageListCon.onDisplayDialogue();
 	}
 	
-	public override void Update () {
+	public virtual void Update () {
 	}
 	
 	public override void onButtonPress(GameObject button) {

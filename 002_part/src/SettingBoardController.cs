@@ -23,7 +23,7 @@ public class SettingBoardController : ButtonDelegate {
 	/// Children other than blackView stay hidden until onFageinEnd, so the controls appear only
 	/// after the fade-in.
 	/// </summary>
-	public override void Start () {
+	public virtual void Start () {
 		if(GetComponent<AudioSource>()){
 			if(SaveLoadController.getSoundSetting())
 				GetComponent<AudioSource>().Play();
@@ -44,7 +44,7 @@ public class SettingBoardController : ButtonDelegate {
 		}
 	}
 	
-	public override void Update () {
+	public virtual void Update () {
 	}
 	
 	public override void onButtonPress(GameObject button) {
@@ -71,7 +71,7 @@ public class SettingBoardController : ButtonDelegate {
 		}
 	}
 	
-	public override void onFageinEnd() {
+	public virtual void onFageinEnd() {
 		foreach(Transform child in transform){
 			if(child.name != "blackView"){
 				child.gameObject.active = true;
@@ -79,7 +79,7 @@ public class SettingBoardController : ButtonDelegate {
 		}
 	}
 	
-	public override void setButtonTexture() {
+	public virtual void setButtonTexture() {
 		if(SaveLoadController.getSoundSetting()){
 			soundButtonObj.GetComponent<GUITexture>().texture = soundOnTexture;
 		}else

@@ -23,7 +23,7 @@ using Array = UnityScript.Lang.Array;
         private int ACTION_DELAY = 10;
         private int delayCount;
 
-        public override void Start()
+        public virtual void Start()
         {
             gc = (GameController)transform.root.GetComponent(typeof(GameController));
             switches = transform.Find("switches");
@@ -44,7 +44,7 @@ using Array = UnityScript.Lang.Array;
             }
         }
 
-        public override void Update()
+        public virtual void Update()
         {
             // isActioning stays true from doSwitch until every elevator has stopped, as reported
             // through doEndAction.
@@ -70,7 +70,7 @@ using Array = UnityScript.Lang.Array;
             }
         }
 
-        public override void doSwitch()
+        public virtual void doSwitch()
         {
             // A flip is ignored while the previous one is still running.
             if (!Convert.ToBoolean(isActioning))

@@ -11,13 +11,13 @@ public class TouchPointController : baseObject
 	{
 	}
 	
-	public override void Start()
+	public virtual void Start()
 	{
 		UnityEngine.Transform parentTrans = this.transform.parent;
 		this.parentSwitchController = ((baseObject)(((UnityEngine.Component)(((UnityEngine.Component)(parentTrans)).gameObject.GetComponent(typeof(baseObject)))) as baseObject));
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 	}
 	

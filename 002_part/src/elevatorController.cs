@@ -43,7 +43,7 @@ public class elevatorController : baseObject
 		this.elevatorSpeed = 0.02f;
 	}
 	
-	public override void Start()
+	public virtual void Start()
 	{
 		base.isActioning = ((object)(false));
 		this.isMoving = ((bool)(false));
@@ -75,7 +75,7 @@ public class elevatorController : baseObject
 		this.gameui = gameController.uiController;
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		if (Boo.Lang.Runtime.RuntimeServices.ToBool(base.isActioning))
 		{
@@ -181,7 +181,7 @@ public class elevatorController : baseObject
 	/// previous saveDirect, so travel continues straight. Any other type with no axis returns
 	/// position unchanged.
 	/// </summary>
-	public override UnityEngine.Vector3 findTargetPosition(UnityEngine.Vector3 position)
+	public virtual UnityEngine.Vector3 findTargetPosition(UnityEngine.Vector3 position)
 	{
 		ElevatorDirectData direct = this.getDirect(position);
 		UnityEngine.Vector3 targetPosition = position;
@@ -246,7 +246,7 @@ public class elevatorController : baseObject
 	/// Matches markers to the tenth on all axes. Each match advances that marker's cyclic counter,
 	/// so a marker visited again can yield its next entry, e.g. 3 entries give 0,1,2,0.
 	/// </summary>
-	public override ElevatorDirectData getDirect(UnityEngine.Vector3 position)
+	public virtual ElevatorDirectData getDirect(UnityEngine.Vector3 position)
 	{
 		ElevatorDirectData nowDirectData = ((ElevatorDirectData)(null));
 		{
@@ -280,7 +280,7 @@ public class elevatorController : baseObject
 	/// Dry-runs the route once to record each stop's position together with every marker's counter
 	/// at that moment, so a checkpoint can restore both.
 	/// </summary>
-	public override void setSpotPositionList()
+	public virtual void setSpotPositionList()
 	{
 		this.spotPositionList = new UnityScript.Lang.Array();
 		int spotCount = 0;
@@ -396,7 +396,7 @@ public class elevatorController : baseObject
 	/// Probes 0.05 above to 0.05 below the platform origin so objects it passes over get
 	/// doTouchingAction every frame.
 	/// </summary>
-	public override void callTouchingAction()
+	public virtual void callTouchingAction()
 	{
 		UnityEngine.RaycastHit[] hit = null;
 		hit = UnityEngine.Physics.RaycastAll(new UnityEngine.Vector3(this.myTransform.position.x, this.myTransform.position.y + 0.05f, this.myTransform.position.z), new UnityEngine.Vector3(0, -1, 0), 0.1f);

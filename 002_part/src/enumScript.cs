@@ -15,3 +15,5 @@ public enum ElevatorDirect {up, down, forword, back, left, right, spot, pass};
 public enum MouseStatus {normal, onButton, onBox, onPause};
 [System.Serializable]
 public enum UIType {normal,reload ,reloadFade, returnToMain ,returnToMainFade, gameover, gameoverFade, unlockItem, unlockItemFade, uiMenu, uiMenuFade, uiGift, uiGiftFade, uiFadeOut};
+// Control settings stored by the settings board: 1 touch buttons (ctrlType1), 2 rocker (ctrlType2).
+public static class ControllerSettingType { public const int simple = 1; public const int checkCollide = 2; }

@@ -41,7 +41,7 @@ public class gameUIController : ButtonDelegate {
 	/// A first run shows the help view with the menu and gift buttons disabled, and helpEnd plays
 	/// the opening animations afterwards. Later runs play them at once.
 	/// </summary>
-	public override void Start () {
+	public virtual void Start () {
 		Camera camera = Camera.main;
 		cameraCon = (cameraController)(camera.gameObject.GetComponent(typeof(cameraController)));
 		
@@ -75,7 +75,7 @@ public class gameUIController : ButtonDelegate {
 	/// <summary>
 	/// Only uiFadeOut does any work. Every other state is a no-op here.
 	/// </summary>
-	public override void Update () {
+	public virtual void Update () {
 		switch(uiStatus){
 			case UIType.normal:
 				break;
@@ -142,26 +142,26 @@ public class gameUIController : ButtonDelegate {
 		}
 	}
 	
-	public override void returnTopMenu() {
+	public virtual void returnTopMenu() {
 	}
 
-	public override void reloadGame() {
+	public virtual void reloadGame() {
 	}
 
-	public override void gameover() {
+	public virtual void gameover() {
 	}
 
-	public override void unlockItem() {
+	public virtual void unlockItem() {
 	}
 	
-	public override ScoreDisplayController getScoreDisplayController() {
+	public virtual ScoreDisplayController getScoreDisplayController() {
 		return (ScoreDisplayController)scoreDisplayObj.GetComponent(typeof(ScoreDisplayController));
 	}
 	
 	/// <summary>
 	/// Recurses into every child, so the whole subtree fades, not just the root texture.
 	/// </summary>
-	public override void fadeoutObj(GameObject obj) {
+	public virtual void fadeoutObj(GameObject obj) {
 		GUITexture tex = obj.GetComponent<GUITexture>();
 		if(tex){
 			float nextAlpha = tex.color.a - 0.05f;
@@ -174,13 +174,13 @@ public class gameUIController : ButtonDelegate {
 		}
 	}
 	
-	public override void zoomGame() {
+	public virtual void zoomGame() {
 		Camera camera = Camera.main;
 		cameraController con = (cameraController)(camera.gameObject.GetComponent(typeof(cameraController)));
 		con.onZoom();
 	}
 	
-	public override void displayMenu() {
+	public virtual void displayMenu() {
 		// Leaves normal state, so every other overlay button ignores presses while the menu is
 		// open. closeMenu restores normal.
 		uiStatus = UIType.uiMenuFade;
@@ -192,7 +192,7 @@ public class gameUIController : ButtonDelegate {
 		GameObject.Find("music").GetComponent<AudioSource>().mute = true;
 	}
 	
-	public override IEnumerator displayGift() {
+	public virtual IEnumerator displayGift() {
 		uiStatus = UIType.uiGiftFade;
 		
 		giftButton.GetComponent<GUITexture>().texture = closeTexture;
@@ -209,7 +209,7 @@ public class gameUIController : ButtonDelegate {
 		shareButton.GetComponent<Animation>().Play();
 	}
 	
-	public override void closeGiftMenu() {
+	public virtual void closeGiftMenu() {
 		uiStatus = UIType.uiGiftFade;
 		giftButton.GetComponent<GUITexture>().texture = giftMenuTexture;
 		UIGiftMenuViewController con = (UIGiftMenuViewController)giftObj.GetComponent(typeof(UIGiftMenuViewController));
@@ -220,20 +220,20 @@ public class gameUIController : ButtonDelegate {
 		shareButton.GetComponent<Animation>().Play("shareButtonOut");
 	}
 	
-	public override void closeMenu() {
+	public virtual void closeMenu() {
 		uiStatus = UIType.normal;
 		GameObject.Find("music").GetComponent<AudioSource>().mute = false;
 		menuButton.GetComponent<GUITexture>().texture = menuTexture;
 	}
 	
-	public override void disableButton() {
+	public virtual void disableButton() {
 		ButtonController conM = (ButtonController)menuButton.GetComponent(typeof(ButtonController));
 		conM.isActive = false;
 		ButtonController conG = (ButtonController)giftButton.GetComponent(typeof(ButtonController));
 		conG.isActive = false;
 	}
 	
-	public override void enableAllButton() {
+	public virtual void enableAllButton() {
 		ButtonController conM = (ButtonController)menuButton.GetComponent(typeof(ButtonController));
 		conM.isActive = true;
 
@@ -241,24 +241,24 @@ public class gameUIController : ButtonDelegate {
 		conG.isActive = true;
 	}
 	
-	public override void helpEnd() {
+	public virtual void helpEnd() {
 		enableAllButton();
 		StartCoroutine(titleController.playOpenAnime());
 		StartCoroutine(nimaoCon.playOpenAnime());
 	}
 	
-	public override void hideGUIText() {
+	public virtual void hideGUIText() {
 	}
 	
-	public override void minusDiamond(int count, GameObject to) {
+	public virtual void minusDiamond(int count, GameObject to) {
 		scoreDisplayController.minusDiamond(count, to);
 	}
 	
-	public override void returnSavePoint() {
+	public virtual void returnSavePoint() {
 		gc.returnSavePoint();
 	}
 	
-	public override void setEggButtonTexture() {
+	public virtual void setEggButtonTexture() {
 		// Item setting 5 holds the colour choice: 0 shows the bee texture, and any other value
 		// shows the blue one.
 		if(SaveLoadController.getItemSetting(5)==0)
@@ -267,7 +267,7 @@ public class gameUIController : ButtonDelegate {
 			eggButton.GetComponent<GUITexture>().texture = eggButtonBlueTexture;
 	}
 	
-	public override void changeNimaoColor() {
+	public virtual void changeNimaoColor() {
 		// Any value other than 0 is reset to 0, so the setting toggles between 0 and 1.
 		if(SaveLoadController.getItemSetting(5)==0)
 			SaveLoadController.setItemSetting(5,1);
@@ -278,7 +278,7 @@ public class gameUIController : ButtonDelegate {
 		nimaoChangeItemController.setItem();
 	}
 	
-	public override IEnumerator doShare() {
+	public virtual IEnumerator doShare() {
 		// A second share is ignored while the white overlay from the last one still exists.
 		if(!whiteObj){
 			Application.CaptureScreenshot("Screenshot.png");

@@ -30,7 +30,7 @@ public class moveBoxController : baseObject
 
 	private gameUIController gameui;
 
-	public override void Start()
+	public virtual void Start()
 	{
 		isActioning = false;
 		moveStep = Vector3.zero;
@@ -40,7 +40,7 @@ public class moveBoxController : baseObject
 		gameui = gameController.uiController;
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		if (RuntimeServices.ToBool(isActioning))
 		{
@@ -100,7 +100,7 @@ public class moveBoxController : baseObject
 		}
 	}
 
-	public override bool checkCanMove()
+	public virtual bool checkCanMove()
 	{
 		// Moving down is blocked by another box underneath; the animation plays as feedback for
 		// the refused move.
@@ -135,7 +135,7 @@ public class moveBoxController : baseObject
 	/// Walks up a stack of boxes by recursing from each box found 0.8 above, so a whole column
 	/// moves together.
 	/// </summary>
-	public override void findUpBox(Vector3 position)
+	public virtual void findUpBox(Vector3 position)
 	{
 		RaycastHit[] hits = null;
 		hits = Physics.RaycastAll(position, Vector3.up, 0.8f);
@@ -167,7 +167,7 @@ public class moveBoxController : baseObject
 		}
 	}
 
-	public override bool findDownBox()
+	public virtual bool findDownBox()
 	{
 		RaycastHit[] hits = null;
 		hits = Physics.RaycastAll(myTransform.position, Vector3.down, 0.8f);
@@ -187,7 +187,7 @@ public class moveBoxController : baseObject
 		return result;
 	}
 
-	public override void findTargetPosition()
+	public virtual void findTargetPosition()
 	{
 		targetPosition = myTransform.position;
 		// For example with direct 1 and y at 2.0, the target is 2.8 and the step is 0.08.

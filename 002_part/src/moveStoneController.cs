@@ -33,7 +33,7 @@ public class MoveStoneController : baseObject{
 	Array spotPositionList;
 	Array directPointList;
 
-	public override void Start () {
+	public virtual void Start () {
 		isActioning=false;
 		isGetDirecting=false;
 		moveStep=Vector3.zero;
@@ -72,7 +72,7 @@ public class MoveStoneController : baseObject{
 		}
 	}
 
-	public override void Update () {
+	public virtual void Update () {
 		if(RuntimeServices.ToBool(isActioning)){
 			// Compares at hundredths because 20 added float steps rarely land exactly on the
 			// target.
@@ -146,7 +146,7 @@ public class MoveStoneController : baseObject{
 	/// Mirrors each point's count so the stored order is read backwards. With 4 entries, count 1
 	/// becomes 3 and count 0 stays 0.
 	/// </summary>
-	public override void resetDirectCount(){
+	public virtual void resetDirectCount(){
 		foreach(Transform direct_T in directPointList){
 			elevatorDirectController directDataController = direct_T.GetComponent(typeof(elevatorDirectController)) as elevatorDirectController;
 			ElevatorDirectData[] directData=directDataController.elevatorDirectDatas;
@@ -158,7 +158,7 @@ public class MoveStoneController : baseObject{
 	/// Gathers what rides on the platform. The search recurses from each box found, so a stack of
 	/// boxes moves as one.
 	/// </summary>
-	public override void findUpBox(Vector3 position){
+	public virtual void findUpBox(Vector3 position){
 		RaycastHit[] hits = null;
 		
 		// 0.8 is one cell, so only what sits directly above is hit.
@@ -193,7 +193,7 @@ public class MoveStoneController : baseObject{
 	/// Returns the next target and sets moveStep. A pass entry keeps the previous direction. A spot
 	/// entry matches no branch, so the position comes back unchanged and the platform stops.
 	/// </summary>
-	public override Vector3 findTargetPosition(Vector3 position){
+	public virtual Vector3 findTargetPosition(Vector3 position){
 		// This overload advances the matched point's count, so every call uses up one entry of
 		// that point's order.
 		ElevatorDirectData nowDirect = getDirect(position);
@@ -229,7 +229,7 @@ public class MoveStoneController : baseObject{
 	/// Reverses the current leg: the target moves back 0.8 and the stored direction flips, so later
 	/// pass points continue the reversed way.
 	/// </summary>
-	public override void findReturnTargetPosition(){
+	public virtual void findReturnTargetPosition(){
 		if(saveDirect.directType==ElevatorDirect.up){
 			targetPosition.y-=0.8f;
 			moveStep=new Vector3(0,-stoneMoveSpeed,0);
@@ -260,7 +260,7 @@ public class MoveStoneController : baseObject{
 	/// <summary>
 	/// Read-only lookup at the platform's own position. Positions match at tenths.
 	/// </summary>
-	public override ElevatorDirectData getDirect(){
+	public virtual ElevatorDirectData getDirect(){
 		ElevatorDirectData nowDirect = null;
 		foreach(Transform direct_T in directPointList){
 			if(Mathf.RoundToInt(direct_T.position.x*10)==Mathf.RoundToInt(myTransform.position.x*10)&&
@@ -274,7 +274,7 @@ public class MoveStoneController : baseObject{
 		return nowDirect;
 	}
 	
-	public override ElevatorDirectData getDirect(Vector3 position){
+	public virtual ElevatorDirectData getDirect(Vector3 position){
 		ElevatorDirectData nowDirect = null;
 		foreach(Transform direct_T in directPointList){
 			if(Mathf.RoundToInt(direct_T.position.x*10)==Mathf.RoundToInt(position.x*10)&&
@@ -293,7 +293,7 @@ public class MoveStoneController : baseObject{
 	/// Walks the whole route once at startup. It records, for each stop, the position and every
 	/// point's count, so a save point can restore both.
 	/// </summary>
-	public override void setSpotPositionList(){
+	public virtual void setSpotPositionList(){
 		spotPositionList=new Array();
 		int spotCount=0;
 		Array upList=new Array();
@@ -352,7 +352,7 @@ public class MoveStoneController : baseObject{
 	/// Index 0 is the start stop and index 1 the next one. The button picks which one from whether
 	/// it is pressed.
 	/// </summary>
-	public override void returnSavePoint(int pointCount){
+	public virtual void returnSavePoint(int pointCount){
 		isActioning=false;
 		// Any run in progress is dropped: no marker, no carrying, and the platform sits exactly at
 		// the stop.
@@ -389,7 +389,7 @@ public class PushButtonController : baseObject{
 
 	Array moveStones;
 
-	public override void Start () {
+	public virtual void Start () {
 		myTransform=transform;
 		moveStones=new Array();
 		foreach(Transform allParent_T in myTransform.parent){
@@ -400,7 +400,7 @@ public class PushButtonController : baseObject{
 		StartCoroutine(checkButtonPushed());
 	}
 
-	public override void Update () {
+	public virtual void Update () {
 		if(RuntimeServices.ToBool(isActioning)){
 			// Stays pressed while the presser is within 0.4 of the centre in x and z, rounded to
 			// tenths. Height is not checked.
@@ -416,7 +416,7 @@ public class PushButtonController : baseObject{
 	/// <summary>
 	/// Release: every platform is told to flip direction.
 	/// </summary>
-	public override void doButtonUp(){
+	public virtual void doButtonUp(){
 		Destroy(pushLight);
 		GetComponent<Animation>().Play("up");
 		if(SaveLoadController.getSoundSetting())GetComponent<AudioSource>().Play();
@@ -461,7 +461,7 @@ public class PushButtonController : baseObject{
 	/// Sets the button and its platforms from what is on the button right now. Used at start and
 	/// after loading a save point.
 	/// </summary>
-	public override IEnumerator checkButtonPushed(){
+	public virtual IEnumerator checkButtonPushed(){
 		yield return new WaitForSeconds(0.02f);
 		RaycastHit[] hits = null;
 		bool hasUpStone=false;
@@ -512,11 +512,11 @@ public class PushButtonController : baseObject{
 /// Button set that re-reads its button's state when a save point is loaded.
 /// </summary>
 public class PushSwitchSetController : baseObject{
-	public override void Start () {
+	public virtual void Start () {
 	
 	}
 
-	public override void Update () {
+	public virtual void Update () {
 
 	}
 

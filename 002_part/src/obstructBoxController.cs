@@ -27,7 +27,7 @@ using Array = UnityScript.Lang.Array;
         private Array directPointList;
         private SwitchSetController switchSetCon;
 
-        public override void Start()
+        public virtual void Start()
         {
             isActioning = false;
             moveStep = Vector3.zero;
@@ -50,7 +50,7 @@ using Array = UnityScript.Lang.Array;
             setSpotPositionList();
         }
 
-        public override void Update()
+        public virtual void Update()
         {
             if (Convert.ToBoolean(isActioning))
             {
@@ -102,7 +102,7 @@ using Array = UnityScript.Lang.Array;
         /// Raycasts 0.8 up and recurses from every box found, so a whole stack riding on the
         /// elevator is collected.
         /// </summary>
-        public override void findUpBox(Vector3 position)
+        public virtual void findUpBox(Vector3 position)
         {
             RaycastHit[] hitinfo = null;
             hitinfo = Physics.RaycastAll(position, Vector3.up, 0.8f);
@@ -130,7 +130,7 @@ using Array = UnityScript.Lang.Array;
             }
         }
 
-        public override Vector3 findTargetPosition(Vector3 position)
+        public virtual Vector3 findTargetPosition(Vector3 position)
         {
             // Reading a waypoint advances its counter, so calling this has a side effect on route
             // state.
@@ -181,7 +181,7 @@ using Array = UnityScript.Lang.Array;
             return targetPosition;
         }
 
-        public override ElevatorDirectData getDirect(Vector3 position)
+        public virtual ElevatorDirectData getDirect(Vector3 position)
         {
             ElevatorDirectData spotDirect = null;
             foreach (Transform o in directPointList) 
@@ -208,7 +208,7 @@ using Array = UnityScript.Lang.Array;
         /// that point, then resets the counters. Needs one spot entry per stop; a route with fewer
         /// stops never exits the outer loop.
         /// </summary>
-        public override void setSpotPositionList()
+        public virtual void setSpotPositionList()
         {
             spotPositionList = new Array();
             int totalSpot = 0;
@@ -262,7 +262,7 @@ using Array = UnityScript.Lang.Array;
             }
         }
 
-        public override void returnSavePoint(int pointCount)
+        public virtual void returnSavePoint(int pointCount)
         {
             // Clears this elevator's busy flag before the set recomputes its own.
             isActioning = false;

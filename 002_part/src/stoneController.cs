@@ -65,7 +65,7 @@ public class stoneController : baseObject
 		stoneMoveSpeed = 0.1f;
 	}
 	
-	public override void Start()
+	public virtual void Start()
 	{
 		isActioning = false;
 		isDown = false;
@@ -83,7 +83,7 @@ public class stoneController : baseObject
 			mouseController = (MouseController)((MouseController)mouseControllerObj.GetComponent(typeof(MouseController)));
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		if(RuntimeServices.ToBool(isActioning))
 		{
@@ -285,7 +285,7 @@ public class stoneController : baseObject
 	/// Returns the old position when blocked; otherwise one tile ahead, lowered 0.8 per free tile,
 	/// stopping at -5. Example: from y 0.8 over two gaps the result is y -0.8.
 	/// </summary>
-	public override Vector3 findTargetPosition(Vector3 oldPosition,int angle)
+	public virtual Vector3 findTargetPosition(Vector3 oldPosition,int angle)
 	{
 		Vector3 newPosition = oldPosition;
 		if(checkMove(oldPosition,angle))
@@ -324,7 +324,7 @@ public class stoneController : baseObject
 		return newPosition;
 	}
 	
-	public override void findUpBox()
+	public virtual void findUpBox()
 	{
 		RaycastHit[] allerrorHitUp = null;
 		allerrorHitUp = Physics.RaycastAll(myTransform.position,Vector3.up,0.8f);
@@ -342,7 +342,7 @@ public class stoneController : baseObject
 	/// Walks upward recursively, adding each Box with a baseObject to upBoxObjList, so a column of
 	/// n boxes gives n entries.
 	/// </summary>
-	public override void findUpBox(Vector3 position)
+	public virtual void findUpBox(Vector3 position)
 	{
 		RaycastHit[] allerrorHitUp = null;
 		allerrorHitUp = Physics.RaycastAll(position,Vector3.up,0.8f);
@@ -365,7 +365,7 @@ public class stoneController : baseObject
 	/// decides: a goalBox there always blocks, a canStoneOver object allows, any other hit blocks,
 	/// and no hit (a gap) allows so the stone can fall.
 	/// </summary>
-	public override bool checkMove(Vector3 position,int angle)
+	public virtual bool checkMove(Vector3 position,int angle)
 	{
 		RaycastHit[] allError = null;
 		if(angle == 0)
@@ -451,7 +451,7 @@ public class stoneController : baseObject
 	/// A stone below counts as solid unless it is waiting for destruction, so stones can fall into
 	/// the space of one about to vanish.
 	/// </summary>
-	public override bool checkDown(Vector3 nowPosition)
+	public virtual bool checkDown(Vector3 nowPosition)
 	{
 		RaycastHit[] allerror = null;
 		allerror = Physics.RaycastAll(nowPosition,Vector3.down,0.5f);
@@ -477,7 +477,7 @@ public class stoneController : baseObject
 		return true;
 	}
 	
-	public override void noDownStoneDropActionEnd()
+	public virtual void noDownStoneDropActionEnd()
 	{
 		if(myTransform.position.y < -4)
 		{
@@ -490,7 +490,7 @@ public class stoneController : baseObject
 	/// Order matters: the tile below is notified first, then the stone is removed if it fell off,
 	/// then stacked stones get their drop animation and the single upper box is told to fall.
 	/// </summary>
-	public override void actionEnd()
+	public virtual void actionEnd()
 	{
 		isActioning = false;
 		beCatched = false;
@@ -544,7 +544,7 @@ public class stoneController : baseObject
 	/// Destroy is deferred to frame end, so the upward raycast below still sees the stack and the
 	/// stone's position stays valid for placing drops.
 	/// </summary>
-	public override void playDestory()
+	public virtual void playDestory()
 	{
 		GameObject explodeObject = (GameObject)GameObject.Instantiate(explode,myTransform.position,myTransform.rotation)as GameObject;
 		explodeObject.transform.parent = myTransform.root;
@@ -603,7 +603,7 @@ public class stoneController : baseObject
 		}
 	}
 	
-	public override void clearStopObj()
+	public virtual void clearStopObj()
 	{
 		if(nimaoStopObj)
 		{
@@ -611,12 +611,12 @@ public class stoneController : baseObject
 		}
 	}
 	
-	public override void doPush()
+	public virtual void doPush()
 	{
 		myAnimation.Play("push");
 	}
 	
-	public override void callTouchedAction()
+	public virtual void callTouchedAction()
 	{
 		RaycastHit[] allerrorHitDown = null;
 		allerrorHitDown = Physics.RaycastAll(myTransform.position,Vector3.down,0.5f);
@@ -630,7 +630,7 @@ public class stoneController : baseObject
 		}
 	}
 	
-	public override void callTouchingAction()
+	public virtual void callTouchingAction()
 	{
 		RaycastHit[] allerrorHitDown = null;
 		allerrorHitDown = Physics.RaycastAll(myTransform.position,Vector3.down,0.5f);
@@ -664,7 +664,7 @@ public class stoneController : baseObject
 		myTransform.position = (Vector3)savePoint["position"];
 	}
 	
-	public override void OnDrawGizmos()
+	public virtual void OnDrawGizmos()
 	{
 	}
 }

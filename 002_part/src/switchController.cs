@@ -11,7 +11,7 @@ using UnityEngine;
         private nimaoMoveController nimaoCon;
         private MouseController mouseController;
 
-        public override void Start()
+        public virtual void Start()
         {
             switchSetCon = (SwitchSetController) transform.parent.parent.GetComponent(typeof (SwitchSetController));
             nimaoCon =
@@ -25,7 +25,7 @@ using UnityEngine;
             }
         }
 
-        public override void Update()
+        public virtual void Update()
         {
         }
 

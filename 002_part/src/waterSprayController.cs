@@ -4,12 +4,12 @@ public class WaterSprayController : baseObject {
 	public ParticleEmitter particle;
 	
 	private Transform pushTransform;
-	public override void Start (){
+	public virtual void Start (){
 		
 	}
 	
-	public override void Update (){
-		if(isActioning){
+	public virtual void Update (){
+		if(Boo.Lang.Runtime.RuntimeServices.ToBool(isActioning)){
 			if(pushTransform){
 				// Positions are compared at 0.1 precision; spraying goes on while the board is no
 				// higher than 0.4 above this object.
@@ -22,7 +22,7 @@ public class WaterSprayController : baseObject {
 	public override void doTouchingAction(Transform _pushTransform){
 		// Only an object named exactly flyBoard starts the spray, and not while it is already
 		// spraying.
-		if((!isActioning)&&(_pushTransform.gameObject.name == "flyBoard")){
+		if((!Boo.Lang.Runtime.RuntimeServices.ToBool(isActioning))&&(_pushTransform.gameObject.name == "flyBoard")){
 			isActioning = true;
 			particle.emit = true;
 			pushTransform = _pushTransform;

@@ -10,7 +10,7 @@ public class woodBoardController : baseObject {
 	public GameObject particle;
 	private MouseController mouseController;
 	
-	public override void  Start () {
+	public virtual void  Start () {
 		var mObj = GameObject.Find("MouseController(Clone)");
 		if (mObj)
 			mouseController = (MouseController)(mObj.GetComponent(typeof(MouseController)));

@@ -1,0 +1,10 @@
+// Part 002's stage scene: one small layout shared by every stage index.
+using UnityEngine;
+using static Scene;
+
+public static partial class Scenes002
+{
+    static void Stage()
+    {
+    }
+}
