@@ -79,11 +79,12 @@ public static class Program
     /// <summary>
     /// Presses the named object as a finger or the mouse would: uGUI handlers and buttons get
     /// their events, and Input sees the pointer on the object's screen point; after `frames`
-    /// frames held (moved by dx, dy pixels meanwhile) it is let go.
+    /// frames held (moved by dx, dy pixels meanwhile) it is let go. Of several live objects of
+    /// that name, one on the screen is taken first.
     /// </summary>
     static void Press(string name, int frames, float dx, float dy)
     {
-        var g = Engine.FindAny(name);
+        var g = Nth(name) ?? Engine.SceneObjects.FirstOrDefault(x => x.name == name && x.activeInHierarchy && OnScreen(ScreenPoint(x))) ?? Engine.FindAny(name);
         if (!g || !g.activeInHierarchy)
         {
             Console.WriteLine($"[host] no active object named {name}");
@@ -110,6 +111,16 @@ public static class Program
         EventSystem.PointerOnUI = false;
     }
 
+    /// <summary>NAME#N: the Nth (from 1) object of that name in the scene in the order made, as the cells of a list.</summary>
+    static GameObject Nth(string name)
+    {
+        int hash = name.LastIndexOf('#');
+        if (hash <= 0 || !int.TryParse(name.Substring(hash + 1), out int n)) return null;
+        return Engine.SceneObjects.Where(x => x.name == name.Substring(0, hash)).Skip(n - 1).FirstOrDefault();
+    }
+
+    static bool OnScreen(Vector2 p) => p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+
     /// <summary>Where the object is on the screen: a GUITexture's rectangle, a UI object's own pixels, else through the main camera.</summary>
     static Vector2 ScreenPoint(GameObject g)
     {
@@ -123,7 +134,7 @@ public static class Program
     /// <summary>Prints what the player would see of an object.</summary>
     static void Show(string name)
     {
-        var g = Engine.FindAny(name);
+        var g = Nth(name) ?? Engine.FindAny(name);
         if (!g) { Console.WriteLine($"[show] {name}: none"); return; }
         var parts = new System.Collections.Generic.List<string>
         {

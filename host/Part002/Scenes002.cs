@@ -53,6 +53,8 @@ public static partial class Scenes002
         var listCon = list.Add<StageListController>();
         listCon.stageSelectViewController = view;
         listCon.stageChipPre = StageChip();
+        // The covers the chips load (Resources.Load with no type, then `as Texture`).
+        for (int i = 1; i <= 15; i++) Engine.Asset("stageCover/selectLand" + i, Blank("selectLand" + i));
         view.stageListCon = listCon;
         listCon.stageLeftButton = Button("stageLeft", view.stageSelectObj.transform, 0.1f, 0.5f, listCon);
         listCon.stageRightButton = Button("stageRight", view.stageSelectObj.transform, 0.9f, 0.5f, listCon);
@@ -123,9 +125,13 @@ public static partial class Scenes002
         board.settingTextObj = Picture("settingText", g.transform, 0.5f, 0.8f, 300, 60).gameObject;
         board.soundButtonObj = Button("soundButton", g.transform, 0.35f, 0.6f, board).gameObject;
         board.musicButtonObj = Button("musicButton", g.transform, 0.65f, 0.6f, board).gameObject;
-        board.ctrlType1ButtonObj = Button("ctrlType1", g.transform, 0.35f, 0.4f, board).gameObject;
-        board.ctrlType2ButtonObj = Button("ctrlType2", g.transform, 0.65f, 0.4f, board).gameObject;
-        board.chooseCtrlCircleObj = Picture("chooseCircle", g.transform, 0.5f, 0.4f, 120, 80).gameObject;
+        // The control buttons and the choice circle share one point and differ by their pixel
+        // insets, so taking a button's inset moves the circle onto that button.
+        board.ctrlType1ButtonObj = Button("ctrlType1", g.transform, 0.5f, 0.4f, board).gameObject;
+        board.ctrlType1ButtonObj.GetComponent<GUITexture>().pixelInset = new Rect(-194, -30, 100, 60);
+        board.ctrlType2ButtonObj = Button("ctrlType2", g.transform, 0.5f, 0.4f, board).gameObject;
+        board.ctrlType2ButtonObj.GetComponent<GUITexture>().pixelInset = new Rect(94, -30, 100, 60);
+        board.chooseCtrlCircleObj = Picture("chooseCircle", g.transform, 0.5f, 0.4f, 100, 60).gameObject;
         Button("closeButton", g.transform, 0.85f, 0.85f, board);
         board.soundOnTexture = Blank("soundOn");
         board.soundOffTexture = Blank("soundOff");
