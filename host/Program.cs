@@ -146,7 +146,7 @@ public static class Program
         foreach (var text in g.GetComponents<GUIText>()) parts.Add($"text \"{text.text}\"");
         if (g.GetComponent<GUITexture>() is GUITexture gt && gt) parts.Add($"texture {gt.texture?.name ?? "none"} inset {gt.pixelInset}");
         if (g.GetComponent<Image>() is Image img && img) parts.Add($"sprite {img.sprite?.name ?? "none"}");
-        if (g.GetComponent<AudioSource>() is AudioSource a && a) parts.Add(a.Playing ? "sound playing" : "sound stopped");
+        if (g.GetComponent<AudioSource>() is AudioSource a && a) parts.Add(!a.Playing ? "sound stopped" : a.mute ? "sound muted" : "sound playing");
         Console.WriteLine($"[show] {name}: " + string.Join(", ", parts));
     }
 }

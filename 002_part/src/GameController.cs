@@ -180,11 +180,22 @@ public class GameController : MonoBehaviour
     }
     
     /// <summary>
-    /// Empty here; the checkpoint objects call this, so subclasses are expected to fill it in.
+    /// Takes the checkpoint: the hero, the jellies, the switches, the score and the elevators each
+    /// keep their own state; returnSavePoint gives it back to them.
     /// </summary>
     public virtual void createSavePoint(){
+        nimaoSavePoint = nimaoCon.createSavePoint();
+        jellySavePoint = jellySaveCon.createSavePoint();
+        switchSavePoint = switchSaveCon.createSavePoint();
+        scoreSavePoint = scoreDisplayController.createSavePoint();
+        elevatorSavePoint = elevatorSaveCon.createSavePoint();
     }
     
     public virtual void returnSavePoint(){
+        nimaoCon.returnSavePoint(nimaoSavePoint);
+        jellySaveCon.returnSavePoint(jellySavePoint);
+        switchSaveCon.returnSavePoint(switchSavePoint);
+        scoreDisplayController.returnSavePoint(scoreSavePoint);
+        elevatorSaveCon.returnSavePoint(elevatorSavePoint);
     }
 }

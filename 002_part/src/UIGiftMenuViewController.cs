@@ -115,7 +115,7 @@ public class UIGiftMenuViewController : ButtonDelegate
 		}
 	}
 	
-	public virtual void onButtonPress(UnityEngine.GameObject button)
+	public override void onButtonPress(UnityEngine.GameObject button)
 	{
 		if (((UnityEngine.Object)button).name.Contains("button"))
 		{

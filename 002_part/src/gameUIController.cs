@@ -143,9 +143,11 @@ public class gameUIController : ButtonDelegate {
 	}
 	
 	public virtual void returnTopMenu() {
+		gc.returnToMainMenu();
 	}
 
 	public virtual void reloadGame() {
+		gc.reloadGame();
 	}
 
 	public virtual void gameover() {

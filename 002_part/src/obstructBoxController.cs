@@ -66,6 +66,12 @@ using Array = UnityScript.Lang.Array;
                     if (targetPosition == myTransform.position)
                     {
                         isActioning = false;
+                        // The stones that rode on it are let go, as the other moving parts do.
+                        foreach (GameObject o in upBoxObjList)
+                        {
+                            stoneController stone = (stoneController)o.GetComponent(typeof(stoneController));
+                            if (stone) stone.actionEnd();
+                        }
                         haveUpBox = false;
                         canOver = true;
                         switchSetCon.doEndAction();

@@ -21,13 +21,14 @@ public class PopController : baseObject {
 			if (delayCount == 0)
 			{
 				// Destroy takes effect at frame end, so the remaining lines can still use this
-				// object and start the coroutine.
+				// object; the clear sequence runs on the GameController, as this object's own
+				// coroutines end with it.
 				Destroy(gameObject);
 				var effect = (GameObject)(Instantiate(explodes, gameObject.transform.position, gameObject.transform.rotation));
 				effect.transform.parent = transform.root;
 				beeObj.GetComponent<Animation>().Play("escape");
 				GameController gc = (GameController)(transform.root.GetComponent(typeof(GameController)));
-				StartCoroutine(gc.playClearGame());
+				gc.StartCoroutine(gc.playClearGame());
 			}
 			else
 			{

@@ -71,6 +71,8 @@ namespace UnityEngine
                 tMax = Math.Min(tMax, t2);
                 if (tMin > tMax) return false;
             }
+            // As in Unity, a ray that starts inside the box does not see it.
+            if (origin.x > min.x && origin.x < max.x && origin.y > min.y && origin.y < max.y && origin.z > min.z && origin.z < max.z) return false;
             distance = tMin;
             return true;
         }
@@ -183,8 +185,10 @@ namespace UnityEngine
         }
 
         public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : null;
-        public bool isPlaying => states.Values.Any(s => s.playing);
-        public bool IsPlaying(string name) => this[name]?.playing == true;
+        /// <summary>The default clip counts as playing from the start: Unity starts it when the object is enabled, before its first Update.</summary>
+        bool Pending => !begun && playAutomatically && clip != null && enabled;
+        public bool isPlaying => states.Values.Any(s => s.playing) || Pending;
+        public bool IsPlaying(string name) => this[name]?.playing == true || Pending && clip.name == name;
         public bool Play() => clip != null && Play(clip.name);
         public bool Play(string animation)
         {
@@ -195,12 +199,12 @@ namespace UnityEngine
             s.playing = s.fresh = true;
             return true;
         }
-        public void Stop() { foreach (var s in states.Values) { s.playing = false; s.time = 0; } }
+        public void Stop() { begun = true; foreach (var s in states.Values) { s.playing = false; s.time = 0; } }
 
         void IAnimated.Advance(float dt)
         {
             if (!enabled) return;
-            if (!begun && (begun = true) && playAutomatically && !isPlaying) Play();
+            if (!begun && (begun = true) && playAutomatically && !states.Values.Any(s => s.playing)) Play();
             foreach (var s in states.Values.ToList()) s.Advance(gameObject, dt);
         }
 

@@ -118,7 +118,8 @@ namespace UnityEngine
 
         internal IEnumerable<Component> Alive => components.Where(c => !c.destroyed);
         public Component GetComponent(Type type) => Alive.FirstOrDefault(type.IsInstanceOfType);
-        public Component GetComponent(string type) => Alive.FirstOrDefault(c => c.GetType().Name == type);
+        /// <summary>The first component whose class, or one of its base classes, has that name.</summary>
+        public Component GetComponent(string type) => Alive.FirstOrDefault(c => { for (var t = c.GetType(); t != null; t = t.BaseType) if (t.Name == type) return true; return false; });
         public T GetComponent<T>() => Alive.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => Alive.OfType<T>().ToArray();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
