@@ -93,7 +93,7 @@ public class BrivirexMove : MonoBehaviour {
 			}
 		}
 
-		int nSceneStyle = PlayerPrefs.GetInt("sceneStyle");
+		int nSceneStyle = PlayerPrefs.GetInt(GlobalData.currentSceneStyleKey);
 		if (nSceneStyle == 1) {
 			{
 				GameObject spotlightObj = (GameObject)Resources.Load("prefab/ucModels/NiaSpotlight", typeof(GameObject));

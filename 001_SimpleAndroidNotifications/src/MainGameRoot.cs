@@ -497,6 +497,11 @@ public class MainGameRoot : MonoBehaviour {
 	}
 
 	public void returnSavePoint() {
+		nimaoCon.returnSavePoint(nimaoSavePoint);
+		jellySaveCon.returnSavePoint(jellySavePoint);
+		switchSaveCon.returnSavePoint(switchSavePoint);
+		elevatorSaveCon.returnSavePoint(elevatorSavePoint);
+		scoreDisplayController.returnSavePoint(scoreSavePoint);
 	}
 
 	public void saveRedoStep() {

@@ -447,19 +447,19 @@ public class MainGameUI : MonoBehaviour {
 					SaveLoad.Instance.FirstRuleBadTree = false;
 					ctrl.setMsgThenPopPanel(LTLocalization.GetText("FirstRuleBadTreeMsg"), LTLocalization.GetText("FirstRuleBadTreeTitle"));
 				}else if(guideKey.Equals("FirstRuleCloud")) {
-					SaveLoad.Instance.FirstRuleBadTree = false;
+					SaveLoad.Instance.FirstRuleCloud = false;
 					ctrl.setMsgThenPopPanel(LTLocalization.GetText("FirstRuleCloudMsg"), LTLocalization.GetText("FirstRuleCloudTitle"));
 				}else if(guideKey.Equals("FirstRuleStoneSw")) {
-					SaveLoad.Instance.FirstRuleBadTree = false;
+					SaveLoad.Instance.FirstRuleStoneSw = false;
 					ctrl.setMsgThenPopPanel(LTLocalization.GetText("FirstRuleStoneSwMsg"), LTLocalization.GetText("FirstRuleStoneSwTitle"));
 				}else if(guideKey.Equals("FirstRuleRedBlueSw")) {
-					SaveLoad.Instance.FirstRuleBadTree = false;
+					SaveLoad.Instance.FirstRuleRedBlueSw = false;
 					ctrl.setMsgThenPopPanel(LTLocalization.GetText("FirstRuleRedBlueSwMsg"), LTLocalization.GetText("FirstRuleRedBlueSwTitle"));
 				}else if(guideKey.Equals("FirstRuleTakeFly")) {
-					SaveLoad.Instance.FirstRuleBadTree = false;
+					SaveLoad.Instance.FirstRuleTakeFly = false;
 					ctrl.setMsgThenPopPanel(LTLocalization.GetText("FirstRuleTakeFlyMsg"), LTLocalization.GetText("FirstRuleTakeFlyTitle"));
 				}else if(guideKey.Equals("FirstRuleEleFly")) {
-					SaveLoad.Instance.FirstRuleBadTree = false;
+					SaveLoad.Instance.FirstRuleEleFly = false;
 					ctrl.setMsgThenPopPanel(LTLocalization.GetText("FirstRuleEleFlyMsg"), LTLocalization.GetText("FirstRuleEleFlyTitle"));
 				}else if(guideKey.Equals("FirstRedo")) {
 					SaveLoad.Instance.FirstRedo = false;

@@ -39,6 +39,7 @@ public class NewGameView : MonoBehaviour
         SaveLoad.Instance.SoundSetting = sound;
         SaveLoad.Instance.ControlSetting = control;
         SaveLoad.Instance.UniqueID = uniqueID;
+        SaveLoad.Instance.save();
 
         // Destroy takes effect at frame end, so loadStage below still runs.
         Destroy(gameObject);

@@ -212,14 +212,16 @@ namespace UnityEngine
         {
             var a = (Animation)copy;
             a.states = states.ToDictionary(p => p.Key, p => new AnimationState(p.Value.clip) { speed = p.Value.speed });
+            a.begun = false;
         }
     }
 
     public class Animator : Behaviour, IAnimated, ICopiedState
     {
         Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         AnimationState current;
+        /// <summary>The state it plays once the object runs, as an Animator's default state.</summary>
+        public string defaultState;
 
         /// <summary>Gives the animator a state; a trigger of the same name plays it too.</summary>
         public void AddState(AnimationClip c) => states[c.name] = new AnimationState(c);
@@ -233,14 +235,21 @@ namespace UnityEngine
             s.playing = s.fresh = true;
         }
         public void SetTrigger(string name) => Play(name);
-        public void SetBool(string name, bool value) { bools[name] = value; if (value) Play(name); }
+        public void SetBool(string name, bool value) { if (value) Play(name); }
         public bool IsInTransition(int layerIndex) => false;
 
-        void IAnimated.Advance(float dt) { if (enabled) current?.Advance(gameObject, dt); }
+        void IAnimated.Advance(float dt)
+        {
+            if (!enabled) return;
+            if (current == null && defaultState != null) Play(defaultState);
+            current?.Advance(gameObject, dt);
+        }
 
         void ICopiedState.CopiedTo(Object copy, Func<object, object> map)
         {
-            ((Animator)copy).states = states.ToDictionary(p => p.Key, p => new AnimationState(p.Value.clip));
+            var a = (Animator)copy;
+            a.states = states.ToDictionary(p => p.Key, p => new AnimationState(p.Value.clip));
+            a.current = null;
         }
     }
 
