@@ -65,7 +65,7 @@ public static class Program
                 break;
             case "pause": Engine.Pause(true); break;
             case "resume": Engine.Pause(false); break;
-            case "show": Show(c[1]); break;
+            case "show": Show(string.Join(" ", c.Skip(1))); break;
             case "prefs":
                 foreach (var p in PlayerPrefs.All.Where(p => c.Length < 2 || p.Key == c[1]).OrderBy(p => p.Key))
                     Console.WriteLine($"[prefs] {p.Key} = {p.Value}");

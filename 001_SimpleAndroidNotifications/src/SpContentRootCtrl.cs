@@ -34,7 +34,7 @@ public class SpContentRootCtrl : MonoBehaviour {
                 string catName = (string)regelList["name"];
                 string icon = (string)regelList["icon"];
                 
-                string jumpKey = catName+"jump"; //true means already jump
+                string jumpKey = (string)regelList["catModel"]+"jump"; //true means already jump
                 int jumped = PlayerPrefs.GetInt(jumpKey );
                 // Entries flagged as jumped are skipped but do not end the list.
                 if( jumped > 0 )

@@ -219,7 +219,7 @@ public static partial class Scenes001
         goal.guideKey = "FirstRuleGoal";
         goal.colorMaterial = new Material { name = "goalColor" };
         goal.colorMaterial.SetColor("_TintColor", new Color(1, 1, 1, 0));
-        Obj("colorJelly", g.transform, Cell(0, 1, 0)).Add<ColorJelly>().explodePre = Prefab(null, () => Obj("colorJellyExplode"));
+        Obj("colorJelly", g.transform, Cell(0, 1, 0)).Add<ColorJelly>().explodePre = ColorJellyExplode();
         Obj("grayJelly", g.transform, Cell(0, 1, 0));
     }
 

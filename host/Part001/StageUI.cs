@@ -266,7 +266,7 @@ public static partial class Scenes001
         Prefab("prefab/jelly/colorJelly", () =>
         {
             var g = Obj("colorJelly");
-            g.Add<ColorJelly>().explodePre = Prefab(null, () => Obj("colorJellyExplode"));
+            g.Add<ColorJelly>().explodePre = ColorJellyExplode();
             return g;
         });
         Prefab("prefab/switchAndElevator/kettle", KettleBody);
@@ -291,4 +291,13 @@ public static partial class Scenes001
         g.Add<DropItem>().dropItemType = type;
         return g;
     }
+
+    /// <summary>A colour jelly's burst: it fades out, and its end brings the camera back from the goal.</summary>
+    static GameObject ColorJellyExplode() => Prefab(null, () =>
+    {
+        var g = Obj("colorJellyExplode");
+        g.Add<MeshRenderer>();
+        g.Add<ColorJellyExplode>().alphaSpeed = 0.05f;
+        return g;
+    });
 }

@@ -70,6 +70,15 @@ public class MapSpecialWorldTests
     }
 
     [Fact]
+    public void AWorldWhoseCatIsWonLeavesTheList()
+    {
+        var run = HostRun.Start("001",
+            ToMap + "tap specialButton\nframes 5\nshow spName#1",
+            Played(0, 10, Reached(("nyanULF_-1", 4), ("nyanFCSK", 4), ("nyanFCSK_29KjiAni", 1), ("KotoraAnijump", 1))));
+        Assert.Contains("\"Kuro\"", run.Shown("spName#1")[0]);
+    }
+
+    [Fact]
     public void AWonCatIsShownOnce_ThenTheStaminaMaximumRisesByOne()
     {
         var prefs = Played(0, 10, Reached(("nyanULF_0", 2), ("nyanDGCNK", "KotoraAni")));

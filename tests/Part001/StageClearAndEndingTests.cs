@@ -35,6 +35,16 @@ public class StageClearAndEndingTests
     }
 
     [Fact]
+    public void TheLastGoalOpens_ItsColourJellyBursts_AndTheHeroMovesOnAfter()
+    {
+        var run = HostRun.Start("001", ToMap + "tap StageCell(Clone)#6\nframes 510\n" + Hit + "frames 400\nshow colorJelly\nshow grayJelly\n" +
+            Step("rightButton") + Step("rightButton") + "show nimaoSet", Played(0, 10, ("nyanULF_-1", 5), ("nyanULF__L_-1", 5)));
+        Assert.Contains("none", run.Shown("colorJelly")[0]);
+        Assert.Contains("inactive", run.Shown("grayJelly")[0]);
+        Assert.Contains("position (0.00, 0.80, -0.80)", run.Shown("nimaoSet")[0]);
+    }
+
+    [Fact]
     public void ACatWorldsLastStageCleared_TheCatIsWon()
     {
         var run = HostRun.Start("001", ToSpecial(2) + Hit + ToGoal + "frames 150\nshow GetCharCanvas(Clone)", Special(0, ("nyanULF_0", 1), ("nyanULF__L_0", 1)));
