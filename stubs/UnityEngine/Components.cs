@@ -104,7 +104,6 @@ namespace UnityEngine
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => RaycastAll(ray.origin, ray.direction, maxDistance);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
             => RaycastAll(origin, direction, maxDistance).Length > 0;
@@ -145,7 +144,6 @@ namespace UnityEngine
         public float time;
         public float speed = 1;
         internal AnimationState(AnimationClip clip) { this.clip = clip; }
-        public string name => clip.name;
         public float length => clip.length;
         public float normalizedTime
         {

@@ -60,8 +60,6 @@ namespace StubHost
             Reconcile();
         }
 
-        public static void LoadScene(string name) => pendingScene = name;
-
         // ---- the frame ----
 
         public static void Step()
@@ -215,7 +213,7 @@ namespace StubHost
         // ---- invokes ----
 
         internal static void AddInvoke(MonoBehaviour mb, string method, float t) => invokes.Add((mb, method, Time.time + t));
-        internal static void CancelInvoke(MonoBehaviour mb, string method) => invokes.RemoveAll(i => i.mb == mb && (method == null || i.method == method));
+        internal static void CancelInvoke(MonoBehaviour mb, string method) => invokes.RemoveAll(i => i.mb == mb && i.method == method);
         internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => i.mb == mb && i.method == method);
 
         static void RunInvokes()

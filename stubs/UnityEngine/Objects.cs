@@ -51,9 +51,6 @@ namespace UnityEngine
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName) => owner.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
     }
 
     public class GameObject : Object
@@ -63,7 +60,7 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         internal bool isAsset;
 
-        public GameObject() : this("New Game Object") { }
+        internal GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -71,10 +68,6 @@ namespace UnityEngine
             tf.owner = this;
             components.Add(tf);
             Engine.Register(this);
-        }
-        public GameObject(string name, params Type[] types) : this(name)
-        {
-            foreach (var t in types) AddComponent(t);
         }
 
         public Transform transform => tf;
@@ -160,7 +153,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => localPos; set => localPos = value; }
         public Quaternion localRotation { get => localRot; set => localRot = value; }
         public Vector3 localScale { get => localScl; set => localScl = value; }
-        public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -267,7 +259,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine);
         public Coroutine StartCoroutine(string methodName) => Coroutines.Start(this, (IEnumerator)Messages.Find(GetType(), methodName, 0).Invoke(this, null));
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
         public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
         public static void print(object message) => Debug.Log(message);

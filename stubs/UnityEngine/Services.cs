@@ -102,7 +102,7 @@ namespace UnityEngine
     {
         static Dictionary<string, object> values;
         /// <summary>The file that keeps the prefs between starts; PLAYERPREFS_FILE names another.</summary>
-        public static string FilePath => Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? Path.Combine(Environment.CurrentDirectory, "playerprefs.json");
+        static string FilePath => Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? Path.Combine(Environment.CurrentDirectory, "playerprefs.json");
 
         static Dictionary<string, object> Values
         {
@@ -145,7 +145,6 @@ namespace UnityEngine
         public static int loadedLevel => Engine.LoadedIndex;
         public static string loadedLevelName => Engine.LoadedScene;
         public static void LoadLevel(string name) => Engine.RequestLoad(name);
-        public static void LoadLevel(int index) => Engine.RequestLoad(index);
         public static AsyncOperation LoadLevelAsync(string name) => Engine.RequestLoad(name);
         public static AsyncOperation LoadLevelAsync(int index) => Engine.RequestLoad(index);
         public static void OpenURL(string url) => Engine.Output($"[open url] {url}");
@@ -175,7 +174,7 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly string content;
-        public TextAsset() : this("") { }
+        internal TextAsset() : this("") { }
         public TextAsset(string text) { content = text; }
         public string text => content;
     }

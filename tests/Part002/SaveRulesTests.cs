@@ -5,6 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Part 002's save rules that the stage select and the clear rest on, run in this process.</summary>
+[Collection(InProcess.Engine)]
 public class SaveRulesTests
 {
     static void PlayFor(float seconds)
