@@ -26,13 +26,13 @@ namespace StubHost
         static object pendingScene;
         static AsyncOperation pendingOp;
 
-        public static int Frame { get; private set; }
+        internal static int Frame { get; private set; }
         public static string LoadedScene { get; private set; } = "";
-        public static int LoadedIndex { get; private set; } = -1;
+        internal static int LoadedIndex { get; private set; } = -1;
         /// <summary>Folder of the running part's Resources (text assets).</summary>
         public static string ResourcesPath { get; set; }
         /// <summary>Where Debug.Log and the engine's own lines go.</summary>
-        public static Action<string> Output { get; set; } = Console.WriteLine;
+        internal static void Output(string line) => Console.WriteLine(line);
 
         // ---- set up by the host ----
 

@@ -67,7 +67,7 @@ namespace StubHost
             var co = new Coroutine { owner = owner };
             if (!owner || !owner.gameObject.Live)
             {
-                Debug.LogError($"Coroutine couldn't be started because the the game object '{owner?.name}' is inactive!");
+                Debug.LogError($"Coroutine couldn't be started because the game object '{owner?.name}' is inactive!");
                 co.done = true;
                 return co;
             }
@@ -206,7 +206,7 @@ namespace StubHost
                 bool own = t.Assembly == stubs;
                 foreach (var f in t.GetFields(Fields))
                 {
-                    if (f.IsLiteral || f.IsInitOnly && !own || f.IsNotSerialized) continue;
+                    if (f.IsLiteral || f.IsInitOnly && !own || f.IsDefined(typeof(NonSerializedAttribute))) continue;
                     if (!own && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (!own && !Serializable(f.FieldType)) continue;
                     f.SetValue(to, Map(f.GetValue(from), map));
@@ -220,7 +220,7 @@ namespace StubHost
             if (t.IsArray) return Serializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
             return t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t)
-                || (t.IsClass && t.IsSerializable && !typeof(IEnumerable).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t != typeof(object));
+                || (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(IEnumerable).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t != typeof(object));
         }
 
         internal static object Map(object v, Dictionary<Object, Object> map)
