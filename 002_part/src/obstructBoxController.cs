@@ -72,6 +72,8 @@ using Array = UnityScript.Lang.Array;
                             stoneController stone = (stoneController)o.GetComponent(typeof(stoneController));
                             if (stone) stone.actionEnd();
                         }
+                        if (nimaoController) nimaoController.doEndElevator();
+                        nimaoController = null;
                         haveUpBox = false;
                         canOver = true;
                         switchSetCon.doEndAction();
@@ -86,7 +88,7 @@ using Array = UnityScript.Lang.Array;
                         // place relative to the platform.
                         foreach (GameObject o in upBoxObjList)
                         {
-                            o.transform.Translate(moveStep);
+                            o.transform.position += moveStep;
                         }
                     }
                 }

@@ -6,7 +6,7 @@
 //   left (+z):  the retry point, the jelly to push, then two jellies (the far one under a stone);
 //               beside the retry point the switch (+x) and the goal box (-x) (on the last stage
 //               the pop, with the last goal box beyond it); next to the switch its platform with
-//               a stone on it;
+//               a stone on it, and a tile to step off at the far end of its ride;
 //   right (-z): a corridor with the tree and the butterfly, the wood board and the kettle, the
 //               colour-door buttons, the floor button, the touch point and the flying elevator.
 using UnityEngine;

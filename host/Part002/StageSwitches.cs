@@ -28,7 +28,8 @@ public static partial class Scenes002
             r.lightPre = Prefab(null, () => { var l = Obj("retryLight"); l.Clip("retryLightIn", 0.5f); return l; });
         });
 
-        // The switch (+x of the retry point) moves its platform, with a stone on it, one tile +x.
+        // The switch (+x of the retry point) moves its platform, with a stone on it, one tile +x,
+        // beside a floor tile -z of its far end.
         var set = Obj("switchSet1", switchSave);
         set.Add<SwitchSetController>();
         var switches = Obj("switches", set.transform);
@@ -43,6 +44,7 @@ public static partial class Scenes002
         platform.Add<obstructBoxController>(b => b.isStoneHitable = true);
         Waypoint(route.transform, At(1, -0.4f, 2), P2::ElevatorDirect.forword, P2::ElevatorDirect.spot);
         Waypoint(route.transform, At(2, -0.4f, 2), P2::ElevatorDirect.spot, P2::ElevatorDirect.back);
+        StageFloor(objs, 2, 1); // to step off the platform at its far end
 
         // Colour doors: the blue button (+x) and the red one (-x) at corridor tile -3; the boxes
         // at tile -4 go up (+x side) and down (-x side) together.

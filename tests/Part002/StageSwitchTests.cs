@@ -37,6 +37,17 @@ public class StageSwitchTests
         run.At("flyBoard", 0, -0.4f, -8f);
     }
 
+    /// <summary>With its stone pushed off, the platform carries the hero to its new cell and lets him go, so he steps off there.</summary>
+    [Fact]
+    public void ThePlatformCarriesTheHeroWhoThenWalksOn()
+    {
+        var run = Start(Keys("left", "left", "space") + "frames 400\n" + Keys("left", "up", "space") + "frames 40\n" +
+            Keys("up", "right", "space") + "frames 60\nshow nimaoSet\n" + Keys("right") + "frames 20\nshow nimaoSet");
+
+        run.At("nimaoSet", 1.6f, 0, 1.6f, 0);
+        run.At("nimaoSet", 1.6f, 0, 0.8f, 1);
+    }
+
     /// <summary>The platform lets go of the stone it carried, so jellies are judged again and a group of three still vanishes.</summary>
     [Fact]
     public void AfterThePlatformCarriedAStoneJelliesStillVanish()
