@@ -162,7 +162,7 @@ public static partial class Scenes001
             var g = Obj("CatCube");
             g.tag = "Box";
             g.Add<MeshRenderer>();
-            g.Add<BoxCollider>();
+            g.Add<BoxCollider>(b => b.isTrigger = true);
             g.Add<CatCubeCtrl>()
                 .Set("RocketFlamePre", RocketFlame())
                 .Set("RocketLightPre", Prefab(null, () => Obj("RocketLight")))

@@ -4,8 +4,9 @@
 //
 //   z:  2   1   0  -1  -2          H  the hero, starting at (0,0) facing +z (the left button)
 //   x=1 J2      B  [E]             J  star jellies: J1 pushed to (0,2) makes a line of three
-//   x=0     J1  H   G              B  the butter jelly, W the wood jelly, K the kettle
+//   x=0     J1  H   G   C          B  the butter jelly, W the wood jelly, K the kettle
 //   x=-1 J3     W   K              G  the goal (floor height); E the end pop (last main stage)
+//                                  C  the cheese guide's area (GuideCube: a trigger box with its GuideCtrl)
 //
 // Along +x (z=0) from x=2: the push button at x=4 (it moves the stone at (4,1) to (4,2)), the
 // touch point at x=7 (a cloud fills the gap at x=8), the red switch at (10,1) (it raises the
@@ -46,6 +47,9 @@ public static partial class Scenes001
         game.nimaoCon = hero;
         Floors(root.transform);
         Obj("flowers", root.transform);
+        var guide = Obj("GuideCube", root.transform, Cell(0, 1, -2));
+        guide.Add<BoxCollider>(b => { b.size = Cell(1, 1, 1); b.isTrigger = true; });
+        guide.Add<GuideCtrl>().Set("guideKey", "FirstRuleCheese");
         game.jellySaveCon = Jellies(root.transform);
         game.switchSaveCon = Switches(root.transform, lastStage);
         game.elevatorSaveCon = Elevators(root.transform);

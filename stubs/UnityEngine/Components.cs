@@ -1,5 +1,5 @@
 // Stand-in for Unity's built-in components: cameras with a real projection, box colliders with
-// real ray casts, animations that play the host's clips and send their events, sound sources
+// real ray casts and trigger overlaps, animations that play the host's clips and send their events, sound sources
 // that keep their state, and blank renderers, materials, textures, lights and particles.
 using System;
 using System.Collections.Generic;
@@ -35,7 +35,10 @@ namespace UnityEngine
         }
     }
 
-    public class Collider : Component { }
+    public class Collider : Component
+    {
+        public bool isTrigger;
+    }
 
     /// <summary>The box the ray casts test; set by the host where a scene has one.</summary>
     public class BoxCollider : Collider
@@ -43,13 +46,28 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = new Vector3(1, 1, 1);
 
-        internal bool Hit(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        /// <summary>The world-axis box around the turned corners.</summary>
+        (Vector3 min, Vector3 max) Bounds()
         {
             var corners = from x in new[] { -0.5f, 0.5f } from y in new[] { -0.5f, 0.5f } from z in new[] { -0.5f, 0.5f }
                           select transform.TransformPoint(center + Vector3.Scale(size, new Vector3(x, y, z)));
             var list = corners.ToList();
-            var min = new Vector3(list.Min(c => c.x), list.Min(c => c.y), list.Min(c => c.z));
-            var max = new Vector3(list.Max(c => c.x), list.Max(c => c.y), list.Max(c => c.z));
+            return (new Vector3(list.Min(c => c.x), list.Min(c => c.y), list.Min(c => c.z)),
+                    new Vector3(list.Max(c => c.x), list.Max(c => c.y), list.Max(c => c.z)));
+        }
+
+        /// <summary>Whether the two boxes share some room; boxes that only touch (grid neighbours) do not.</summary>
+        internal bool Overlaps(BoxCollider other)
+        {
+            const float e = 1e-3f;
+            var (a, b) = (Bounds(), other.Bounds());
+            return a.min.x < b.max.x - e && b.min.x < a.max.x - e && a.min.y < b.max.y - e && b.min.y < a.max.y - e &&
+                   a.min.z < b.max.z - e && b.min.z < a.max.z - e;
+        }
+
+        internal bool Hit(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        {
+            var (min, max) = Bounds();
             float tMin = 0, tMax = float.MaxValue;
             normal = Vector3.zero;
             distance = 0;
@@ -103,6 +121,35 @@ namespace UnityEngine
                         hits.Add(new RaycastHit { collider = box, distance = d, point = origin + dir * d, normal = n });
             }
             return hits.OrderBy(h => h.distance).ToArray();
+        }
+
+        static HashSet<(BoxCollider, BoxCollider)> overlapping = new HashSet<(BoxCollider, BoxCollider)>();
+
+        /// <summary>
+        /// Once a frame: for each pair of live boxes, one of them a trigger, that began to overlap
+        /// since the last frame, OnTriggerEnter to the scripts of both objects with the other box.
+        /// </summary>
+        internal static void Triggers()
+        {
+            var boxes = Engine.objects.Where(g => g.Live).SelectMany(g => g.components.OfType<BoxCollider>()).Where(b => !b.destroyed).ToList();
+            var now = new HashSet<(BoxCollider, BoxCollider)>();
+            for (int i = 0; i < boxes.Count; i++)
+                for (int j = i + 1; j < boxes.Count; j++)
+                {
+                    var (a, b) = (boxes[i], boxes[j]);
+                    if (!a.isTrigger && !b.isTrigger || a.gameObject == b.gameObject || !a.Overlaps(b)) continue;
+                    now.Add((a, b));
+                    if (overlapping.Contains((a, b)) || overlapping.Contains((b, a))) continue;
+                    Enter(a, b);
+                    Enter(b, a);
+                }
+            overlapping = now;
+        }
+
+        static void Enter(BoxCollider box, BoxCollider other)
+        {
+            foreach (var mb in box.gameObject.components.OfType<MonoBehaviour>().ToList())
+                if (!mb.destroyed && mb.awoken && box.gameObject.Live) Messages.Call(mb, "OnTriggerEnter", other);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)

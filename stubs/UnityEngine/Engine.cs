@@ -1,7 +1,7 @@
 // Stand-in for the Unity player loop: what the engine does between the game's scripts. The host
 // registers scenes and prefabs here, feeds input and runs frames; this class calls the
-// scripts' Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable and OnDestroy, runs the
-// coroutines, invokes and animations, destroys objects at the end of the frame and loads scenes.
+// scripts' Awake, OnEnable, Start, FixedUpdate, OnTriggerEnter, Update, LateUpdate, OnGUI,
+// OnDisable and OnDestroy, runs the coroutines, invokes and animations, destroys objects at the end of the frame and loads scenes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -72,6 +72,8 @@ namespace StubHost
                     b.started = true;
                     if (Messages.Call(b, "Start") is IEnumerator e) b.StartCoroutine(e);
                 }
+            foreach (var b in Snapshot()) if (Runs(b) && b.started) Messages.Call(b, "FixedUpdate");
+            Physics.Triggers();
             foreach (var b in Snapshot()) if (Runs(b) && b.started) Messages.Call(b, "Update");
             RunInvokes();
             Coroutines.Resume(false);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 using static MapSave;
 using static StageSave;
@@ -28,6 +29,23 @@ public class StagePlayTests
         Assert.Contains("\"2\"", run.Shown("leafCount")[1]); // and one of them dropped a leaf
         Assert.Contains("none", run.Shown("guideArrow")[1]);
         Assert.False(Saved(run)["FirstRuleJelly"].AsBool);
+    }
+
+    /// <summary>On a fresh save the cheese guide's area (past the goal) shows its guide once; with the trainings done the map then shows the special worlds.</summary>
+    [Fact]
+    public void TheCheeseGuideShowsOnce_ThenTheMapShowsTheSpecialWorlds()
+    {
+        var run = HostRun.Start("001", ToMap + "tap msgCloseButton\nframes 5\ntap StageCell(Clone)#1\nframes 510\ntap msgCloseButton\nframes 5\n" +
+            Step("rightButton") + Step("rightButton") + Step("rightButton") + "show msgTitle\ntap msgCloseButton\nframes 5\n" +
+            Step("leftButton") + Step("leftButton") + Step("rightButton") + Step("rightButton") + "show nimaoSet\nshow msgTitle\n" +
+            "tap menuButton\nframes 30\ntap menuExitButton\nframes 100\nshow msgTitle\ntap msgCloseButton\nframes 5\nshow specialButton",
+            new Dictionary<string, object> { ["thirdTrainCompleted"] = 1 });
+        Assert.Contains("\"Cheese\"", run.Shown("msgTitle")[0]);
+        Assert.Contains("position (0.00, 0.80, -1.60)", run.Shown("nimaoSet")[0]); // walked onto it again
+        Assert.Contains("none", run.Shown("msgTitle")[1]);
+        Assert.False(Saved(run)["FirstRuleCheese"].AsBool);
+        Assert.Contains("\"Special worlds\"", run.Shown("msgTitle")[2]);
+        Assert.Contains(": active", run.Shown("specialButton")[0]);
     }
 
     [Fact]
