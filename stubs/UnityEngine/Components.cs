@@ -1,6 +1,7 @@
 // Stand-in for Unity's built-in components: cameras with a real projection, box colliders with
-// real ray casts and trigger overlaps, animations that play the host's clips and send their events, sound sources
-// that keep their state, and blank renderers, materials, textures, lights and particles.
+// real ray casts and trigger overlaps, animations that play the host's clips and send their
+// events, sound sources that keep their state, and blank renderers, materials, textures, lights
+// and particles.
 using System;
 using System.Collections.Generic;
 using System.Linq;
