@@ -134,11 +134,10 @@ namespace UnityEngine
         {
             var boxes = Engine.objects.Where(g => g.Live).SelectMany(g => g.components.OfType<BoxCollider>()).Where(b => !b.destroyed).ToList();
             var now = new HashSet<(BoxCollider, BoxCollider)>();
-            for (int i = 0; i < boxes.Count; i++)
-                for (int j = i + 1; j < boxes.Count; j++)
+            foreach (var a in boxes.Where(x => x.isTrigger))
+                foreach (var b in boxes)
                 {
-                    var (a, b) = (boxes[i], boxes[j]);
-                    if (!a.isTrigger && !b.isTrigger || a.gameObject == b.gameObject || !a.Overlaps(b)) continue;
+                    if (a.gameObject == b.gameObject || now.Contains((b, a)) || !a.Overlaps(b)) continue;
                     now.Add((a, b));
                     if (overlapping.Contains((a, b)) || overlapping.Contains((b, a))) continue;
                     Enter(a, b);
