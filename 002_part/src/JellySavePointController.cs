@@ -49,7 +49,7 @@ public class JellySavePointController : MonoBehaviour
 		if (!(savedList is UnityScript.Lang.Array)) savedList = RuntimeServices.Coerce(savedList, typeof(UnityScript.Lang.Array));
 		UnityScript.Lang.Array jellySavePointList = (UnityScript.Lang.Array)savedList;
 		stoneController jellyAction = null;
-		System.Collections.IEnumerator jellyEnumerator = jellyList.GetEnumerator();
+		System.Collections.IEnumerator jellyEnumerator = jellyList.ToBuiltin(typeof(GameObject)).GetEnumerator();
 		while (jellyEnumerator.MoveNext()) {
 			GameObject nowJellyObj = (UnityEngine.GameObject)jellyEnumerator.Current;
 			object savedEntry = jellySavePointList[listCount];
@@ -80,6 +80,9 @@ public class JellySavePointController : MonoBehaviour
 					// Name reset because Instantiate appends a suffix, and neighbour matching
 					// compares names.
 					clone.name = (string)savedName;
+					// The clone takes the lost block's place, so a second return does not build it
+					// again.
+					jellyList[listCount - 1] = clone;
 					jellyAction = (stoneController)clone.GetComponent(typeof(stoneController));
 					if (nowSavePoint.ContainsKey("dropObject")){
 						jellyAction.dropItem1_type1 = (DropItemType)nowSavePoint["dropObject"];

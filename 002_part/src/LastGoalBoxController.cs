@@ -87,7 +87,7 @@ public class LastGoalBoxController : GoalBoxController {
 		
 		// Walks the list stored by createSavePoint, so the i-th saved table matches the i-th child
 		// by order. createSavePoint must run before this.
-		foreach(Transform jellyObj in jellyList){
+		foreach(Transform jellyObj in jellyList.ToBuiltin(typeof(Transform))){
 			jellyTable = (Hashtable)jellySavePointList[i];
 			i++;
 			// A destroyed child compares as false through Unity's object bool check. It is rebuilt
@@ -96,6 +96,7 @@ public class LastGoalBoxController : GoalBoxController {
 				GameObject jelly = (GameObject)Instantiate(Resources.Load("prefab/jelly/colorJelly",typeof(GameObject)),(Vector3)jellyTable["position"],Quaternion.identity);
 				jelly.transform.parent = transform;
 				jelly.name = "colorJelly";
+				jellyList[i - 1] = jelly.transform;
 			}else{
 				jellyObj.gameObject.SetActiveRecursively((bool)jellyTable["active"]);
 			}

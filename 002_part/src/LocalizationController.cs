@@ -11,7 +11,7 @@ public class LocalizationController : MonoBehaviour {
     /// gets the default texture.
     /// </summary>
     public virtual void Start () {
-        if (Application.systemLanguage == SystemLanguage.Chinese) {
+        if (Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified || Application.systemLanguage == SystemLanguage.ChineseTraditional) {
                 GetComponent<GUITexture>().texture = CNTexture;
         } else if (Application.systemLanguage == SystemLanguage.Japanese) {
                 GetComponent<GUITexture>().texture = JPTexture;

@@ -66,21 +66,21 @@ public class NimaoChangeItemController : MonoBehaviour {
 			GameObject headItem = (GameObject)Instantiate(headItems[SaveLoadController.getItemSetting(0)-1]);
 			headItem.transform.parent = myTransform;
 			headItem.transform.localPosition = new Vector3(0f,0f,0f);
-			headItem.transform.localRotation = new Quaternion(0,0,0,0);
+			headItem.transform.localRotation = Quaternion.identity;
 		}
 		
 		if(SaveLoadController.getItemSetting(1) > 0){
 			GameObject frontTopItem = (GameObject)Instantiate(frontTopItems[SaveLoadController.getItemSetting(1)-1]);
 			frontTopItem.transform.parent = myTransform;
 			frontTopItem.transform.localPosition = new Vector3(0f,0f,0f);
-			frontTopItem.transform.localRotation = new Quaternion(0,0,0,0);
+			frontTopItem.transform.localRotation = Quaternion.identity;
 		}
 		
 		if(SaveLoadController.getItemSetting(2) > 0){
 			GameObject frontMidItem = (GameObject)Instantiate(frontMidItems[SaveLoadController.getItemSetting(2)-1]);	
 			frontMidItem.transform.parent = myTransform;
 			frontMidItem.transform.localPosition = new Vector3(0f,0f,0f);
-			frontMidItem.transform.localRotation = new Quaternion(0,0,0,0);
+			frontMidItem.transform.localRotation = Quaternion.identity;
 		}
 
 		// Setting 4 (behind) is added before setting 3 (hand), so the behind item comes first
@@ -89,14 +89,14 @@ public class NimaoChangeItemController : MonoBehaviour {
 			GameObject behindItem = (GameObject)Instantiate(behindItems[SaveLoadController.getItemSetting(4)-1]);	
 			behindItem.transform.parent = myTransform;
 			behindItem.transform.localPosition = new Vector3(0f,0f,0f);
-			behindItem.transform.localRotation = new Quaternion(0,0,0,0);
+			behindItem.transform.localRotation = Quaternion.identity;
 		}
 		
 		if(SaveLoadController.getItemSetting(3) > 0){
 			GameObject handItem = (GameObject)Instantiate(handItems[SaveLoadController.getItemSetting(3)-1]);	
 			handItem.transform.parent = myTransform;
 			handItem.transform.localPosition = new Vector3(0f,0f,0f);
-			handItem.transform.localRotation = new Quaternion(0,0,0,0);
+			handItem.transform.localRotation = Quaternion.identity;
 		}
 
 		foreach(Transform obj in nimaoObj.transform){

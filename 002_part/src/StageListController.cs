@@ -179,6 +179,8 @@ public class StageListController : ButtonDelegate {
                     // The list index is shifted by STAGE_OFFSET to get the index passed to the
                     // loader.
                     stageSelectViewController.loadStage(currentStageIdx + SaveLoadController.STAGE_OFFSET);
+                    // No more presses while the stage loads.
+                    uiStatus = UIType.dialogue;
                 }
             }
         }

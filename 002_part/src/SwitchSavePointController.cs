@@ -27,7 +27,7 @@ using Array = UnityScript.Lang.Array;
             foreach (Transform o in transform)
             {
                 Transform p = (Transform)o;
-                switchList.Add(p.gameObject);
+                if (p.GetComponent(typeof(baseObject))) switchList.Add(p.gameObject);
             }
             Array dataList = new Array();
             foreach (GameObject o2 in switchList)
@@ -48,7 +48,7 @@ using Array = UnityScript.Lang.Array;
             Hashtable switchSave = null;
             var saveList = savePoint["switchSavePointList"] as Array;
             // Save entries are matched by position, so the list order must match the save order.
-            foreach (GameObject o in switchList)
+            foreach (GameObject o in switchList.ToBuiltin(typeof(GameObject)))
             {
                 GameObject p = (GameObject)o;
                 switchSave = (Hashtable)saveList[i++];
@@ -65,6 +65,7 @@ using Array = UnityScript.Lang.Array;
                     GameObject newObject = (GameObject)GameObject.Instantiate(rePrefab, (Vector3)switchSave["position"],Quaternion.identity);
                     newObject.transform.parent = transform;
                     newObject.name = (string)switchSave["name"];
+                    switchList[i - 1] = newObject;
                 }
             }
         }

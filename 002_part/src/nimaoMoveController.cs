@@ -147,7 +147,7 @@ public class nimaoMoveController : MonoBehaviour {
 		// 90.
 		moveV = control.isMoveLeft() ? 1 : (control.isMoveRight() ? -1 : 0);
 		if (moveV == 0) moveH = control.isMoveUp() ? 1 : (control.isMoveDown() ? -1 : 0);
-		int nowAngle = Mathf.RoundToInt(myTransform.rotation.eulerAngles.y);
+		int nowAngle = Mathf.RoundToInt(myTransform.rotation.eulerAngles.y) % 360;
 		if (moveV != 0 || moveH != 0)
 		{
 			if(!nimaoObj.GetComponent<Animation>().IsPlaying("attack")) playAnimation("move");
@@ -273,7 +273,7 @@ public class nimaoMoveController : MonoBehaviour {
 		int moveH = 0;//1往左，-1往右
 		moveV = control.isMoveLeft() ? 1 : (control.isMoveRight() ? -1 : 0);
 		if (moveV == 0) moveH = control.isMoveUp() ? 1 : (control.isMoveDown() ? -1 : 0);
-		int nowAngle = Mathf.RoundToInt(myTransform.rotation.eulerAngles.y);
+		int nowAngle = Mathf.RoundToInt(myTransform.rotation.eulerAngles.y) % 360;
 		// Compares positions in hundredths so float drift from repeated Translate still counts as
 		// arriving. New input is only taken when a tile is reached.
 		if ((Mathf.RoundToInt(targetPosition.x * 100) == Mathf.RoundToInt(myTransform.position.x * 100)) && (Mathf.RoundToInt(targetPosition.z * 100) == Mathf.RoundToInt(myTransform.position.z * 100)))

@@ -244,7 +244,7 @@ public class stoneController : baseObject
 			targetPosition = myTransform.position;
 			// The push direction comes from the hero's yaw; doAction assumes the object "nimaoSet"
 			// exists.
-			nimaoAngle = Mathf.RoundToInt(nimaoObject.transform.rotation.eulerAngles.y);
+			nimaoAngle = Mathf.RoundToInt(nimaoObject.transform.rotation.eulerAngles.y) % 360;
 			targetPosition = findTargetPosition(myTransform.position,nimaoAngle);
 			// An unchanged target means the way is blocked.
 			if(targetPosition != myTransform.position)

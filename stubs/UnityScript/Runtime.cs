@@ -53,6 +53,7 @@ namespace UnityScript.Lang
         public void Add(object value) => items.Add(value);
         public void Clear() => items.Clear();
         public IEnumerator GetEnumerator() => items.GetEnumerator();
+        public System.Array ToBuiltin(Type type) => items.ToArray(type);
     }
 
     public static class UnityRuntimeServices

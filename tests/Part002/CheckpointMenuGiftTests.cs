@@ -9,13 +9,14 @@ public class CheckpointMenuGiftTests
     /// The hero steps on the retry point (a checkpoint), clears the jellies (key meter full, goal
     /// open, a diamond) and uses the switch; the return button puts the hero, the jellies and the
     /// stone on them, the switch platform and its stone, the key meter and the goal back as the
-    /// checkpoint found them. The diamond stays.
+    /// checkpoint found them. The diamond stays. A second return builds the lost jellies only once.
     /// </summary>
     [Fact]
     public void P2_7_ReturnButtonPutsEverythingBackWhereTheRetryPointFoundIt()
     {
         var run = Start(Keys("left", "left") + "show retryActive\n" + Keys("space") + "frames 400\nshow goalActive\n" + Keys("up", "space") + "frames 40\nshow platform\n" +
-            Keys("right") + "tap returnButton\nframes 5\nshow nimaoSet\nshow jellyRed\nshow stoneOnJelly\nshow platform\nshow stoneOnPlatform\nshow keyNumber0\nshow goalActive");
+            Keys("right") + "tap returnButton\nframes 5\nshow nimaoSet\nshow jellyRed\nshow stoneOnJelly\nshow platform\nshow stoneOnPlatform\nshow keyNumber0\nshow goalActive\n" +
+            "tap returnButton\nframes 5\nshow jellyRed#3\nshow jellyRed#4");
 
         Assert.StartsWith("[show] retryActive: active", run.Shown("retryActive")[0]);
         Assert.StartsWith("[show] goalActive: active", run.Shown("goalActive")[0]);
@@ -29,6 +30,8 @@ public class CheckpointMenuGiftTests
         Assert.Contains("texture keyDigit0 inset (x:-22.00", run.Shown("keyNumber0")[0]);
         Assert.StartsWith("[show] goalActive: inactive", run.Shown("goalActive")[1]);
         Assert.Equal(1, run.Int("diamondCount"));
+        Assert.StartsWith("[show] jellyRed#3: active", run.Shown("jellyRed#3")[0]);
+        Assert.Equal("[show] jellyRed#4: none", run.Shown("jellyRed#4")[0]);
     }
 
     /// <summary>The menu's retry goes back to the checkpoint taken at the start: the hero and the elevator he rode.</summary>

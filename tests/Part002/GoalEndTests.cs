@@ -72,6 +72,19 @@ public class GoalEndTests
         Assert.True(run.Output.IndexOf("[scene] stage_select_scene", run.Output.IndexOf("[scene] scene_end")) > 0);
     }
 
+    /// <summary>The last goal opened, each return to the checkpoint brings its burst colour jelly back once.</summary>
+    [Fact]
+    public void EachReturnBringsTheLastGoalsColourJellyBackOnce()
+    {
+        var run = Start(Keys("left", "left", "space") + "frames 400\nshow colorJelly\n" +
+            "tap returnButton\nframes 5\ntap returnButton\nframes 5\nshow colorJelly#1\nshow colorJelly#2\nshow grayJelly", prefs: LastStage);
+
+        Assert.Equal("[show] colorJelly: none", run.Shown("colorJelly")[0]);
+        run.At("colorJelly#1", -1.6f, 0.4f, 1.6f);
+        Assert.Equal("[show] colorJelly#2: none", run.Shown("colorJelly#2")[0]);
+        Assert.StartsWith("[show] grayJelly: active", run.Shown("grayJelly")[0]);
+    }
+
     [Fact]
     public void EveryDiamondPicksTheBestEndingAndTheMenuButtonReturns()
     {
