@@ -92,18 +92,20 @@ public static class Program
         }
         var start = ScreenPoint(g);
         var ui = g.GetComponents<MonoBehaviour>().Any(b => b is IEventSystemHandler) || g.GetComponent<Button>();
-        var data = new PointerEventData();
+        var data = new PointerEventData { position = start };
         EventSystem.PointerOnUI = ui;
         Input.Pointer(start, TouchPhase.Began);
         foreach (var h in g.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
         Engine.Step();
         for (int i = 1; i < frames; i++)
         {
-            Input.Pointer(start + new Vector2(dx, dy) * ((float)i / Math.Max(1, frames - 1)), TouchPhase.Moved);
+            data.position = start + new Vector2(dx, dy) * ((float)i / Math.Max(1, frames - 1));
+            Input.Pointer(data.position, TouchPhase.Moved);
             foreach (var h in g.GetComponents<IDragHandler>()) h.OnDrag(data);
             Engine.Step();
         }
-        Input.Pointer(start + new Vector2(dx, dy), TouchPhase.Ended);
+        data.position = start + new Vector2(dx, dy);
+        Input.Pointer(data.position, TouchPhase.Ended);
         foreach (var h in g.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
         var button = g.GetComponent<Button>();
         if (button && button.enabled && button.interactable) button.onClick.Invoke();

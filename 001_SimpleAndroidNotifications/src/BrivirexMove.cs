@@ -555,10 +555,11 @@ public class BrivirexMove : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Zeroing both counters stops a half-made step or turn from carrying over after the restore.
+	/// Parking the step counter (-1) and zeroing the turn stops a half-made step or turn from
+	/// carrying over after the restore, and runs no landing action on what lies below.
 	/// </summary>
 	public void returnSavePoint(Hashtable savePoint){
-		moveCount = 0;
+		moveCount = -1;
 		ronateCount = 0;
 		myTransform.position = (Vector3)savePoint["position"];
 		nimaoSetObj.transform.eulerAngles = new Vector3(0, (int)savePoint["angle"],0);

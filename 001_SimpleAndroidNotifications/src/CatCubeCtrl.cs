@@ -75,9 +75,9 @@ public class CatCubeCtrl : MonoBehaviour
 		float rX = Random.Range(-1.0f,1.0f);
 		float rZ = Random.Range(-1.0f,1.0f);
 		
-		// Random horizontal direction at the pet's height; getUnitDir normalises it before the
+		// Random horizontal direction; getUnitDir normalises it before the
 		// first one-square move.
-		Vector3 willTargetDir = new Vector3(rX,catPY,rZ);
+		Vector3 willTargetDir = new Vector3(rX,0,rZ);
 		moveTo (getUnitDir (willTargetDir), 1.0f);
 	}
 	
@@ -186,7 +186,7 @@ public class CatCubeCtrl : MonoBehaviour
 				float rX = Random.Range(-1.0f,1.0f);
 				float rZ = Random.Range(-1.0f,1.0f);
 				
-				Vector3 willTargetDir = new Vector3(rX,catPY,rZ);
+				Vector3 willTargetDir = new Vector3(rX,0,rZ);
 				
 				Vector3 unitDir = getUnitDir (willTargetDir);
 				

@@ -179,10 +179,15 @@ public class Elevator : BaseObject {
 	}
 
 	/// <summary>
-	/// Returns the elevator to the start of the path it will ride next.
+	/// Returns the elevator to the start of the path it will ride next; a ride under way ends and
+	/// lets its rider go, and the next push starts a new segment.
 	/// </summary>
 	public override void returnSavePoint(Hashtable savePoint) {
+		if (isActioning) {
+			brivirexCon.doBeingCatchedEnd(false);
+		}
 		isActioning = false;
+		moveCount = totalMoveCount = 0;
         pathCount = (int)savePoint["pathCount"];
 		List<Vector3> path = pathList[pathCount];
 		transform.position = path[0];

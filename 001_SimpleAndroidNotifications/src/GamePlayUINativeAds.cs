@@ -34,6 +34,7 @@ public class GamePlayUINativeAds : MonoBehaviour
 				
 			// The ad image itself is the click target.
 			adObject.setClickListener(this.GUIAdImage.gameObject);
+			this.currentNativeAdDataForGameObject = adObject;
 		});
 					
 		IMobileSdkAdsUnityPlugin.getNativeAdData(sid, adInfoGettedAction, false);

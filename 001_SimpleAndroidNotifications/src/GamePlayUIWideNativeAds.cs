@@ -61,6 +61,7 @@ public class GamePlayUIWideNativeAds : MonoBehaviour
 			AdImage2.texture = adObject.AdImage;
 			// Clicks land on clickPanel rather than on the image.
 			adObject.setClickListener(this.clickPanel);
+			this.currentNativeAdDataForGameObject = adObject;
 
             // The callback only sets a flag; the fade itself runs in Update.
             willShowCanvas = true;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 public class GrayScreenCtrl : MonoBehaviour {
 
     private Image screenImg;
+    private Texture2D screenShot;
 
     [HideInInspector]
     public System.Action finishAction;
@@ -23,7 +24,7 @@ public class GrayScreenCtrl : MonoBehaviour {
         
         // Fixed 1920x1080 capture regardless of screen size; the sprite rect below uses the same
         // size.
-        Texture2D screenShot = new Texture2D(1920, 1080, TextureFormat.RGB24, false);
+        screenShot = new Texture2D(1920, 1080, TextureFormat.RGB24, false);
         RenderTexture rt = new RenderTexture(screenShot.width, screenShot.height, 24);
         Camera mainCamera = Camera.main;
 
@@ -37,6 +38,8 @@ public class GrayScreenCtrl : MonoBehaviour {
         RenderTexture.active = rt;
         screenShot.ReadPixels(new Rect(0, 0, screenShot.width, screenShot.height), 0, 0);
         screenShot.Apply();
+        RenderTexture.active = null;
+        Destroy(rt);
 
         Sprite sp = Sprite.Create(screenShot,
                     new Rect(0.0f, 0.0f, screenShot.width, screenShot.height),
@@ -74,5 +77,11 @@ public class GrayScreenCtrl : MonoBehaviour {
     private void finishDismissGrayScreen()
     {
         Destroy(this.gameObject);
+    }
+
+    // The captured screen lives as long as the gray screen that shows it.
+    void OnDestroy()
+    {
+        Destroy(screenShot);
     }
 }

@@ -40,7 +40,7 @@ public class ItemBoard : MonoBehaviour {
 		{
 			if(nowPercent<targetPercent)
 			{
-				nowPercent += 10f;
+				nowPercent += 0.1f;
 				// Clamps so the fill never passes the target.
 				if(nowPercent > targetPercent)
 				{

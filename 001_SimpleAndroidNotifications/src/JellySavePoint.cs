@@ -64,8 +64,8 @@ public class JellySavePoint : MonoBehaviour {
     foreach( Hashtable jellySavePoint in jellySavePointList){
       // load jelly prefab
       string prefab_path = string.Format("prefab/jelly/{0}" , jellySavePoint["name"]);
-      // The stored position is world space, but SetParent with false keeps it as a local offset,
-      // so it only matches when this object sits at the origin.
+      // The stored position is the jelly's local one, and SetParent with false keeps it as a
+      // local offset.
       Vector3 position = (Vector3)jellySavePoint["position"];
       GameObject jelly_obj = Instantiate( Resources.Load(prefab_path) , position, Quaternion.identity)
         as GameObject;

@@ -81,7 +81,7 @@ public class LastGoalBox : GoalBox {
 
     int count = 0;
     List<Hashtable> jellySavePointList = (List<Hashtable>)savePoint["jellySavePointList"];
-    foreach(Transform jellyObj in jellyList){
+    foreach(Transform jellyObj in jellyList.ToArray()){
       Hashtable jellySavePoint = 
         jellySavePointList[count];
       count++;
@@ -91,8 +91,10 @@ public class LastGoalBox : GoalBox {
         GameObject colorJelly = 
           Instantiate( Resources.Load("prefab/jelly/colorJelly") , 
               (Vector3)jellySavePoint["position"] , Quaternion.identity) as GameObject;
-        colorJelly.transform.SetParent(transform , false);
+        colorJelly.transform.SetParent(transform , true);
         colorJelly.name = "colorJelly";
+        // The rebuilt jelly takes the lost one's place, so a second restore does not build it again.
+        jellyList[count - 1] = colorJelly.transform;
       }else{
         jellyObj.gameObject.SetActive((bool)jellySavePoint["active"]);
       }

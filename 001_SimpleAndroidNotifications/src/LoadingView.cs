@@ -79,6 +79,7 @@ public class LoadingView : MonoBehaviour
 				GUIAdSponcered.text = ad.AdSponserd;
 				GUIAdImage.texture = ad.AdImage;
 				ad.setClickListener(adsFrameImg);
+				currentNativeAdDataForGameObject = ad;
 				adsMaskImg.SetActive (true);
 				adsFrameImg.SetActive (true);
 

@@ -30,7 +30,7 @@ public class LocalNotification : MonoBehaviour
             DateTime _staminaTime = DateTime.FromBinary(Convert.ToInt64(_passT));//最後にアプリを閉じた時間をくみだす                   
             
             TimeSpan ts = _staminaTime.AddMinutes(GlobalData.staminaIntervalMin * (_maxS - _s)).Subtract(_d);
-            double sec = ts.Hours * 60 * 60 + ts.Minutes * 60 + ts.Seconds;
+            double sec = ts.Days * 24 * 60 * 60 + ts.Hours * 60 * 60 + ts.Minutes * 60 + ts.Seconds;
             addLocalNotification(LTLocalization.GetText("LocalNotificationTitle"), LTLocalization.GetText("LocalNotificationMsg"), sec);    
         }
     }

@@ -12,7 +12,7 @@ public class LocalizationTexture : MonoBehaviour {
 		// Any language other than Japanese or Chinese falls back to defaultTexture.
 		if (Application.systemLanguage == SystemLanguage.Japanese) {
 			image.sprite = jpTexture;
-		} else if (Application.systemLanguage == SystemLanguage.Chinese) {
+		} else if (Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified || Application.systemLanguage == SystemLanguage.ChineseTraditional) {
 			image.sprite = cnTexture;
 		} else {
 			image.sprite = defaultTexture;

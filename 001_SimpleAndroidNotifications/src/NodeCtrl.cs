@@ -101,6 +101,7 @@ public class NodeCtrl : MonoBehaviour {
                 staminaLabel.gameObject.SetActive(true);
                 lockImage.gameObject.SetActive(false);
                 iconImage.gameObject.SetActive(true);
+                unlock = true;
             }
         }
 	}
@@ -147,6 +148,11 @@ public class NodeCtrl : MonoBehaviour {
             if( a <= 0f )
             {
                 lockCg.alpha = 0f;
+                iconCg.alpha = 1f;
+                if( staminaCg )
+                {
+                    staminaCg.alpha = 1f;
+                }
                 canUnlock = false;
                 unlock = true;
                 lockImage.gameObject.SetActive(false);

@@ -29,12 +29,12 @@ public class RockerButton : MonoBehaviour,IPointerDownHandler,IDragHandler,IPoin
 		// Remembers the resting centre so release can snap the knob back; the knob jumps to the
 		// touch point.
 		startPosition = rockerRoll.transform.position;
-		rockerRoll.transform.position = Input.mousePosition;
+		rockerRoll.transform.position = (Vector3)eventData.position;
 	}
 
 	public void OnDrag (PointerEventData eventData)
 	{
-		Vector3 dir = Input.mousePosition - startPosition;
+		Vector3 dir = (Vector3)eventData.position - startPosition;
 		// Keeps the knob within half the background width of the centre, e.g. width 200 allows 100
 		// pixels.
 		if (dir.magnitude > rockerBGRect.rect.width / 2) {
@@ -42,12 +42,12 @@ public class RockerButton : MonoBehaviour,IPointerDownHandler,IDragHandler,IPoin
 			dir = dir * rockerBGRect.rect.width/2;
 			rockerRoll.transform.position = dir + startPosition;
 		} else {
-			rockerRoll.transform.position = Input.mousePosition;
+			rockerRoll.transform.position = (Vector3)eventData.position;
 		}
 
 		resetController ();
 		// Uses the raw pointer offset, not the clamped knob position.
-		dir = Input.mousePosition - startPosition;
+		dir = (Vector3)eventData.position - startPosition;
 		// Drags within 30 pixels of the centre give no direction.
 		if (dir.magnitude > 30) {
 			// Rotates 45 degrees, so each quadrant is a sector centred on an axis: straight up

@@ -147,8 +147,7 @@ public class SaveLoad
 	}
 
 	/// <summary>
-	/// Builds a 16-byte hex ID. Each byte uses "X" without padding, so values below 16 give one
-	/// digit and the length varies from 16 to 32 characters.
+	/// Builds a 16-byte hex ID, two digits a byte, 32 characters in all.
 	/// </summary>
 	public string GetUniqueID ()
 	{
@@ -157,7 +156,7 @@ public class SaveLoad
 		for (int i = 0; i < 16; i++) {
 			// The int Range upper bound is exclusive, so bytes fall in 0 to 254.
 			bytes [i] = (byte)UnityEngine.Random.Range (0, 255);
-			code += bytes [i].ToString ("X");
+			code += bytes [i].ToString ("X2");
 		}
 		return code;
 	}
@@ -567,8 +566,8 @@ public class SaveLoad
 }
 
 /// <summary>
-/// A cut-down copy of SaveLoad under its own "testDATA" key. Its migration still calls DeleteAll,
-/// which also clears the real save.
+/// A cut-down copy of SaveLoad under its own "testDATA" key. Its migration removes only its own old
+/// key, so the real save stays.
 /// </summary>
 public class SaveLoadTest
 {
@@ -615,7 +614,7 @@ public class SaveLoadTest
 			saveData ["data"] ["FirstGame"].AsBool = (PlayerPrefs.GetInt ("isNotFirstGame") == 0);
 			saveData ["data"] ["lastPlayedStageTest"].AsInt = PlayerPrefs.GetInt ("lastPlayedStageTest");
 
-			PlayerPrefs.DeleteAll ();
+			PlayerPrefs.DeleteKey ("lastPlayedStageTest");
 		} else {
 			saveData = new JSONClass ();
 			saveData ["version"] = "1.0";

@@ -129,6 +129,6 @@ public class ScoreBoard : MonoBehaviour
 	public void returnSavePoint(Hashtable savePoint){
 		starCount = (int)savePoint ["starCount"];
 		
-		starBoardCon.setCount (starCount * 100 / starNum);
+		starBoardCon.setCount (starNum > 0 ? starCount * 100 / starNum : 0);
 	}
 }

@@ -67,14 +67,19 @@ public class ScrollController : MonoBehaviour {
                     
                     string catModel = (string)nodeJson["catModel"];
                     PlayerPrefs.SetString( GlobalData.willGetCatNameKey, catModel );
+                    
+                    if( lastUnlockMax < unlockMax )
+                    {
+                        PlayerPrefs.SetInt( lastKey, unlockMax );
+                    }
                 }
             }
             
         }    
         if(worldIndex < 0)
         {
-            // The shown mark is raised only for the main list, so each newly unlocked main stage
-            // animates once.
+            // The shown mark is raised here for the main list, as above for a bonus world, so each
+            // newly unlocked stage animates once.
             if( lastUnlockMax < unlockMax )
             {
                 PlayerPrefs.SetInt( lastKey, unlockMax );

@@ -75,6 +75,7 @@ public class SpecialPanelView : MonoBehaviour {
 		btnBallImg.SetActive(true);
 		buyLabel.SetActive(false);
 		errLabel.SetActive(false);
+		willGotoStore = false;
 		speedPanelObj.SetActive(true);
 
 		Animator ani = GetComponent<Animator>();

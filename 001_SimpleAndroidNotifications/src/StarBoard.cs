@@ -84,7 +84,7 @@ public class StarBoard : MonoBehaviour {
 		nowPercent = percent;
 		targetPercent = percent;
 		star.fillAmount = percent/100f;
-		starText.text = percent + "%";
+		starText.text = Mathf.Min(percent, 100) + "%";
 	}
 	
 	public void updateCount (int percent){

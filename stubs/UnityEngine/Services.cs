@@ -133,7 +133,7 @@ namespace UnityEngine
     }
 
     public enum RuntimePlatform { OSXEditor, IPhonePlayer, Android, LinuxPlayer }
-    public enum SystemLanguage { Chinese, English, Japanese }
+    public enum SystemLanguage { Chinese, ChineseSimplified, ChineseTraditional, English, Japanese }
 
     public static class Application
     {

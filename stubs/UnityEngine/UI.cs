@@ -102,7 +102,7 @@ namespace UnityEngine.EventSystems
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 
-    public class PointerEventData { }
+    public class PointerEventData { public Vector2 position { get; set; } }
 
     public class EventSystem : Behaviour
     {

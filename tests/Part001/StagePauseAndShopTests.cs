@@ -25,6 +25,18 @@ public class StagePauseAndShopTests
         Assert.False(run.Has("testSceneA_done"));
     }
 
+    /// <summary>A retry while the take-fly board rides lets the hero go; stepped on again, the board rides its path from the start.</summary>
+    [Fact]
+    public void ARetryMidRideLetsTheHeroGo_AndTheBoardThenRidesFromItsStart()
+    {
+        string toBoard = Step("rightButton") + Step("rightButton") + Step("upButton") + Step("upButton") + Step("upButton") + Step("upButton");
+        var run = HostRun.Start("001", ToStage + toBoard + "tap menuButton\nframes 30\ntap menuRetryButton\nframes 30\n" +
+            toBoard + "show takeFly\nframes 200\nshow takeFly\nshow nimaoSet", Played(0, 10));
+        Assert.Contains("position (2.40, 0.00, -0.86)", run.Shown("takeFly")[0]);
+        Assert.Contains("position (2.40, 0.00, -2.40)", run.Shown("takeFly")[1]);
+        Assert.Contains("position (2.40, 0.80, -2.40)", run.Shown("nimaoSet")[0]);
+    }
+
     [Fact]
     public void P1_10_AnItemIsBoughtForItsBallsWornAndTakenOff_TooDearIsNotBought()
     {

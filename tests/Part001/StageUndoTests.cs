@@ -32,6 +32,21 @@ public class StageUndoTests
         Assert.False(Saved(run)["FirstUseTama"].AsBool);
     }
 
+    /// <summary>
+    /// The butter jelly pushed to (2,-3), the take-fly board ridden to (3,-3) and the jelly pushed
+    /// on from it: undoing that push puts the hero back on the board, which stays where it stopped.
+    /// </summary>
+    [Fact]
+    public void AnUndoOntoTheStoppedBoardDoesNotStartIt()
+    {
+        var run = HostRun.Start("001", ToStage + Step("upButton") + Hit + Step("upButton") + Step("leftButton") + Step("leftButton") +
+            Step("upButton") + Step("upButton") + Step("rightButton") + Hit + Step("rightButton") + Hit + Step("rightButton") + Hit +
+            Step("rightButton") + Step("leftButton") + Step("leftButton") + Step("upButton") + Step("upButton") + "frames 200\n" +
+            Step("downButton") + Hit + Step("downButton") + Undo + "frames 100\nshow nimaoSet\nshow takeFly", Played(10, 10));
+        Assert.Contains("position (2.40, 0.80, -2.40)", run.Shown("nimaoSet")[0]);
+        Assert.Contains("position (2.40, 0.00, -2.40)", run.Shown("takeFly")[0]);
+    }
+
     [Fact]
     public void TooFewBallsUndoNothing()
     {
