@@ -179,12 +179,12 @@ public class Elevator : BaseObject {
 	}
 
 	/// <summary>
-	/// Returns the elevator to the start of the path it will ride next; a ride under way ends and
-	/// lets its rider go, and the next push starts a new segment.
+	/// Returns the elevator to the start of the path it will ride next; a ride under way ends as at
+	/// its last point (its rider let go), and the next push starts a new segment.
 	/// </summary>
 	public override void returnSavePoint(Hashtable savePoint) {
 		if (isActioning) {
-			brivirexCon.doBeingCatchedEnd(false);
+			doMoveEnd();
 		}
 		isActioning = false;
 		moveCount = totalMoveCount = 0;
