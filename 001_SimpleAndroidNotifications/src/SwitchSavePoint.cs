@@ -23,8 +23,8 @@ public class SwitchSavePoint : MonoBehaviour {
         }
         List<Hashtable> savePointList = new List<Hashtable>();
         foreach (GameObject g in switchList) {
-            BaseObject s = g.GetComponent<BaseObject>();
-            savePointList.Add(s.createSavePoint());
+            BaseObject switchObj = g.GetComponent<BaseObject>();
+            savePointList.Add(switchObj.createSavePoint());
         }
         Hashtable h = new Hashtable();
         h.Add("switchSavePointList", savePointList);
@@ -52,19 +52,19 @@ public class SwitchSavePoint : MonoBehaviour {
             g.name == "WoodBox") Destroy(g);
             else {
                 Debug.Log("g.name=" + g.name);
-                BaseObject s = g.GetComponent<BaseObject>();
+                BaseObject switchObj = g.GetComponent<BaseObject>();
                 foreach (Hashtable h in savePointList) {
                     string hName = (string) h["name"];
                     Debug.Log("hName=" + hName);
                     if (g.name == hName) {
-                        Vector3 distance = g.transform.localPosition;
-                        Vector3 ss = (Vector3) h["position"];
-                        float d = Vector3.Distance(distance, ss);
+                        Vector3 localPosition = g.transform.localPosition;
+                        Vector3 savedPosition = (Vector3) h["position"];
+                        float distance = Vector3.Distance(localPosition, savedPosition);
                         // A saved entry matches a child by name and by a local position within
                         // 0.1. Saved positions come from world transform.position, so this only
                         // lines up when the parent sits at the origin.
-                        if (d < 0.10f) {
-                            s.returnSavePoint(h);
+                        if (distance < 0.10f) {
+                            switchObj.returnSavePoint(h);
                             break;
                         }
                     }
@@ -78,9 +78,9 @@ public class SwitchSavePoint : MonoBehaviour {
             hName == "kettle" ||
             hName == "woodBoard" ||
             hName == "WoodBox") {
-                GameObject ss = Instantiate(Resources.Load("prefab/switchAndElevator/" + hName), (Vector3) h["position"], Quaternion.identity) as GameObject;
-                ss.transform.SetParent(transform);
-                ss.name = hName;
+                GameObject rebuilt = Instantiate(Resources.Load("prefab/switchAndElevator/" + hName), (Vector3) h["position"], Quaternion.identity) as GameObject;
+                rebuilt.transform.SetParent(transform);
+                rebuilt.name = hName;
             }
         }
     }
