@@ -55,8 +55,8 @@ public class VideoSurePanelCtrl : MonoBehaviour {
 		ballObj.SetActive (false);
 		popBoardObj.SetActive (true);
 		if (GetComponent<AudioSource> ()) {
-			bool flag = SaveLoad.Instance.SoundSetting;
-			if (flag)
+			bool sound = SaveLoad.Instance.SoundSetting;
+			if (sound)
 				GetComponent<AudioSource> ().Play ();
 		}
 		ballCount.text = "+" + GlobalData.adsPlusGift.ToString ();
@@ -68,11 +68,11 @@ public class VideoSurePanelCtrl : MonoBehaviour {
 		// Drains every queued action each frame; the lock only guards the dequeue, so an action
 		// may itself enqueue more and it runs in the same loop.
 		while (_mainQueue.Count > 0) {
-			System.Action tmpFunc;	
+			System.Action action;	
 			lock (_mainQueue) {
-				tmpFunc = _mainQueue.Dequeue ();
+				action = _mainQueue.Dequeue ();
 			}
-			tmpFunc ();
+			action ();
 		}
 	}
 
@@ -288,21 +288,20 @@ public class VideoSurePanelCtrl : MonoBehaviour {
 
 	void flyToBar()
 	{
-		GameObject scaleAreaObj = GameObject.Find ("SuperTopFunctionCanvas");
-		if (scaleAreaObj != null) {
-			foreach (Transform childT in scaleAreaObj.transform) {
+		GameObject topCanvas = GameObject.Find ("SuperTopFunctionCanvas");
+		if (topCanvas != null) {
+			foreach (Transform childT in topCanvas.transform) {
 				// If no BallArea child exists, no ball flies and gotBall never runs, so the panel
 				// stays open.
 				if (childT.name == "BallArea") {
 					ballObj.SetActive (false);
-					GameObject ballBarOBJ = childT.gameObject;
 					GameObject flyBallObj = Instantiate (Resources.Load ("prefab/dropItem/topTamaFly")) as GameObject;
 					if (flyBallObj != null) {
-						DropItemTopBall tscObj = flyBallObj.GetComponent<DropItemTopBall> ();
-						if (tscObj != null) {
-							tscObj.onFinished = gotBall;
-							tscObj.dropItemType = DropItemType.leaf;
-							flyBallObj.transform.SetParent (scaleAreaObj.transform, false);
+						DropItemTopBall flyBall = flyBallObj.GetComponent<DropItemTopBall> ();
+						if (flyBall != null) {
+							flyBall.onFinished = gotBall;
+							flyBall.dropItemType = DropItemType.leaf;
+							flyBallObj.transform.SetParent (topCanvas.transform, false);
 							// Set after parenting so the fly starts where the panel's ball was
 							// shown.
 							flyBallObj.transform.position = ballObj.transform.position;
