@@ -33,9 +33,9 @@ public class StaminaNotEnoughCtrl : MonoBehaviour {
 	/// Looked up in Awake so the controller is known before Start and before any click.
 	/// </summary>
 	void Awake () {
-		GameObject nn = GameObject.Find ("NianBoStageMainCtrl");
-		if (nn) {
-			nbsmco = nn.GetComponent<NianBoStageMainCtrl> ();
+		GameObject mainCtrlObj = GameObject.Find ("NianBoStageMainCtrl");
+		if (mainCtrlObj) {
+			nbsmco = mainCtrlObj.GetComponent<NianBoStageMainCtrl> ();
 		}
 	}
 

@@ -15,9 +15,9 @@ public class StaminaUpPanelCtrl : MonoBehaviour {
 	bool giveBall;
 
 	void Awake() {
-		GameObject nn = GameObject.Find ("NianBoStageMainCtrl");
-		if (nn) {
-			nbsmco = nn.GetComponent<NianBoStageMainCtrl> ();
+		GameObject mainCtrlObj = GameObject.Find ("NianBoStageMainCtrl");
+		if (mainCtrlObj) {
+			nbsmco = mainCtrlObj.GetComponent<NianBoStageMainCtrl> ();
 		}
 
 		leafCount.text = LTLocalization.GetText("StaminaPlusTitle") + "\n+" + GlobalData.unlockCatPlusStamina;
@@ -102,16 +102,16 @@ public class StaminaUpPanelCtrl : MonoBehaviour {
 					// to 
 					GameObject toArea = item.gameObject;
 
-					GameObject gl = Instantiate (Resources.Load ("prefab/dropItem/greenLeaf")) as GameObject;
-					if (gl) {
-						DropItemTopBall did = gl.GetComponent<DropItemTopBall> ();
-						if (did) {
-							did.onFinished = staminaUp;
-							did.dropItemType = DropItemType.stamina;
-							gl.transform.SetParent (topCanvas.transform, false);
+					GameObject flyLeafObj = Instantiate (Resources.Load ("prefab/dropItem/greenLeaf")) as GameObject;
+					if (flyLeafObj) {
+						DropItemTopBall flyLeaf = flyLeafObj.GetComponent<DropItemTopBall> ();
+						if (flyLeaf) {
+							flyLeaf.onFinished = staminaUp;
+							flyLeaf.dropItemType = DropItemType.stamina;
+							flyLeafObj.transform.SetParent (topCanvas.transform, false);
 							// Position is set after reparenting so the world position of the
 							// hidden leaf is kept.
-							gl.transform.position = leafObj.transform.position;
+							flyLeafObj.transform.position = leafObj.transform.position;
 						}
 					}
 					break;
