@@ -9,28 +9,28 @@ public class TitleBoard : MonoBehaviour {
 	void Awake () {
 		fadeMe = false;
 
-		string catName = PlayerPrefs.GetString(GlobalData.currentSceneTitleKey, string.Empty); 
+		string sceneTitle = PlayerPrefs.GetString(GlobalData.currentSceneTitleKey, string.Empty); 
 
 		Text text = GetComponent<Text>();
-		text.text = catName;
+		text.text = sceneTitle;
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		if(fadeMe){
-			float own = gameObject.GetComponent<CanvasGroup>().alpha;
+			float alpha = gameObject.GetComponent<CanvasGroup>().alpha;
 			
 			// Alpha falls 0.1 per frame, so the fade takes about ten frames while width grows by
 			// one unit each frame.
-			if(own > 0){
-				own -= 0.1f;
+			if(alpha > 0){
+				alpha -= 0.1f;
 				
-				gameObject.GetComponent<CanvasGroup>().alpha = own;
+				gameObject.GetComponent<CanvasGroup>().alpha = alpha;
 				
-				float doubleX = transform.localScale.x;
-				doubleX ++;
+				float widthScale = transform.localScale.x;
+				widthScale ++;
 				
-				transform.localScale = new Vector3(doubleX,transform.localScale.y,transform.localScale.z);
+				transform.localScale = new Vector3(widthScale,transform.localScale.y,transform.localScale.z);
 			}else{
 				fadeMe = false;
 				
