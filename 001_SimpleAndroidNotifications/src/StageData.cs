@@ -42,19 +42,19 @@ public class StageData
 
 	public int TotalLeafNumber { 
 		get {
-			int[] temp = GlobalData.leafInStage [StageIdx];
-			return temp.Length;
+			int[] leafIdxs = GlobalData.leafInStage [StageIdx];
+			return leafIdxs.Length;
 		}
 	}
 
 	public int EarnedLeafNumber { 
 		get {
-			int[] temp = GlobalData.leafInStage [StageIdx];
+			int[] leafIdxs = GlobalData.leafInStage [StageIdx];
 			bool[] unlocked = SaveLoad.Instance.LeafUnlocked;
 
 			int earnedTotal = 0;
-			foreach (int _idx in temp) {
-				if (unlocked [_idx]) {
+			foreach (int leafIdx in leafIdxs) {
+				if (unlocked [leafIdx]) {
 					earnedTotal++;
 				}
 			}
