@@ -66,7 +66,7 @@ public class SettingView : MonoBehaviour {
 	
     public void onClickMusicButton()
     {
-        SaveLoad.Instance.MusicSetting = ! SaveLoad.Instance.MusicSetting;;
+        SaveLoad.Instance.MusicSetting = ! SaveLoad.Instance.MusicSetting;
         SaveLoad.Instance.save();
         setButtonTexture();
 		// The music player is told to reapply the new setting straight away; the sound toggle
