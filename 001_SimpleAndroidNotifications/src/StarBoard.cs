@@ -56,11 +56,11 @@ public class StarBoard : MonoBehaviour {
 			}else{
 				nowCount--;
 				
-				GameObject tempTween = Instantiate(Resources.Load (string.Format("prefab/dropItem/starIcon"))) as GameObject;
-				tempTween.transform.SetParent( rootCon.gameUICon.transform,false);
-				tempTween.transform.position = transform.position;
+				GameObject starIcon = Instantiate(Resources.Load ("prefab/dropItem/starIcon")) as GameObject;
+				starIcon.transform.SetParent( rootCon.gameUICon.transform,false);
+				starIcon.transform.position = transform.position;
 				
-				Star starCon = tempTween.GetComponent<Star>();
+				Star starCon = starIcon.GetComponent<Star>();
 				
 				starCon.to = to;
 				
