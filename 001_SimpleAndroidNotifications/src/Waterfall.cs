@@ -3,11 +3,11 @@ using UnityEngine;
 public class Waterfall : MonoBehaviour {
 
 	private int count;
-	Material[] maters;
+	Material[] materials;
 
 	// Use this for initialization
 	void Start () {
-		maters = GetComponent<Renderer> ().materials;
+		materials = GetComponent<Renderer> ().materials;
 	}
 	
 	// Update is called once per frame
@@ -15,7 +15,7 @@ public class Waterfall : MonoBehaviour {
 		// Integer division holds each of the four offsets for four frames, e.g. count 0-3 gives 0,
 		// 4-7 gives 0.25.
 		count = (count+1)%16;
-		maters [0].mainTextureOffset = new Vector2 (count / 4 * 0.25f, 0);
+		materials [0].mainTextureOffset = new Vector2 (count / 4 * 0.25f, 0);
 
 	}
 }
