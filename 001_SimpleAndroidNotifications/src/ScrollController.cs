@@ -55,8 +55,8 @@ public class ScrollController : MonoBehaviour {
             if( t != null )
             {
 				JSONNode json = JSON.Parse(t.text);
-                int litCount = json.Count;
-                if( worldIndex < litCount )
+                int worldCount = json.Count;
+                if( worldIndex < worldCount )
                 {
                     JSONNode nodeJson = json[worldIndex];
                     JSONNode subJson = nodeJson["world"].AsArray;
@@ -105,7 +105,7 @@ public class ScrollController : MonoBehaviour {
         int jsonCount = json.Count;
         for( int i=0; i<jsonCount; i++)
         {
-            RectTransform nodeObj = (RectTransform) Instantiate(nodePrefab);
+            RectTransform nodeObj = Instantiate(nodePrefab);
             nodeObj.SetParent(transform, false);
             
             NodeCtrl nc = nodeObj.gameObject.GetComponent<NodeCtrl>();
@@ -332,7 +332,7 @@ public class ScrollController : MonoBehaviour {
             if( t != null )
             {
 				JSONNode json = JSON.Parse(t.text);
-                int litCount = json.Count;
+                int worldCount = json.Count;
                 
                 //Bug Fix. If player not update his storage, we need to save these status first.
                     //Because we add new lands, old player storage do not exist these data, and we will show new lands at ones.
@@ -347,11 +347,11 @@ public class ScrollController : MonoBehaviour {
                     {
                         JSONNode testJson = json[i];
                         string catModel = (string)testJson["catModel"];
-                        string key3 = GlobalData.foundCatStageKey+"_"+newKey+catModel;
+                        string foundKey = GlobalData.foundCatStageKey+"_"+newKey+catModel;
                         int sland = testJson["startLand"].AsInt;
                         if( sland < unlockMax )
                         {
-                            PlayerPrefs.SetInt( key3, 1 );
+                            PlayerPrefs.SetInt( foundKey, 1 );
                             PlayerPrefs.SetInt( GlobalData.foundCatStageKey, sland );
                         }
                     }
@@ -361,18 +361,16 @@ public class ScrollController : MonoBehaviour {
                 }
                 
                 //把新旗標重新趴過
-                for(var a=0; a < litCount; a++)
+                for(var a=0; a < worldCount; a++)
                 {
-                    JSONNode regelList = json[a];
-                    string catName = (string)regelList["name"];
-                    string catModel = (string)regelList["catModel"];
-                    string key3 = GlobalData.foundCatStageKey+"_"+newKey+catModel;
-                    string icon = (string)regelList["icon"];
-                    int startLand = regelList["startLand"].AsInt;
+                    JSONNode worldNode = json[a];
+                    string catModel = (string)worldNode["catModel"];
+                    string foundKey = GlobalData.foundCatStageKey+"_"+newKey+catModel;
+                    int startLand = worldNode["startLand"].AsInt;
 
                     if( startLand <= unlockMax )
                     {
-                        int foundStage = PlayerPrefs.GetInt( key3 );
+                        int foundStage = PlayerPrefs.GetInt( foundKey );
                         
                         // The first bonus world is marked found silently, never announced.
                         if( a == 0 )
@@ -380,7 +378,7 @@ public class ScrollController : MonoBehaviour {
                             //這是第一個Special
                             if( foundStage < 1 )
                             {
-                                PlayerPrefs.SetInt( key3, 1 );
+                                PlayerPrefs.SetInt( foundKey, 1 );
                                 PlayerPrefs.SetInt( GlobalData.foundCatStageKey, startLand );
                             }
                         }
@@ -389,9 +387,9 @@ public class ScrollController : MonoBehaviour {
                             //if already pop up found message, don't pop up again.
                             //we got new one.
                             needPop ++;
-                            nodeJson = regelList;
+                            nodeJson = worldNode;
                             
-                            PlayerPrefs.SetInt( key3, 1 );
+                            PlayerPrefs.SetInt( foundKey, 1 );
                             PlayerPrefs.SetInt( GlobalData.foundCatStageKey, startLand );
                             
                             // Stops at the first new world; the rest are picked up by the re-call

@@ -25,16 +25,16 @@ public class SpContentRootCtrl : MonoBehaviour {
     	if( t != null )
     	{
 			JSONNode json = JSON.Parse(t.text);
-            int litCount = json.Count;
+            int worldCount = json.Count;
             
-			for(var i=0; i < litCount; i++)
+			for(var i=0; i < worldCount; i++)
 			{
-                JSONNode regelList = json[i];
+                JSONNode worldNode = json[i];
                 
-                string catName = (string)regelList["name"];
-                string icon = (string)regelList["icon"];
+                string catName = (string)worldNode["name"];
+                string icon = (string)worldNode["icon"];
                 
-                string jumpKey = (string)regelList["catModel"]+"jump"; //true means already jump
+                string jumpKey = (string)worldNode["catModel"]+"jump"; //true means already jump
                 int jumped = PlayerPrefs.GetInt(jumpKey );
                 // Entries flagged as jumped are skipped but do not end the list.
                 if( jumped > 0 )
@@ -42,7 +42,7 @@ public class SpContentRootCtrl : MonoBehaviour {
                     continue;
                 }
                 
-                int startLand = regelList["startLand"].AsInt;
+                int startLand = worldNode["startLand"].AsInt;
                 int currentLv = PlayerPrefs.GetInt( GlobalData.foundCatStageKey );
                 // Entries are expected in rising startLand order; the first one not yet reached
                 // ends the list.
@@ -51,7 +51,7 @@ public class SpContentRootCtrl : MonoBehaviour {
                     break;
                 }
                 
-                RectTransform nodeObj = (RectTransform) Instantiate(nodePrefab);
+                RectTransform nodeObj = Instantiate(nodePrefab);
                 nodeObj.SetParent(transform, false);
                 
                 SPNodeCtrl nc = nodeObj.gameObject.GetComponent<SPNodeCtrl>();
@@ -62,7 +62,7 @@ public class SpContentRootCtrl : MonoBehaviour {
                     
                     nc.nameLabel.text = catName;
                     
-                    JSONNode subJson = regelList["world"].AsArray;
+                    JSONNode subJson = worldNode["world"].AsArray;
                     
                     string key = GlobalData.stageUnlockKeyF+i.ToString();
                     int unlockMax = PlayerPrefs.GetInt(key);
@@ -96,9 +96,9 @@ public class SpContentRootCtrl : MonoBehaviour {
                 	    nc.iconImage.sprite = iconSprite;
                     }
 
-				    float R = (float)json[i]["BgR"].AsFloat/255f; 
-				    float G = (float)json[i]["BgG"].AsFloat/255f; 
-				    float B = (float)json[i]["BgB"].AsFloat/255f; 
+				    float R = json[i]["BgR"].AsFloat/255f; 
+				    float G = json[i]["BgG"].AsFloat/255f; 
+				    float B = json[i]["BgB"].AsFloat/255f; 
 				    
                     //if it is pure black, image will not appear
 				    if( R < 0.01f && G < 0.01f && B < 0.01f)
