@@ -163,11 +163,11 @@ public class SaveLoad
 
 	private void load ()
 	{
-		string encryptedText = PlayerPrefs.GetString (saveKey);
+		string compressedText = PlayerPrefs.GetString (saveKey);
 
 		// The stored string is compressed JSON in Base64, not plain JSON; it must be read back
 		// with the matching compressed loader.
-		saveData = JSONNode.LoadFromCompressedBase64 (encryptedText).AsObject;
+		saveData = JSONNode.LoadFromCompressedBase64 (compressedText).AsObject;
 
 		// Arrays are sized from the current GlobalData limits, not from the saved lengths. Entries
 		// missing from an older, shorter save read as 0 or false, and extra saved entries are
@@ -600,9 +600,9 @@ public class SaveLoadTest
 
 	private void load ()
 	{
-		string encryptedText = PlayerPrefs.GetString (saveKey);
+		string compressedText = PlayerPrefs.GetString (saveKey);
 
-		saveData = JSONNode.LoadFromCompressedBase64 (encryptedText).AsObject;
+		saveData = JSONNode.LoadFromCompressedBase64 (compressedText).AsObject;
 	}
 
 	public void newSaveData ()
