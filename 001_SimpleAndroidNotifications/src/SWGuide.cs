@@ -86,9 +86,9 @@ public class SWGuide : MonoBehaviour {
     void showGuide() {
         GameObject mainUI = GameObject.Find("mainUI");
         if (mainUI) {
-            MainGameUI m = mainUI.GetComponent<MainGameUI>();
-            if (m) {
-                m.popGuideBoard(currentGuideKey, new Action(addFArrow));
+            MainGameUI gameUI = mainUI.GetComponent<MainGameUI>();
+            if (gameUI) {
+                gameUI.popGuideBoard(currentGuideKey, new Action(addFArrow));
             }
         }
     }
@@ -96,7 +96,7 @@ public class SWGuide : MonoBehaviour {
     private void addFArrow() {
         //创建物体
         GameObject fArrowObj = (GameObject) Resources.Load("prefab/ucModels/guideArrow", typeof(GameObject));
-        GameObject frArrow = (GameObject) GameObject.Instantiate(fArrowObj, Vector3.zero, Quaternion.identity);
+        GameObject frArrow = GameObject.Instantiate(fArrowObj, Vector3.zero, Quaternion.identity);
         //设置父节点
         frArrow.name = fArrowObj.name;
         frArrow.transform.parent = gameObject.transform;
