@@ -23,9 +23,9 @@ public class UCCloud : BaseObject {
 		if (!fTouch) {
 			fTouch = true;
 			checkCat = true;
-			Animator destrAnimCon = gameObject.GetComponent<Animator>();
-			if ( destrAnimCon ) {
-				destrAnimCon.Play("onPush");
+			Animator animator = gameObject.GetComponent<Animator>();
+			if ( animator ) {
+				animator.Play("onPush");
 			}
 		}
 	}
@@ -36,9 +36,9 @@ public class UCCloud : BaseObject {
 	}
 	
 	void playOnShow() {
-		Animator destrAnimCon = gameObject.GetComponent<Animator>();
-		if ( destrAnimCon ) {
-			destrAnimCon.Play("onShow");
+		Animator animator = gameObject.GetComponent<Animator>();
+		if ( animator ) {
+			animator.Play("onShow");
 		}
 	}
 
