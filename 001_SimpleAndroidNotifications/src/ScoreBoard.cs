@@ -29,8 +29,8 @@ public class ScoreBoard : MonoBehaviour
 		leafCount = 0;
 		
 		// Only a negative value for the current world key keeps the leaf board shown.
-		int levelKey = PlayerPrefs.GetInt(GlobalData.currentWorldKey);
-		if(levelKey < 0){
+		int worldIndex = PlayerPrefs.GetInt(GlobalData.currentWorldKey);
+		if(worldIndex < 0){
 		}else{
 			leafBoardCon.gameObject.SetActive(false);
 		}
