@@ -64,7 +64,7 @@ public class Jelly : BaseObject
         if(gameObject.name != "WoodJelly" && gameObject.name != "cylinderButterJelly")
         {
             var jumpTime = UnityEngine.Random.Range(4, 9);
-            Invoke("jumpMe", (float)jumpTime);
+            Invoke("jumpMe", jumpTime);
         }
     }
 
@@ -223,14 +223,14 @@ public class Jelly : BaseObject
                 if (cols.Length == 0)
                 {
                     bool haveFloor = false;
-                    var floorr = GameObject.Find("floors");
-                    if (floorr != null)
+                    var floors = GameObject.Find("floors");
+                    if (floors != null)
                     {
                         Vector2 nowPosition = new Vector2(
                                     position.x,
                                     position.z);
 
-                        foreach (Transform t in floorr.transform)
+                        foreach (Transform t in floors.transform)
                         {
                             Vector2 targetPosi = new Vector2(t.position.x, t.position.z);
                             var dis = Vector2.Distance(nowPosition, targetPosi);
@@ -371,10 +371,10 @@ public class Jelly : BaseObject
     /// </summary>
     private bool checkOver(Vector3 position, Vector3 direct)
     {
-        var position2 = position;
-        position2 += direct * GlobalData.SQUARE_SIZE;
+        var nextPosition = position;
+        nextPosition += direct * GlobalData.SQUARE_SIZE;
 
-        var cols = Physics.RaycastAll(position2,
+        var cols = Physics.RaycastAll(nextPosition,
             Vector3.down, 1 * GlobalData.SQUARE_SIZE);
 
         bool haveBridge = false;
@@ -389,7 +389,7 @@ public class Jelly : BaseObject
 
         if (cols.Length > 0)
         {
-            if (HitChecker.checkBox(position2, Vector3.down))
+            if (HitChecker.checkBox(nextPosition, Vector3.down))
                 return true;
             return false;
         }
@@ -575,11 +575,11 @@ public class Jelly : BaseObject
         // Every piece must sit directly under an object holding a JellyDestroyChecker, since the
         // match check scans only that parent's children.
         var parent = transform.parent.gameObject;
-        var makeList = parent.GetComponent<JellyDestroyChecker>();
+        var destroyChecker = parent.GetComponent<JellyDestroyChecker>();
         // The checker runs finishAction itself, so onFinished is passed on here and may run again
         // after it has already run in the caller.
-        if (makeList)
-            makeList.docheckJelly(onFinished);
+        if (destroyChecker)
+            destroyChecker.docheckJelly(onFinished);
 
         bool isFirstRuleStar = SaveLoad.Instance.FirstRuleStar;
 
@@ -777,9 +777,7 @@ public class Jelly : BaseObject
     /// </summary>
     public bool canCheckDestroy()
     {
-        bool value = true;
-
-        return status == JellyStatus.normal || willDropToEnd == value;
+        return status == JellyStatus.normal || willDropToEnd;
     }
 
     void OnDrawGizmos()
