@@ -24,7 +24,7 @@ public class JellyDestroyChecker : MonoBehaviour
         // reaches 10.
         count = ++count % checkRate;
 
-        bool canCheck = false;
+        bool hasUnsettledJelly = false;
         // Matching waits until every sibling is settled. One piece still moving or falling
         // postpones the whole check, and the next piece to finish triggers it again.
         foreach (Transform trans in myTransform)
@@ -34,11 +34,11 @@ public class JellyDestroyChecker : MonoBehaviour
             // fails here on the null.
             if (jelly.canCheckDestroy() == false)
             {
-                canCheck = true;
+                hasUnsettledJelly = true;
                 break;
             }
         }
-        if(canCheck == false)
+        if(hasUnsettledJelly == false)
         {
             var canDestroyJellys = check();
             foreach (var jelly in canDestroyJellys)
