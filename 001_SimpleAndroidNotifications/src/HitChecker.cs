@@ -19,9 +19,9 @@ public class HitChecker : MonoBehaviour
 	{
 		foreach (Transform child in transform) {
 			// Positions become cell indices by rounding, e.g. x = 2.4 gives 3.
-			int cubeIndexX = Mathf.RoundToInt (child.position.x/0.8f);
-			int cubeIndexY = Mathf.RoundToInt (child.position.y/0.8f);
-			int cubeIndexZ = Mathf.RoundToInt (child.position.z/0.8f);
+			int cubeIndexX = Mathf.RoundToInt (child.position.x/GlobalData.SQUARE_SIZE);
+			int cubeIndexY = Mathf.RoundToInt (child.position.y/GlobalData.SQUARE_SIZE);
+			int cubeIndexZ = Mathf.RoundToInt (child.position.z/GlobalData.SQUARE_SIZE);
 
 			maxX = Mathf.Max (maxX, cubeIndexX);
 			maxY = Mathf.Max (maxY, cubeIndexY);
@@ -41,9 +41,9 @@ public class HitChecker : MonoBehaviour
 		bridgeArray = new bool[maxX * maxY * maxZ];
 
 		foreach (Transform child in transform) {
-			int cubeIndexX = Mathf.RoundToInt (child.position.x/0.8f) - offsetX;
-			int cubeIndexY = Mathf.RoundToInt (child.position.y/0.8f) - offsetY;
-			int cubeIndexZ = Mathf.RoundToInt (child.position.z/0.8f) - offsetZ;
+			int cubeIndexX = Mathf.RoundToInt (child.position.x/GlobalData.SQUARE_SIZE) - offsetX;
+			int cubeIndexY = Mathf.RoundToInt (child.position.y/GlobalData.SQUARE_SIZE) - offsetY;
+			int cubeIndexZ = Mathf.RoundToInt (child.position.z/GlobalData.SQUARE_SIZE) - offsetZ;
 
 			// Layout is Y-major, then Z, then X: index = y*maxX*maxZ + z*maxX + x.
 			colliderArray[cubeIndexY * maxX * maxZ + cubeIndexZ * maxX + cubeIndexX] = true;
@@ -56,9 +56,9 @@ public class HitChecker : MonoBehaviour
 	public static bool checkBox (Vector3 position, Vector3 direction)
 	{
 		// direction is truncated to whole cells, so it should hold unit steps like (1,0,0).
-		int checkIndexX = Mathf.RoundToInt (position.x/0.8f) + (int)direction.x - offsetX;
-		int checkIndexY = Mathf.RoundToInt (position.y/0.8f) + (int)direction.y - offsetY;
-		int checkIndexZ = Mathf.RoundToInt (position.z/0.8f) + (int)direction.z - offsetZ;
+		int checkIndexX = Mathf.RoundToInt (position.x/GlobalData.SQUARE_SIZE) + (int)direction.x - offsetX;
+		int checkIndexY = Mathf.RoundToInt (position.y/GlobalData.SQUARE_SIZE) + (int)direction.y - offsetY;
+		int checkIndexZ = Mathf.RoundToInt (position.z/GlobalData.SQUARE_SIZE) + (int)direction.z - offsetZ;
 		// Cells outside the grid count as empty rather than throwing.
 		if (checkIndexX < maxX && 0 <= checkIndexX &&
 			checkIndexY < maxY && 0 <= checkIndexY &&
@@ -72,9 +72,9 @@ public class HitChecker : MonoBehaviour
 
 	public static bool checkBridge (Vector3 position, Vector3 direction)
 	{
-		int checkIndexX = Mathf.RoundToInt (position.x/0.8f) + (int)direction.x - offsetX;
-		int checkIndexY = Mathf.RoundToInt (position.y/0.8f) + (int)direction.y - offsetY;
-		int checkIndexZ = Mathf.RoundToInt (position.z/0.8f) + (int)direction.z - offsetZ;
+		int checkIndexX = Mathf.RoundToInt (position.x/GlobalData.SQUARE_SIZE) + (int)direction.x - offsetX;
+		int checkIndexY = Mathf.RoundToInt (position.y/GlobalData.SQUARE_SIZE) + (int)direction.y - offsetY;
+		int checkIndexZ = Mathf.RoundToInt (position.z/GlobalData.SQUARE_SIZE) + (int)direction.z - offsetZ;
 		if (checkIndexX < maxX && 0 <= checkIndexX &&
 			checkIndexY < maxY && 0 <= checkIndexY &&
 			checkIndexZ < maxZ && 0 <= checkIndexZ &&

@@ -996,9 +996,9 @@ public class MainGameRoot : MonoBehaviour {
 			foreach(Transform floor in floorRoot.transform) {
 				// Grid coordinate is world position divided by 0.8 and rounded, so 1.6 maps to
 				// cell 2 and -0.8 to cell -1.
-				x = Mathf.RoundToInt(floor.position.x/0.8f);
-				y = Mathf.RoundToInt(floor.position.y/0.8f);
-				z = Mathf.RoundToInt(floor.position.z/0.8f);
+				x = Mathf.RoundToInt(floor.position.x/GlobalData.SQUARE_SIZE);
+				y = Mathf.RoundToInt(floor.position.y/GlobalData.SQUARE_SIZE);
+				z = Mathf.RoundToInt(floor.position.z/GlobalData.SQUARE_SIZE);
 				maxX = Mathf.Max(maxX,x);
 				maxY = Mathf.Max(maxY,y);
 				maxZ = Mathf.Max(maxZ,z);
@@ -1014,9 +1014,9 @@ public class MainGameRoot : MonoBehaviour {
 			
 			dmArray = new int[maxX,maxY,maxZ];
 			foreach(Transform floor in floorRoot.transform) {
-				x = Mathf.RoundToInt(floor.position.x/0.8f);
-				y = Mathf.RoundToInt(floor.position.y/0.8f);
-				z = Mathf.RoundToInt(floor.position.z/0.8f);
+				x = Mathf.RoundToInt(floor.position.x/GlobalData.SQUARE_SIZE);
+				y = Mathf.RoundToInt(floor.position.y/GlobalData.SQUARE_SIZE);
+				z = Mathf.RoundToInt(floor.position.z/GlobalData.SQUARE_SIZE);
 				if(floor.tag == "floorBox") {
 					dmArray[x-minX,y-minY,z-minZ] = 1;
 				} else {
@@ -1030,9 +1030,9 @@ public class MainGameRoot : MonoBehaviour {
 					bool downLeft = false , downRight = false;
 					bool topUp = false;
 					
-					x = Mathf.RoundToInt(floor.position.x/0.8f);
-					y = Mathf.RoundToInt(floor.position.y/0.8f);
-					z = Mathf.RoundToInt(floor.position.z/0.8f);
+					x = Mathf.RoundToInt(floor.position.x/GlobalData.SQUARE_SIZE);
+					y = Mathf.RoundToInt(floor.position.y/GlobalData.SQUARE_SIZE);
+					z = Mathf.RoundToInt(floor.position.z/GlobalData.SQUARE_SIZE);
 
 					// Checks the cell directly above. The bound check keeps the top layer from
 					// indexing past the array, and a block with a floorBox above it gets no
