@@ -42,7 +42,7 @@ public class MainGameRoot : MonoBehaviour {
 	private bool usedRedo;
 	private bool popedPerfect;
 	private bool willPerfect;
-	private bool gaolIsActive;
+	private bool goalIsActive;
 	
 	public BaseController gameControl {
 		get;
@@ -222,7 +222,7 @@ public class MainGameRoot : MonoBehaviour {
 	private void showRedoBoard() {
 		showControl(false);
 		
-		if(!gaolIsActive) {
+		if(!goalIsActive) {
 			gameUICon.redoBoard.SetActive(true);
 		}
 	}
@@ -323,7 +323,7 @@ public class MainGameRoot : MonoBehaviour {
 		
 		int currentWorld = PlayerPrefs.GetInt(GlobalData.currentWorldKey);
 		if(currentWorld < 0) {
-			gaolIsActive = true;
+			goalIsActive = true;
 			gameUICon.redoBoard.SetActive(false);
 		}
 	}
@@ -400,8 +400,8 @@ public class MainGameRoot : MonoBehaviour {
 					PlayerPrefs.SetInt("secondTrainCompleted" , 1);
 				}
 			} else if(currentStageName.Equals("testSceneC")) {
-				int st2Com = PlayerPrefs.GetInt("thirdTrainCompleted");
-				if(st2Com < 1) {
+				int st3Com = PlayerPrefs.GetInt("thirdTrainCompleted");
+				if(st3Com < 1) {
 					PlayerPrefs.SetInt("thirdTrainCompleted" , 1);
 				}
 			}
