@@ -63,11 +63,11 @@ public class MainGameCamera : MonoBehaviour {
 						cameraStatus = CameraStatus.zoomInToNimao;
 						// oldPosition is stored in local space here but in world space in onGoal.
 						// The two modes don't overlap, since each starts only from normal.
-						stepSpeed = (nimaoZoomPosition - oldPosition) / (float)totalZoomToNimaoCount;
+						stepSpeed = (nimaoZoomPosition - oldPosition) / totalZoomToNimaoCount;
 				}
 				if (cameraStatus == CameraStatus.zoomedToNimao) {
 						cameraStatus = CameraStatus.zoomOutToNimao;
-						stepSpeed = (oldPosition - nimaoZoomPosition) / (float)totalZoomToNimaoCount;
+						stepSpeed = (oldPosition - nimaoZoomPosition) / totalZoomToNimaoCount;
 				}	
 		}
 	
@@ -179,7 +179,7 @@ public class MainGameCamera : MonoBehaviour {
 								float deltaMagnitudeDiff = prevTouchDeltaMag - touchDeltaMag;
 					
 								// Change the size or field of view based on the change in distance between the touches.
-								GameObject camera = (GameObject)this.gameObject;
+								GameObject camera = this.gameObject;
 								if (camera.GetComponent<Camera>().orthographic)
 								{
 										camera.GetComponent<Camera>().orthographicSize += deltaMagnitudeDiff * orthoZoomSpeed;

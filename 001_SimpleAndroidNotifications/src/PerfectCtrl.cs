@@ -35,7 +35,7 @@ public class PerfectCtrl : MonoBehaviour {
 			anima.Play("PopPerfect");
 		}
 		
-		GameObject inst = (UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Particles/ColorClipParticle")) as GameObject);
+		GameObject inst = Instantiate(Resources.Load("Particles/ColorClipParticle")) as GameObject;
 		if(inst!=null){
 			GameObject nimaoSet = GameObject.Find("nimaoSet");
 			inst.transform.position = nimaoSet.transform.position+Vector3.up*5;
