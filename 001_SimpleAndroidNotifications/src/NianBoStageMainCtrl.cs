@@ -147,8 +147,8 @@ public class NianBoStageMainCtrl : MonoBehaviour{
 	void checkFirstSPIcon(){
 		canShowSPIcon = false;
 		// The special-area icon tutorial waits until the third training is completed.
-		int tmpPerfectIndex = PlayerPrefs.GetInt("thirdTrainCompleted");
-		if(tmpPerfectIndex < 1){
+		int thirdTrainCompleted = PlayerPrefs.GetInt("thirdTrainCompleted");
+		if(thirdTrainCompleted < 1){
 			return;
 		}
 		if(!SaveLoad.Instance.FirstRuleCheese){
@@ -222,8 +222,8 @@ public class NianBoStageMainCtrl : MonoBehaviour{
 
 	void checkCompletedGame(){
 		if(SaveLoad.Instance.EndGame){
-			int tmpPerfectIndex = PlayerPrefs.GetInt(GlobalData.completeKey);
-			if(tmpPerfectIndex == 1){
+			int completed = PlayerPrefs.GetInt(GlobalData.completeKey);
+			if(completed == 1){
 				GameObject tmpGo = (GameObject)Instantiate(messagePanelPre);
 				tmpGo.transform.SetParent(SuperTopFunctionCanvas.transform,false);
 				MessagePanelCtrl tmpCtrl = tmpGo.GetComponent<MessagePanelCtrl>();
@@ -516,14 +516,14 @@ public class NianBoStageMainCtrl : MonoBehaviour{
 					}
 					else{
 						JSONNode tmpSPItemData = tmpTimeArray[lastUnlockStage];
-						double unlcokMinMax = tmpSPItemData["time"].AsDouble;
+						double unlockMinutes = tmpSPItemData["time"].AsDouble;
 						
 						string spWorldTimeKey = GlobalData.spWorldTimeKey + i.ToString();
 						string tmpString = PlayerPrefs.GetString(spWorldTimeKey);
 						if(string.IsNullOrEmpty(tmpString)){
 							// On first sight, the start time is backdated by the world's full
 							// unlock time, so the area counts as ready at once.
-							DateTime tmpStart = DateTime.Now.AddMinutes(-unlcokMinMax);
+							DateTime tmpStart = DateTime.Now.AddMinutes(-unlockMinutes);
 							PlayerPrefs.SetString(spWorldTimeKey,tmpStart.ToBinary().ToString());
 							spEnableCount ++;
 						}
@@ -531,7 +531,7 @@ public class NianBoStageMainCtrl : MonoBehaviour{
 							DateTime tmpStart = DateTime.FromBinary(Convert.ToInt64(tmpString));
 							// Ready once the stored start plus the unlock minutes for the current
 							// world has passed.
-							if(DateTime.Compare(now,tmpStart.AddMinutes(unlcokMinMax)) >= 0){
+							if(DateTime.Compare(now,tmpStart.AddMinutes(unlockMinutes)) >= 0){
 								spEnableCount ++;
 							}
 							else{
@@ -552,9 +552,9 @@ public class NianBoStageMainCtrl : MonoBehaviour{
 			if(oldSpEnableCount < spEnableCount){
 				oldSpEnableCount = spEnableCount;
 				
-				Animator tmpListTop = spCountBGImage.GetComponent<Animator>();
-				if(tmpListTop != null){
-					tmpListTop.Play("popSPCountBG");
+				Animator tmpAnimator = spCountBGImage.GetComponent<Animator>();
+				if(tmpAnimator != null){
+					tmpAnimator.Play("popSPCountBG");
 				}
 			}
 		}
