@@ -76,9 +76,9 @@ public class ItemBoard : MonoBehaviour {
 	public void getLeaf()
 	{
 		nowCost = Mathf.Max(nowCost-1,0);
-		int wholePercent = data.cost;			// 總共需要的費用
+		int wholeCost = data.cost;			// 總共需要的費用
 		// Fraction of the cost that has been paid, e.g. cost 4 with 1 left gives (4-1)/4 = 0.75.
-		targetPercent = (float)(wholePercent - nowCost)/(float)(wholePercent);
+		targetPercent = (float)(wholeCost - nowCost)/(float)(wholeCost);
 		setBoard();
 		
 		if(SaveLoad.Instance.SoundSetting){
