@@ -23,7 +23,7 @@ public class NyaHomeShow : MonoBehaviour {
   // 上の移動スピード。
   Vector3 showSpeed;
   // アニメーションの判定スパン
-  float anineCheckStep = 2.0f;
+  float animeCheckStep = 2.0f;
   /// <summary>
   /// The cat starts 0.8 above its rest height and falls by fallingDownSpeed every frame.
   /// </summary>
@@ -45,25 +45,25 @@ public class NyaHomeShow : MonoBehaviour {
     // A one-shot flag; it is deleted and saved below so the landing plays only once.
     int isSendRocket = PlayerPrefs.GetInt("rocketCat");
     if( isSendRocket > 0){
-      float rocketMoveSpeed = 0.8f;
-      myCat.transform.localPosition = new Vector3( 0 , rocketMoveSpeed, 0);
+      float rocketStartHeight = 0.8f;
+      myCat.transform.localPosition = new Vector3( 0 , rocketStartHeight, 0);
       isFallingDown = true;
 
       GameObject leftFlame = Instantiate(RocketFlamePre);
       GameObject rightFlame = Instantiate(RocketFlamePre);
       // This model needs the flames set closer together, at ±0.052 instead of ±0.092.
       if(selectCat == "KotoraAni"){
-        // Subtracting rocketMoveSpeed cancels the cat's height offset, so the flame's x stays
+        // Subtracting rocketStartHeight cancels the cat's height offset, so the flame's x stays
         // local to the cat once it is reparented with SetParent(false).
         leftFlame.transform.localPosition = 
-          myCat.transform.localPosition + new Vector3( 0.052f , -rocketMoveSpeed , 0);
+          myCat.transform.localPosition + new Vector3( 0.052f , -rocketStartHeight , 0);
         rightFlame.transform.localPosition = 
-          myCat.transform.localPosition + new Vector3( -0.052f , -rocketMoveSpeed , 0);
+          myCat.transform.localPosition + new Vector3( -0.052f , -rocketStartHeight , 0);
       }else{
         leftFlame.transform.localPosition = 
-          myCat.transform.localPosition + new Vector3( 0.092f , -rocketMoveSpeed , 0);
+          myCat.transform.localPosition + new Vector3( 0.092f , -rocketStartHeight , 0);
         rightFlame.transform.localPosition = 
-          myCat.transform.localPosition + new Vector3( -0.092f , -rocketMoveSpeed , 0);
+          myCat.transform.localPosition + new Vector3( -0.092f , -rocketStartHeight , 0);
       }
       leftFlame.transform.SetParent(myCat.transform , false);
       rightFlame.transform.SetParent(myCat.transform , false);
@@ -138,7 +138,7 @@ public class NyaHomeShow : MonoBehaviour {
     }else{
 
       float animCheckSpan = Time.realtimeSinceStartup - animeCheckStartTime;
-      if(animCheckSpan > anineCheckStep){
+      if(animCheckSpan > animeCheckStep){
 
         //判定する
         if(brivirexAnime != null){
