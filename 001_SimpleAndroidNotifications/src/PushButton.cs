@@ -41,12 +41,12 @@ public class PushButton : BaseObject {
     }
 
     void doButtonUp() {
-        Material[] sharedMaterials = pushLight.GetComponent<Renderer>().materials;
-        Color c = sharedMaterials[0].GetColor("_TintColor");
+        Material[] materials = pushLight.GetComponent<Renderer>().materials;
+        Color c = materials[0].GetColor("_TintColor");
         // Takes a full 1.0 off alpha, so the light ends fully transparent or below whatever alpha
         // it had.
         c -= new Color(0, 0, 0, 1.00f);
-        sharedMaterials[0].SetColor("_TintColor", c);
+        materials[0].SetColor("_TintColor", c);
 
         GetComponent<Animation>().Play("up");
         if (SaveLoad.Instance.SoundSetting) GetComponent<AudioSource>().Play();
@@ -124,11 +124,11 @@ public class PushButton : BaseObject {
             this.GetComponent<Animation>().Play("down");
             isActioning = true;
 
-            Material[] sharedMaterials = pushLight.GetComponent<Renderer>().materials;
-            Color c = sharedMaterials[0].GetColor("_TintColor");
+            Material[] materials = pushLight.GetComponent<Renderer>().materials;
+            Color c = materials[0].GetColor("_TintColor");
             // Adds only 0.26 alpha, unlike the release path, which removes a full 1.0.
             c += new Color(0, 0, 0, 0.26f);
-            sharedMaterials[0].SetColor("_TintColor", c);
+            materials[0].SetColor("_TintColor", c);
 
             foreach (PushButtonBox b in boxList) {
                 // Snaps the boxes straight to their path ends instead of moving them along the
@@ -141,10 +141,10 @@ public class PushButton : BaseObject {
             this.GetComponent<Animation>().Play("up");
             isActioning = false;
 
-            Material[] sharedMaterials = pushLight.GetComponent<Renderer>().materials;
-            Color c = sharedMaterials[0].GetColor("_TintColor");
+            Material[] materials = pushLight.GetComponent<Renderer>().materials;
+            Color c = materials[0].GetColor("_TintColor");
             c -= new Color(0, 0, 0, 1.00f);
-            sharedMaterials[0].SetColor("_TintColor", c);
+            materials[0].SetColor("_TintColor", c);
 
             foreach (PushButtonBox b in boxList) {
                 b.returnSavePoint(false);

@@ -168,8 +168,8 @@ public class PushButtonBox : BaseObject {
     }
 
     void findUpBox(Vector3 position) {
-        RaycastHit[] hits2 = Physics.RaycastAll(position, Vector3.up, GlobalData.SQUARE_SIZE * 1.0f);
-        foreach (RaycastHit h in hits2) {
+        RaycastHit[] hits = Physics.RaycastAll(position, Vector3.up, GlobalData.SQUARE_SIZE * 1.0f);
+        foreach (RaycastHit h in hits) {
             GameObject j = h.collider.gameObject;
             int key = j.GetInstanceID();
             string k = key.ToString();
