@@ -62,10 +62,10 @@ public class LoadingView : MonoBehaviour
 			// waits on the ad network.
 			Invoke("adsFlagTrue",2.0f);
 
-			AdInfo obj = AdInfos.SPAdInfos["NativeWideLoading"];
-			string pid = obj.TestPID;
-			string mid = obj.TestMID;
-			string sid = obj.TestSID;
+			AdInfo adInfo = AdInfos.SPAdInfos["NativeWideLoading"];
+			string pid = adInfo.TestPID;
+			string mid = adInfo.TestMID;
+			string sid = adInfo.TestSID;
 
 			IMobileSdkAdsUnityPlugin.registerInline(pid, mid, sid);
 			IMobileSdkAdsUnityPlugin.setTestMode(GlobalData.adsTestMode);

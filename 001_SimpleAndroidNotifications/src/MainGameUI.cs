@@ -70,8 +70,8 @@ public class MainGameUI : MonoBehaviour {
 			int pointCount = PlayerPrefs.GetInt(pointKey);
 			// The move limit and card only apply while the stage has no saved points yet.
 			if(pointCount<=0) {
-				string ptah = "Data/SP";
-				TextAsset text = Resources.Load(ptah) as TextAsset;
+				string path = "Data/SP";
+				TextAsset text = Resources.Load(path) as TextAsset;
 				if(text!=null){
 					JSONNode nodes = JSONNode.Parse(text.text);
 					int world_count = nodes.Count;
