@@ -15,9 +15,9 @@ public class FlyCloudController : baseObject
 	/// </summary>
 	public override void doTouchingAction(UnityEngine.Transform _pushTransform)
 	{
-		if (!((UnityEngine.Component)(this)).GetComponent<UnityEngine.Animation>().isPlaying)
+		if (!this.GetComponent<UnityEngine.Animation>().isPlaying)
 		{
-			((UnityEngine.Component)(this)).GetComponent<UnityEngine.Animation>().Play("onPush");
+			this.GetComponent<UnityEngine.Animation>().Play("onPush");
 		}
 	}
 }

@@ -18,7 +18,7 @@ public class FlyCloudSetController : baseObject
 	
 	public virtual void Start()
 	{
-		base.isActioning = ((bool)(false));
+		base.isActioning = false;
 		this.myTransform = this.transform;
 		// A missing "createPointSet" child leaves this null, and spawning then fails.
 		this.createPointSet = this.transform.Find("createPointSet");
@@ -36,12 +36,12 @@ public class FlyCloudSetController : baseObject
 		// One-shot: later switch presses do nothing once clouds exist.
 		if (!Boo.Lang.Runtime.RuntimeServices.ToBool(base.isActioning))
 		{
-			base.isActioning = ((object)(true));
+			base.isActioning = true;
 			System.Collections.IEnumerator pointEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(this.createPointSet);
 			while (pointEnumerator.MoveNext())
 			{
 				UnityEngine.Transform createPoint = ((UnityEngine.Transform)(Boo.Lang.Runtime.RuntimeServices.Coerce(pointEnumerator.Current, typeof(UnityEngine.Transform))));
-				CloudColor nowColor = ((FlyCloudColorController)(((UnityEngine.Component)(createPoint)).GetComponent(typeof(FlyCloudColorController)))).cloudColor;
+				CloudColor nowColor = ((FlyCloudColorController)createPoint.GetComponent(typeof(FlyCloudColorController))).cloudColor;
 				// The CloudColor value is the prefab index, so flyCloudPre must be ordered to
 				// match the enum and have an entry for every value used.
 				UnityEngine.GameObject cloud = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(this.flyCloudPre[((int)(nowColor))], createPoint.position, createPoint.rotation)));
@@ -65,12 +65,12 @@ public class FlyCloudSetController : baseObject
 		{
 			if (!Boo.Lang.Runtime.RuntimeServices.ToBool(base.isActioning))
 			{
-				base.isActioning = ((object)(true));
+				base.isActioning = true;
 				System.Collections.IEnumerator pointEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(this.createPointSet);
 				while (pointEnumerator.MoveNext())
 				{
 					UnityEngine.Transform createPoint = ((UnityEngine.Transform)(Boo.Lang.Runtime.RuntimeServices.Coerce(pointEnumerator.Current, typeof(UnityEngine.Transform))));
-					CloudColor nowColor = ((FlyCloudColorController)(((UnityEngine.Component)(createPoint)).GetComponent(typeof(FlyCloudColorController)))).cloudColor;
+					CloudColor nowColor = ((FlyCloudColorController)createPoint.GetComponent(typeof(FlyCloudColorController))).cloudColor;
 					UnityEngine.GameObject cloud = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(this.flyCloudPre[((int)(nowColor))], createPoint.position, createPoint.rotation)));
 					cloud.transform.parent = this.cloudSet.transform;
 					// Stops the animation on recreated clouds so they appear at rest rather than
@@ -83,7 +83,7 @@ public class FlyCloudSetController : baseObject
 		{
 			if (Boo.Lang.Runtime.RuntimeServices.ToBool(base.isActioning))
 			{
-				base.isActioning = ((bool)(false));
+				base.isActioning = false;
 				// Destroy is deferred to the end of the frame, so the new holder is made right
 				// away for later spawns.
 				UnityEngine.Object.Destroy(this.cloudSet);
