@@ -32,12 +32,12 @@ public class ButtonDoorSetController : baseObject
 
 	public virtual void Start()
 	{
-		blueButtonSet = ((Component)this).transform.Find("blueButtonSet");
-		redButtonSet = ((Component)this).transform.Find("redButtonSet");
-		moveBoxList = ((Component)this).transform.Find("moveBoxList");
+		blueButtonSet = transform.Find("blueButtonSet");
+		redButtonSet = transform.Find("redButtonSet");
+		moveBoxList = transform.Find("moveBoxList");
 		// Looked up on the root object, so this controller must sit under a hierarchy whose root
 		// carries a GameController.
-		gc = ((GameController)((Component)((Component)this).transform.root).GetComponent(typeof(GameController)));
+		gc = (GameController)transform.root.GetComponent(typeof(GameController));
 	}
 
 	public virtual void Update()
@@ -68,7 +68,7 @@ public class ButtonDoorSetController : baseObject
 			Transform boxTransform = (Transform)item;
 			// Every child of moveBoxList is assumed to carry a moveBoxController; a child without
 			// one puts a null in the list and the check below fails on it.
-			moveBoxes.Add((moveBoxController)((Component)boxTransform).gameObject.GetComponent(typeof(moveBoxController)));
+			moveBoxes.Add((moveBoxController)boxTransform.gameObject.GetComponent(typeof(moveBoxController)));
 			UnityRuntimeServices.Update(boxEnumerator, boxTransform);
 		}
 		index = 0;
@@ -169,11 +169,11 @@ public class ButtonDoorSetController : baseObject
 				// Each button is replaced by a fresh prefab instance at the same pose and parent,
 				// which keeps it inside its colour set for the next press.
 				GameObject newButton = GameObject.Instantiate(onPrefab, oldButton.position, oldButton.rotation) as GameObject;
-				((Object)newButton).name = ((Object)newButton).name.Replace("(Clone)", string.Empty);
+				newButton.name = newButton.name.Replace("(Clone)", string.Empty);
 				newButton.transform.parent = oldButton.parent;
 				// Destroy is deferred to the end of the frame, so the old button still exists
 				// while the rest of the loop runs.
-				Destroy(((Component)oldButton).gameObject);
+				Destroy(oldButton.gameObject);
 			}
 			IEnumerator offEnumerator = UnityRuntimeServices.GetEnumerator(offButtons);
 			while (offEnumerator.MoveNext())
@@ -187,9 +187,9 @@ public class ButtonDoorSetController : baseObject
 				Transform oldButton = offButtonTransform;
 				UnityRuntimeServices.Update(offEnumerator, offButtonTransform);
 				GameObject newButton = GameObject.Instantiate(offPrefab, oldButton.position, oldButton.rotation) as GameObject;
-				((Object)newButton).name = ((Object)newButton).name.Replace("(Clone)", string.Empty);
+				newButton.name = newButton.name.Replace("(Clone)", string.Empty);
 				newButton.transform.parent = oldButton.parent;
-				Destroy(((Component)oldButton).gameObject);
+				Destroy(oldButton.gameObject);
 			}
 		}
 	}
@@ -220,7 +220,7 @@ public class ButtonDoorSetController : baseObject
 					item = RuntimeServices.Coerce(item, typeof(Transform));
 				}
 				Transform boxTransform = (Transform)item;
-				((moveBoxController)((Component)boxTransform).GetComponent(typeof(moveBoxController))).returnSavePoint(savePoint);
+				((moveBoxController)boxTransform.GetComponent(typeof(moveBoxController))).returnSavePoint(savePoint);
 				UnityRuntimeServices.Update(boxEnumerator, boxTransform);
 			}
 			GameObject offPrefab = null;
@@ -306,9 +306,9 @@ public class ButtonDoorSetController : baseObject
 				Transform oldButton = onButtonTransform;
 				UnityRuntimeServices.Update(onEnumerator, onButtonTransform);
 				GameObject newButton = GameObject.Instantiate(onPrefab, oldButton.position, oldButton.rotation) as GameObject;
-				((Object)newButton).name = ((Object)newButton).name.Replace("(Clone)", string.Empty);
+				newButton.name = newButton.name.Replace("(Clone)", string.Empty);
 				newButton.transform.parent = oldButton.parent;
-				Destroy(((Component)oldButton).gameObject);
+				Destroy(oldButton.gameObject);
 			}
 			IEnumerator offEnumerator = UnityRuntimeServices.GetEnumerator(offButtons);
 			while (offEnumerator.MoveNext())
@@ -322,9 +322,9 @@ public class ButtonDoorSetController : baseObject
 				Transform oldButton = offButtonTransform;
 				UnityRuntimeServices.Update(offEnumerator, offButtonTransform);
 				GameObject newButton = GameObject.Instantiate(offPrefab, oldButton.position, oldButton.rotation) as GameObject;
-				((Object)newButton).name = ((Object)newButton).name.Replace("(Clone)", string.Empty);
+				newButton.name = newButton.name.Replace("(Clone)", string.Empty);
 				newButton.transform.parent = oldButton.parent;
-				Destroy(((Component)oldButton).gameObject);
+				Destroy(oldButton.gameObject);
 			}
 		}
 	}

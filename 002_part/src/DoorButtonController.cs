@@ -19,11 +19,11 @@ public class DoorButtonController : baseObject
 	public virtual void Start()
 	{
 		isActioning = false;
-		buttonDoorSetCon = ((ButtonDoorSetController)((Component)((Component)this).transform.parent.parent).GetComponent(typeof(ButtonDoorSetController)));
-		GameObject gameObject = GameObject.Find("MouseController(Clone)");
-		if ((bool)gameObject)
+		buttonDoorSetCon = (ButtonDoorSetController)transform.parent.parent.GetComponent(typeof(ButtonDoorSetController));
+		GameObject mouseObject = GameObject.Find("MouseController(Clone)");
+		if ((bool)mouseObject)
 		{
-			mouseController = (MouseController)gameObject.GetComponent(typeof(MouseController));
+			mouseController = (MouseController)mouseObject.GetComponent(typeof(MouseController));
 		}
 	}
 

@@ -15,7 +15,7 @@ public class ElevatorSavePointController : MonoBehaviour
 	public virtual void Start()
 	{
 		elevatorList = new Array();
-		IEnumerator childEnumerator = UnityRuntimeServices.GetEnumerator(((Component)this).transform);
+		IEnumerator childEnumerator = UnityRuntimeServices.GetEnumerator(transform);
 		while (childEnumerator.MoveNext())
 		{
 			object item = childEnumerator.Current;
@@ -34,7 +34,7 @@ public class ElevatorSavePointController : MonoBehaviour
 					grandChildItem = RuntimeServices.Coerce(grandChildItem, typeof(Transform));
 				}
 				Transform grandChild = (Transform)grandChildItem;
-				baseObject element = (baseObject)((Component)grandChild).GetComponent(typeof(baseObject));
+				baseObject element = (baseObject)grandChild.GetComponent(typeof(baseObject));
 				UnityRuntimeServices.Update(grandChildEnumerator, grandChild);
 				if ((bool)element)
 				{
