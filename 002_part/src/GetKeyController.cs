@@ -70,15 +70,15 @@ public class GetKeyController : MonoBehaviour {
 	
 	public void setNumberTexture(int percent){
 	
-		// Splits the value into digits. For example, 47 gives num0 = 7, num1 = 4 and num2 = 0.
-		int num0 = percent % 10;
-		int num1 = (percent / 10) % 10;
-		int num2 = (percent / 100) % 10;
+		// Splits the value into digits. For example, 47 gives onesDigit = 7, tensDigit = 4 and hundredsDigit = 0.
+		int onesDigit = percent % 10;
+		int tensDigit = (percent / 10) % 10;
+		int hundredsDigit = (percent / 100) % 10;
 		
 		// Leading-zero digits are hidden, and the x offsets keep the digits and percent sign
 		// grouped around the centre.
 		if (percent >= 0 && percent < 10){
-			number0.texture = numberTexture[num0];
+			number0.texture = numberTexture[onesDigit];
 			setAlpha(number2, 0);
 			setAlpha(number1, 0);
 			setAlpha(number0, 0.5f);
@@ -86,8 +86,8 @@ public class GetKeyController : MonoBehaviour {
 			setInsetX(number0, GetComponent<GUITexture>().pixelInset.center.x - 22);
 			setInsetX(number100, GetComponent<GUITexture>().pixelInset.center.x - 2);
 		}else if (percent >= 10 && percent < 100){
-			number0.texture = numberTexture[num0];
-			number1.texture = numberTexture[num1];
+			number0.texture = numberTexture[onesDigit];
+			number1.texture = numberTexture[tensDigit];
 			
 			setAlpha(number2, 0);
 			setAlpha(number1, 0.5f);
@@ -97,9 +97,9 @@ public class GetKeyController : MonoBehaviour {
 			setInsetX(number0, GetComponent<GUITexture>().pixelInset.center.x - 15);
 			setInsetX(number100, GetComponent<GUITexture>().pixelInset.center.x + 5);
 		}else{
-			number0.texture = numberTexture[num0];
-			number1.texture = numberTexture[num1];
-			number2.texture = numberTexture[num2];
+			number0.texture = numberTexture[onesDigit];
+			number1.texture = numberTexture[tensDigit];
+			number2.texture = numberTexture[hundredsDigit];
 			
 			setAlpha(number2, 0.5f);
 			setAlpha(number1, 0.5f);
