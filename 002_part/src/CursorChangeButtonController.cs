@@ -7,9 +7,9 @@ public class CursorChangeButtonController : ColorChangeButtonController {
     public override void Start () {
         base.Start();
         // Finds the mouse controller by its clone name. If none is found, hovering does nothing.
-        GameObject tmp = GameObject.Find("MouseController(Clone)");
-        if(tmp)
-            mouseController = tmp.GetComponent(typeof(MouseController)) as MouseController;
+        GameObject mouseObject = GameObject.Find("MouseController(Clone)");
+        if(mouseObject)
+            mouseController = mouseObject.GetComponent(typeof(MouseController)) as MouseController;
     }
 
     //マウスポインターがボタンにいるとき

@@ -56,13 +56,13 @@ public class MouseController : baseController {
 	//何もせず
 	public virtual void doNormal() {
 		//ニマオの画面上の位置を取得
-		Vector3 pos1 = Camera.main.WorldToScreenPoint(nimao.transform.position + new Vector3(0.4f, 0, 0));
+		Vector3 nimaoScreenPos = Camera.main.WorldToScreenPoint(nimao.transform.position + new Vector3(0.4f, 0, 0));
 		//マウスの位置取得
-		Vector3 pos2 = Input.mousePosition;
+		Vector3 mousePos = Input.mousePosition;
 		//自機とマウスとのベクトルを計算
-		Vector3 pos = pos2 - pos1;
+		Vector3 diff = mousePos - nimaoScreenPos;
 		//画面に合わせて回転
-		Vector2 distVec = new Vector2(pos.x * Mathf.Sqrt(2)/2.0f + pos.y * Mathf.Sqrt(2)/2.0f, pos.y * Mathf.Sqrt(2)/2.0f - pos.x * Mathf.Sqrt(2)/2.0f);
+		Vector2 distVec = new Vector2(diff.x * Mathf.Sqrt(2)/2.0f + diff.y * Mathf.Sqrt(2)/2.0f, diff.y * Mathf.Sqrt(2)/2.0f - diff.x * Mathf.Sqrt(2)/2.0f);
 		// All flags are cleared every frame, so a direction holds only while the left button is
 		// down in this frame.
 		resetDir();
