@@ -18,7 +18,7 @@ public class AcomController : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		myGuiTexture = gameObject.GetComponent<GUITexture>() as GUITexture;
+		myGuiTexture = gameObject.GetComponent<GUITexture>();
 		toVector = to.GetComponent<GUITexture>().GetScreenRect().center;
 		fromVector = from.GetComponent<GUITexture>().GetScreenRect().center;
 		

@@ -30,7 +30,7 @@ public class ColorJellyDestroyController : JellyDestory
 				{
 					Destroy(myGameObject);
 					Camera tempCamera = Camera.main;
-					cameraController tempCameraController = (cameraController)((cameraController)tempCamera.gameObject.GetComponent(typeof(cameraController)));
+					cameraController tempCameraController = (cameraController)tempCamera.gameObject.GetComponent(typeof(cameraController));
 					tempCameraController.onGoal();
 				}
 				else

@@ -171,7 +171,7 @@ public class EndSceneController : ButtonDelegate{
 	public void setNimaoColor(){
 		
 		foreach (Transform child in nimaoObj.transform){
-			GameObject obj = child.gameObject as GameObject;
+			GameObject obj = child.gameObject;
 			if (obj.GetComponent<Renderer>()){
 				Material[] mat  = obj.GetComponent<Renderer>().materials;
 				// Only the first material of each child renderer is recoloured.
@@ -195,7 +195,7 @@ public class EndSceneController : ButtonDelegate{
 	/// Walks the whole hierarchy, fading every GUITexture under obj.
 	/// </summary>
 	public void fadeoutObj(GameObject obj){
-		GUITexture guitexture = obj.GetComponent<GUITexture>() as GUITexture;
+		GUITexture guitexture = obj.GetComponent<GUITexture>();
 		if (guitexture){
 			Color color = guitexture.color;
 			color.a = color.a - .05f;

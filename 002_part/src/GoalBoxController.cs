@@ -68,7 +68,7 @@ public class GoalBoxController : baseObject
 		if(SaveLoadController.getSoundSetting()){
 			GetComponent<AudioSource>().Play();
 		}
-		GameController tempGc = (GameController)((GameController)transform.root.GetComponent(typeof(GameController)));
+		GameController tempGc = (GameController)transform.root.GetComponent(typeof(GameController));
 		gameUIController guc = tempGc.uiController;
 		ScoreDisplayController sdc = guc.getScoreDisplayController();
 		Vector3 newStarPos=Camera.main.WorldToScreenPoint(transform.position);		
@@ -81,7 +81,7 @@ public class GoalBoxController : baseObject
 	public virtual void onActiveInEnd(){
 		isActive = true;
 		Camera tempCamera = Camera.main;
-		cameraController tempCameraController = (cameraController)((cameraController)tempCamera.gameObject.GetComponent(typeof(cameraController)));
+		cameraController tempCameraController = (cameraController)tempCamera.gameObject.GetComponent(typeof(cameraController));
 		tempCameraController.onGoal();
 	}
 	
@@ -100,16 +100,16 @@ public class GoalBoxController : baseObject
 				if((_pushTransform.gameObject).name == "nimaoSet")
 				{
 					isActioning = true;
-					GameController tempGc = (GameController)((GameController)transform.root.GetComponent(typeof(GameController)));
+					GameController tempGc = (GameController)transform.root.GetComponent(typeof(GameController));
 					gameUIController guc = tempGc.uiController;
-					nimaoMoveController nimaoController = (nimaoMoveController)((nimaoMoveController)_pushTransform.GetComponent(typeof(nimaoMoveController)));
+					nimaoMoveController nimaoController = (nimaoMoveController)_pushTransform.GetComponent(typeof(nimaoMoveController));
 					nimaoController.changeToGameover();
 					
 					if(SaveLoadController.getSoundSetting()){
 						GetComponent<AudioSource>().PlayOneShot(goalAudio);
 					}
 					
-					GameObject sendLightObj = (GameObject)GameObject.Instantiate(sendLightPre,transform.position,Quaternion.identity)as GameObject;
+					GameObject sendLightObj = GameObject.Instantiate(sendLightPre,transform.position,Quaternion.identity)as GameObject;
 					sendLightObj.transform.parent = transform;
 					normalPartical.active = false;
 					goalPartical.GetComponent<ParticleEmitter>().emit = true;

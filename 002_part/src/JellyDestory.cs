@@ -15,8 +15,8 @@ public class JellyDestory : MonoBehaviour
     public Transform myTransform;
 
     public virtual void Start(){
-        myGameObject = (GameObject)gameObject;
-        myTransform = (Transform)transform;
+        myGameObject = gameObject;
+        myTransform = transform;
         if(GetComponent<AudioSource>()) {
             if (SaveLoadController.getSoundSetting())
                 GetComponent<AudioSource>().Play();
@@ -57,7 +57,7 @@ public class JellyDestory : MonoBehaviour
     public virtual void changeSubPartsColor(){
         // Only direct children are visited, not grandchildren.
         foreach (Transform subParts in myTransform) {
-            GameObject subGameObject = (GameObject)subParts.gameObject;
+            GameObject subGameObject = subParts.gameObject;
             if(subGameObject.GetComponent<Renderer>()){
                 Material[] materials = subGameObject.GetComponent<Renderer>().materials;
                 
