@@ -200,9 +200,9 @@ public class ButtonDoorSetController : baseObject
 	/// </summary>
 	public override Hashtable createSavePoint()
 	{
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("isRedButtonOff", isRedButtonOff);
-		return hashtable;
+		Hashtable savePoint = new Hashtable();
+		savePoint.Add("isRedButtonOff", isRedButtonOff);
+		return savePoint;
 	}
 
 	public override void returnSavePoint(Hashtable savePoint)

@@ -65,9 +65,9 @@ public class ElevatorSavePointController : MonoBehaviour
 			savePoints.Add(element.createSavePoint());
 			UnityRuntimeServices.Update(enumerator, element);
 		}
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("elevatorSavePointList", savePoints);
-		return hashtable;
+		Hashtable savePoint = new Hashtable();
+		savePoint.Add("elevatorSavePointList", savePoints);
+		return savePoint;
 	}
 
 	public virtual void returnSavePoint(Hashtable savePoint)
