@@ -26,12 +26,12 @@ public class ButtonController : MonoBehaviour {
     }
       
     public virtual void setTouchField() {
-        Rect tmpRect = GetComponent<GUITexture>().GetScreenRect();
-        Vector2 tmpCenter = tmpRect.center;
-        touchField = new Rect(tmpCenter.x - tmpRect.width / 2 * touchRate,
-                              tmpCenter.y - tmpRect.height / 2 * touchRate,
-                              tmpRect.width * touchRate,
-                              tmpRect.height * touchRate);
+        Rect rect = GetComponent<GUITexture>().GetScreenRect();
+        Vector2 center = rect.center;
+        touchField = new Rect(center.x - rect.width / 2 * touchRate,
+                              center.y - rect.height / 2 * touchRate,
+                              rect.width * touchRate,
+                              rect.height * touchRate);
     }
 
     public virtual void Update() {

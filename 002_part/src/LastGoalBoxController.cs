@@ -20,8 +20,8 @@ public class LastGoalBoxController : GoalBoxController {
 		GameController gameController = (GameController)transform.root.GetComponent(typeof(GameController));
 		var uiController = gameController.uiController;
 		var scoreDisplayController = uiController.getScoreDisplayController();
-		var v = Camera.main.WorldToScreenPoint(transform.position);
-		scoreDisplayController.createStar(new Vector2(v.x, v.y));
+		var screenPos = Camera.main.WorldToScreenPoint(transform.position);
+		scoreDisplayController.createStar(new Vector2(screenPos.x, screenPos.y));
 	}
 	
 	public override void onActiveInEnd(){
