@@ -16,17 +16,17 @@ public class ColorJellyDestroyController : JellyDestory
 	/// </summary>
 	public override void changeSubPartsColor()
 	{
-		foreach(Transform temObject in myTransform)
+		foreach(Transform subPart in myTransform)
 		{
-			GameObject temObj = temObject.gameObject;
-			if(temObj.GetComponent<Renderer>())
+			GameObject subGameObject = subPart.gameObject;
+			if(subGameObject.GetComponent<Renderer>())
 			{
-				Material[]  tempMat = temObj.GetComponent<Renderer>().materials;
-				Color temColor = tempMat[0].GetColor("_TintColor");
-				temColor.a = temColor.a - alphaSpeed;
+				Material[]  materials = subGameObject.GetComponent<Renderer>().materials;
+				Color color = materials[0].GetColor("_TintColor");
+				color.a = color.a - alphaSpeed;
 				// Can run for several children in one call, so onGoal may be called more than
 				// once.
-				if(temColor.a < 0)
+				if(color.a < 0)
 				{
 					Destroy(myGameObject);
 					Camera tempCamera = Camera.main;
@@ -35,8 +35,8 @@ public class ColorJellyDestroyController : JellyDestory
 				}
 				else
 				{
-					tempMat[0].SetColor("_TintColor",temColor);
-					temObj.GetComponent<Renderer>().materials = tempMat;
+					materials[0].SetColor("_TintColor",color);
+					subGameObject.GetComponent<Renderer>().materials = materials;
 				}
 			}
 		}
