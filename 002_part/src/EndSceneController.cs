@@ -79,13 +79,13 @@ public class EndSceneController : ButtonDelegate{
 		}
 		yield return new WaitForSeconds(0.5f);
 		// total land
-		GameObject totalLand = endLands.GetChild(15).gameObject;
+		GameObject totalLand = endLands.GetChild(SaveLoadController.MAX_STAGE_IDX).gameObject;
 		// Child 15 of endLands and endTimes is the total row, so the per-stage rows sit at lower
 		// indices.
 		totalLand.active = true;
 		
 		// total time
-		GameObject totalTime = endTimes.GetChild(15).gameObject;
+		GameObject totalTime = endTimes.GetChild(SaveLoadController.MAX_STAGE_IDX).gameObject;
 		totalTime.SetActiveRecursively(true);
 		CountTimeController totalTimeCon = (CountTimeController)totalTime.GetComponent(typeof(CountTimeController));
 		totalTimeCon.setTargetTime(totalPlayedTime);
