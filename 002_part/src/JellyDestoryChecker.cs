@@ -34,7 +34,6 @@ public class JellyDestoryChecker : MonoBehaviour
     {
         myTransform = this.transform;
         count = 0;
-        GameController gameController = (GameController)transform.root.GetComponent(typeof(GameController));
         foreach (Transform nowJellyTransform in myTransform){
             GameObject nowJelly = nowJellyTransform.gameObject;
             stoneController jellyAction = (stoneController)nowJelly.GetComponent("stoneController");
