@@ -31,13 +31,13 @@ public class UIDiamondController : UnityEngine.MonoBehaviour
 	public virtual UnityEngine.Vector2 getTargetPosition()
 	{
 		UnityEngine.Rect screenRect;
-		screenRect = ((UnityEngine.GUIElement)((UnityEngine.Component)this).GetComponent<UnityEngine.GUITexture>()).GetScreenRect();
+		screenRect = this.GetComponent<UnityEngine.GUITexture>().GetScreenRect();
 		return new UnityEngine.Vector2(screenRect.x, screenRect.y);
 	}
 	
 	public virtual void Update()
 	{
-		GameController component;
+		GameController gameController;
 		// nowCount trails targetCount after minusCount; each step waits `delay` frames, so
 		// spending 3 gems takes about 18 frames.
 		if (this.nowCount > this.targetCount)
@@ -50,18 +50,18 @@ public class UIDiamondController : UnityEngine.MonoBehaviour
 			{
 				this.nowCount--;
 				this.setNumberTexture(this.nowCount);
-				UnityEngine.GameObject gameObject;
-				gameObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)UnityEngine.Resources.Load("prefab/dropItem/acomIcon", typeof(UnityEngine.GameObject)));
+				UnityEngine.GameObject acomIcon;
+				acomIcon = UnityEngine.Object.Instantiate((UnityEngine.GameObject)UnityEngine.Resources.Load("prefab/dropItem/acomIcon", typeof(UnityEngine.GameObject)));
 				// Needs a GameController on the root object; the icon is parented under its objs
 				// so it lives with the scene objects.
-				component = (GameController)((UnityEngine.Component)((UnityEngine.Component)this).transform.root).GetComponent(typeof(GameController));
-				gameObject.transform.parent = component.objs.transform;
-				AcomController component2;
-				component2 = (AcomController)gameObject.GetComponent(typeof(AcomController));
-				component2.to = this.to;
-				component2.from = ((UnityEngine.Component)this).gameObject;
+				gameController = (GameController)this.transform.root.GetComponent(typeof(GameController));
+				acomIcon.transform.parent = gameController.objs.transform;
+				AcomController acom;
+				acom = (AcomController)acomIcon.GetComponent(typeof(AcomController));
+				acom.to = this.to;
+				acom.from = this.gameObject;
 				// Every icon carries the same share, point, set in minusCount.
-				component2.point = this.point;
+				acom.point = this.point;
 				this.delayCount = 0;
 			}
 		}
@@ -79,14 +79,14 @@ public class UIDiamondController : UnityEngine.MonoBehaviour
 	
 	public virtual void addCount(int count)
 	{
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)this).GetComponent<UnityEngine.AudioSource>()))
+		if (this.GetComponent<UnityEngine.AudioSource>())
 		{
 			if (SaveLoadController.getSoundSetting())
 			{
-				((UnityEngine.Component)this).GetComponent<UnityEngine.AudioSource>().Play();
+				this.GetComponent<UnityEngine.AudioSource>().Play();
 			}
 		}
-		((UnityEngine.Component)this).GetComponent<UnityEngine.Animation>().Play();
+		this.GetComponent<UnityEngine.Animation>().Play();
 		this.setCount(count);
 	}
 	
@@ -107,10 +107,10 @@ public class UIDiamondController : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void setNumberTexture(int count)
 	{
-		int num;
-		int num2;
-		num = count % 10;
-		num2 = count / 10 % 10;
+		int ones;
+		int tens;
+		ones = count % 10;
+		tens = count / 10 % 10;
 		UnityEngine.Color color;
 		UnityEngine.Color color3;
 		UnityEngine.Rect pixelInset;
@@ -118,7 +118,7 @@ public class UIDiamondController : UnityEngine.MonoBehaviour
 		// One digit: number1 is hidden and number0 is centred, 14 pixels left of the centre.
 		if (count >= 0 && count < 10)
 		{
-			this.number0.texture = this.numberTextures[num];
+			this.number0.texture = this.numberTextures[ones];
 			color = this.number0.color;
 			color.a = 0.5f;
 			this.number0.color = color;
@@ -126,13 +126,13 @@ public class UIDiamondController : UnityEngine.MonoBehaviour
 			color3.a = 0f;
 			this.number1.color = color3;
 			pixelInset = this.number0.pixelInset;
-			pixelInset.x = this.GetComponent<UnityEngine.GUITexture>().pixelInset.center.x - (float)14;
+			pixelInset.x = this.GetComponent<UnityEngine.GUITexture>().pixelInset.center.x - 14;
 			this.number0.pixelInset = pixelInset;
 		}
 		else if (count >= 10 && count < 100)
 		{
-			this.number0.texture = this.numberTextures[num];
-			this.number1.texture = this.numberTextures[num2];
+			this.number0.texture = this.numberTextures[ones];
+			this.number1.texture = this.numberTextures[tens];
 			color = this.number0.color;
 			color.a = 0.5f;
 			this.number0.color = color;
@@ -140,10 +140,10 @@ public class UIDiamondController : UnityEngine.MonoBehaviour
 			color3.a = 0.5f;
 			this.number1.color = color3;
 			pixelInset = this.number1.pixelInset;
-			pixelInset.x = this.GetComponent<UnityEngine.GUITexture>().pixelInset.center.x - (float)23;
+			pixelInset.x = this.GetComponent<UnityEngine.GUITexture>().pixelInset.center.x - 23;
 			this.number1.pixelInset = pixelInset;
 			rect2 = this.number0.pixelInset;
-			rect2.x = this.GetComponent<UnityEngine.GUITexture>().pixelInset.center.x - (float)5;
+			rect2.x = this.GetComponent<UnityEngine.GUITexture>().pixelInset.center.x - 5;
 			this.number0.pixelInset = rect2;
 		}
 	}
