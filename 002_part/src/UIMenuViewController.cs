@@ -26,36 +26,36 @@ public class UIMenuViewController : UnityEngine.MonoBehaviour
 	
 	public virtual void Start()
 	{
-		UnityEngine.GameObject gameObject;
-		this.gc = (GameController)((UnityEngine.Component)((UnityEngine.Component)this).transform.root).GetComponent(typeof(GameController));
+		UnityEngine.GameObject mouseObject;
+		this.gc = (GameController)this.transform.root.GetComponent(typeof(GameController));
 		this.gameui = this.gc.uiController;
 		this.nimaoCon = this.gc.nimaoCon;
-		gameObject = UnityEngine.GameObject.Find("MouseController(Clone)");
-		if ((bool)((UnityEngine.Object)gameObject))
+		mouseObject = UnityEngine.GameObject.Find("MouseController(Clone)");
+		if (mouseObject)
 		{
-			this.mouseController = (MouseController)gameObject.GetComponent(typeof(MouseController));
+			this.mouseController = (MouseController)mouseObject.GetComponent(typeof(MouseController));
 			this.mouseController.mouseStatus = MouseStatus.onPause;
 		}
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)this).GetComponent<UnityEngine.AudioSource>()))
+		if (this.GetComponent<UnityEngine.AudioSource>())
 		{
 			if (SaveLoadController.getSoundSetting())
 			{
-				((UnityEngine.Component)this).GetComponent<UnityEngine.AudioSource>().Play();
+				this.GetComponent<UnityEngine.AudioSource>().Play();
 			}
 		}
 		// Fixed screen rects; closeRect1, closeRect2 and closeRect3 all resume, so a tap outside
 		// the two buttons closes the menu.
-		this.menuRect = new UnityEngine.Rect((float)100, (float)50, (float)220, (float)120);
-		this.retryRect = new UnityEngine.Rect((float)100, (float)170, (float)220, (float)120);
-		this.closeRect1 = new UnityEngine.Rect((float)330, (float)0, (float)920, (float)740);
-		this.closeRect2 = new UnityEngine.Rect((float)10, (float)300, (float)320, (float)420);
-		this.closeRect3 = new UnityEngine.Rect((float)10, (float)10, (float)100, (float)100);
+		this.menuRect = new UnityEngine.Rect(100, 50, 220, 120);
+		this.retryRect = new UnityEngine.Rect(100, 170, 220, 120);
+		this.closeRect1 = new UnityEngine.Rect(330, 0, 920, 740);
+		this.closeRect2 = new UnityEngine.Rect(10, 300, 320, 420);
+		this.closeRect3 = new UnityEngine.Rect(10, 10, 100, 100);
 	}
 	
 	public virtual void onFadeinEnd()
 	{
 		// Time is stopped only after the fade-in, so the show animation still plays.
-		UnityEngine.Time.timeScale = (float)0;
+		UnityEngine.Time.timeScale = 0;
 		this.gameui.uiStatus = UIType.uiMenu;
 		this.nimaoCon.nimaoStatus = NimaoStatus.pause;
 	}
@@ -66,11 +66,11 @@ public class UIMenuViewController : UnityEngine.MonoBehaviour
 		// itself.
 		this.nimaoCon.nimaoStatus = NimaoStatus.normal;
 		this.gameui.closeMenu();
-		if ((bool)((UnityEngine.Object)this.mouseController))
+		if (this.mouseController)
 		{
 			this.mouseController.mouseStatus = MouseStatus.normal;
 		}
-		UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)this).gameObject);
+		UnityEngine.Object.Destroy(this.gameObject);
 	}
 	
 	public virtual void OnGUI()
@@ -103,8 +103,8 @@ public class UIMenuViewController : UnityEngine.MonoBehaviour
 	public virtual void backToGame()
 	{
 		// Time is restored before playing the hide animations so they advance.
-		UnityEngine.Time.timeScale = (float)1;
-		((UnityEngine.Component)this).GetComponent<UnityEngine.Animation>().Play("menuHide");
+		UnityEngine.Time.timeScale = 1;
+		this.GetComponent<UnityEngine.Animation>().Play("menuHide");
 		this.blackView.GetComponent<UnityEngine.Animation>().Play("fadeout");
 		this.gameui.uiStatus = UIType.uiMenuFade;
 	}
@@ -116,28 +116,28 @@ public class UIMenuViewController : UnityEngine.MonoBehaviour
 	
 	public virtual void returnSavePoint()
 	{
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)this).GetComponent<UnityEngine.AudioSource>()))
+		if (this.GetComponent<UnityEngine.AudioSource>())
 		{
 			if (SaveLoadController.getSoundSetting())
 			{
-				((UnityEngine.Component)this).GetComponent<UnityEngine.AudioSource>().PlayOneShot(this.buttonSound);
+				this.GetComponent<UnityEngine.AudioSource>().PlayOneShot(this.buttonSound);
 			}
 		}
 		// Reloads the save point first, then hides the menu as if resuming.
 		this.gc.returnSavePoint();
-		UnityEngine.Time.timeScale = (float)1;
-		((UnityEngine.Component)this).GetComponent<UnityEngine.Animation>().Play("menuHide");
+		UnityEngine.Time.timeScale = 1;
+		this.GetComponent<UnityEngine.Animation>().Play("menuHide");
 		this.blackView.GetComponent<UnityEngine.Animation>().Play("fadeout");
 		this.gameui.uiStatus = UIType.uiMenuFade;
 	}
 	
 	public virtual void returnToMainMenu()
 	{
-		if ((bool)((UnityEngine.Object)((UnityEngine.Component)this).GetComponent<UnityEngine.AudioSource>()))
+		if (this.GetComponent<UnityEngine.AudioSource>())
 		{
 			if (SaveLoadController.getSoundSetting())
 			{
-				((UnityEngine.Component)this).GetComponent<UnityEngine.AudioSource>().PlayOneShot(this.buttonSound);
+				this.GetComponent<UnityEngine.AudioSource>().PlayOneShot(this.buttonSound);
 			}
 		}
 		// Saved before leaving so the top view stays off on the next launch.
