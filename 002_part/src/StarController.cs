@@ -26,7 +26,7 @@ public class StarController : UnityEngine.MonoBehaviour
 	
 	public virtual void Start()
 	{
-		this.myGuiTexture = ((UnityEngine.Component)this).GetComponent<UnityEngine.GUITexture>();
+		this.myGuiTexture = this.GetComponent<UnityEngine.GUITexture>();
 		this.count = 0;
 		this.delayCount = 0;
 	}
@@ -45,11 +45,11 @@ public class StarController : UnityEngine.MonoBehaviour
 			// sound never replays.
 			if (this.delayCount == this.delay * this.delayRate)
 			{
-				if ((bool)((UnityEngine.Object)((UnityEngine.Component)this).GetComponent<UnityEngine.AudioSource>()))
+				if (this.GetComponent<UnityEngine.AudioSource>())
 				{
 					if (SaveLoadController.getSoundSetting())
 					{
-						((UnityEngine.Component)this).GetComponent<UnityEngine.AudioSource>().Play();
+						this.GetComponent<UnityEngine.AudioSource>().Play();
 					}
 				}
 				this.delayCount++;
@@ -59,29 +59,29 @@ public class StarController : UnityEngine.MonoBehaviour
 				if (this.count < this.totalFrameCount)
 				{
 					this.count++;
-					UnityEngine.Vector2 vector2;
+					UnityEngine.Vector2 point;
 					// count runs 1..totalFrameCount, so the last frame lands exactly on `to`; with
 					// 5 frames the steps are 0.2, 0.4 ... 1.0.
-					vector2 = UnityEngine.Vector2.Lerp(this.from, this.to, (float)this.count / (float)this.totalFrameCount);
-					float num;
-					float num3;
+					point = UnityEngine.Vector2.Lerp(this.from, this.to, (float)this.count / (float)this.totalFrameCount);
+					float insetX;
+					float insetY;
 					// Subtracting 50 centres a 100-pixel inset on the path point rather than
 					// placing its corner there.
-					num = vector2.x - (float)50;
+					insetX = point.x - 50;
 					UnityEngine.Rect pixelInset;
 					pixelInset = this.myGuiTexture.pixelInset;
-					pixelInset.x = num;
+					pixelInset.x = insetX;
 					this.myGuiTexture.pixelInset = pixelInset;
-					num3 = vector2.y - (float)50;
+					insetY = point.y - 50;
 					UnityEngine.Rect pixelInset2;
 					pixelInset2 = this.myGuiTexture.pixelInset;
-					pixelInset2.y = num3;
+					pixelInset2.y = insetY;
 					this.myGuiTexture.pixelInset = pixelInset2;
 				}
 				else
 				{
 					// Destroys only after the frame that reaches `to` has been drawn.
-					UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)this).gameObject);
+					UnityEngine.Object.Destroy(this.gameObject);
 				}
 			}
 		}

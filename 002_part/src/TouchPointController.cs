@@ -14,7 +14,7 @@ public class TouchPointController : baseObject
 	public virtual void Start()
 	{
 		UnityEngine.Transform parentTrans = this.transform.parent;
-		this.parentSwitchController = ((baseObject)(((UnityEngine.Component)(((UnityEngine.Component)(parentTrans)).gameObject.GetComponent(typeof(baseObject)))) as baseObject));
+		this.parentSwitchController = (baseObject)parentTrans.gameObject.GetComponent(typeof(baseObject));
 	}
 	
 	public virtual void Update()
@@ -23,13 +23,13 @@ public class TouchPointController : baseObject
 	
 	public override void doTouchedAction(UnityEngine.Transform _pushTransform)
 	{
-		if (((UnityEngine.Object)(this.parentSwitchController)))
+		if (this.parentSwitchController)
 		{
 			// Only the character object named "nimaoSet" triggers the switch, which ignores other
 			// pushers such as platforms.
 			if (_pushTransform.gameObject.name == "nimaoSet")
 			{
-				this.parentSwitchController.doSwitchAction(((bool)(true)));
+				this.parentSwitchController.doSwitchAction(true);
 			}
 		}
 	}

@@ -21,14 +21,14 @@ public class UnLockItemController : UnityEngine.MonoBehaviour
 	public virtual UnityEngine.Vector2 getTargetPosition()
 	{
 		UnityEngine.Rect screenRect;
-		screenRect = ((UnityEngine.GUIElement)((UnityEngine.Component)this).GetComponent<UnityEngine.GUITexture>()).GetScreenRect();
+		screenRect = this.GetComponent<UnityEngine.GUITexture>().GetScreenRect();
 		return new UnityEngine.Vector2(screenRect.x, screenRect.y);
 	}
 	
 	public virtual void unLockItem()
 	{
-		((UnityEngine.Component)this).GetComponent<UnityEngine.Animation>().Play();
-		((UnityEngine.Component)this).GetComponent<UnityEngine.GUITexture>().texture = this.getGiftTexture;
+		this.GetComponent<UnityEngine.Animation>().Play();
+		this.GetComponent<UnityEngine.GUITexture>().texture = this.getGiftTexture;
 	}
 	
 	/// <summary>
@@ -36,7 +36,7 @@ public class UnLockItemController : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void unLockEnd()
 	{
-		((UnityEngine.Component)this).GetComponent<UnityEngine.GUITexture>().texture = this.normalTexture;
+		this.GetComponent<UnityEngine.GUITexture>().texture = this.normalTexture;
 	}
 	
 	public virtual void Update()
