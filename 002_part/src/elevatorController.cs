@@ -45,8 +45,8 @@ public class elevatorController : baseObject
 	
 	public virtual void Start()
 	{
-		base.isActioning = ((object)(false));
-		this.isMoving = ((bool)(false));
+		base.isActioning = false;
+		this.isMoving = false;
 		this.moveStep = UnityEngine.Vector3.zero;
 		this.myTransform = this.transform;
 		this.myGameObject = base.gameObject;
@@ -71,7 +71,7 @@ public class elevatorController : baseObject
 		this.pointCount = 0;
 		// Requires a GameController on the scene root; the cast yields null otherwise and the next
 		// line throws.
-		GameController gameController = ((GameController)(((UnityEngine.Component)(((UnityEngine.Component)(this.transform.root)).GetComponent(typeof(GameController)))) as GameController));
+		GameController gameController = (GameController)this.transform.root.GetComponent(typeof(GameController));
 		this.gameui = gameController.uiController;
 	}
 	
@@ -94,7 +94,7 @@ public class elevatorController : baseObject
 							// stop, or no direction), which ends the ride.
 							if (this.targetPosition == this.myTransform.position)
 							{
-								this.isMoving = ((bool)(false));
+								this.isMoving = false;
 								this.nimaoController.doEndElevator();
 								this.gameui.enableAllButton();
 								if (this.GetComponent<UnityEngine.Animation>())
@@ -133,7 +133,7 @@ public class elevatorController : baseObject
 						return;
 					}
 				}
-				base.isActioning = ((object)(false));
+				base.isActioning = false;
 			}
 		}
 	}
@@ -142,14 +142,14 @@ public class elevatorController : baseObject
 	{
 		if (!Boo.Lang.Runtime.RuntimeServices.ToBool(base.isActioning))
 		{
-			if (((UnityEngine.Object)(pushTransform)))
+			if (pushTransform)
 			{
 				if (pushTransform.name == "nimaoSet")
 				{
 					this.nimaoTransform = pushTransform;
-					this.nimaoController = ((nimaoMoveController)(((UnityEngine.Component)(this.nimaoTransform)).GetComponent("nimaoMoveController")));
-					base.isActioning = ((object)(true));
-					this.isMoving = ((bool)(true));
+					this.nimaoController = (nimaoMoveController)this.nimaoTransform.GetComponent("nimaoMoveController");
+					base.isActioning = true;
+					this.isMoving = true;
 					// Tracks which stop the next ride ends at, wrapping to 0 after the last entry
 					// in spotPositionList; an empty list would throw on the modulo.
 					this.pointCount = (this.pointCount + 1) % this.spotPositionList.length;
@@ -173,7 +173,7 @@ public class elevatorController : baseObject
 	
 	public override void doEndAction()
 	{
-		base.isActioning = ((bool)(false));
+		base.isActioning = false;
 	}
 	
 	/// <summary>
@@ -248,7 +248,7 @@ public class elevatorController : baseObject
 	/// </summary>
 	public virtual ElevatorDirectData getDirect(UnityEngine.Vector3 position)
 	{
-		ElevatorDirectData nowDirectData = ((ElevatorDirectData)(null));
+		ElevatorDirectData nowDirectData = null;
 		{
 			System.Collections.IEnumerator pointEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(this.directPointList);
 			while (pointEnumerator.MoveNext())
@@ -260,7 +260,7 @@ public class elevatorController : baseObject
 					{
 						if (UnityEngine.Mathf.RoundToInt(directPoint.position.z * 10) == UnityEngine.Mathf.RoundToInt(position.z * 10))
 						{
-							elevatorDirectController directController = ((elevatorDirectController)(((UnityEngine.Component)(directPoint)).GetComponent("elevatorDirectController")));
+							elevatorDirectController directController = (elevatorDirectController)directPoint.GetComponent("elevatorDirectController");
 							ElevatorDirectData[] elevatorDirectDatas = directController.elevatorDirectDatas;
 							nowDirectData = elevatorDirectDatas[directController.count];
 							// This is a side effect of every lookup, including the dry run in
@@ -285,7 +285,7 @@ public class elevatorController : baseObject
 		this.spotPositionList = new UnityScript.Lang.Array();
 		int spotCount = 0;
 		UnityScript.Lang.Array directCountList = new UnityScript.Lang.Array();
-		elevatorDirectController directController = ((elevatorDirectController)(null));
+		elevatorDirectController directController = null;
 		{
 			System.Collections.IEnumerator pointEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(this.directPointList);
 			while (pointEnumerator.MoveNext())
@@ -294,7 +294,7 @@ public class elevatorController : baseObject
 				// The start entry records all counters as 0, one per marker, in directPointList
 				// order.
 				directCountList.Add(0);
-				directController = ((elevatorDirectController)(((UnityEngine.Component)(directPoint)).GetComponent(typeof(elevatorDirectController))));
+				directController = (elevatorDirectController)directPoint.GetComponent(typeof(elevatorDirectController));
 				{
 					ElevatorDirectData[] directDatas = directController.elevatorDirectDatas;
 					for (int i = 0; i < directDatas.Length; ++i)
@@ -302,7 +302,7 @@ public class elevatorController : baseObject
 						ElevatorDirectData elevatorDirectData = directDatas[i];
 						if (elevatorDirectData.directType == ElevatorDirect.spot)
 						{
-							spotCount = (spotCount) + 1;
+							spotCount++;
 						}
 					}
 				}
@@ -333,7 +333,7 @@ public class elevatorController : baseObject
 				while (countEnumerator.MoveNext())
 				{
 					UnityEngine.Transform directPoint = ((UnityEngine.Transform)(Boo.Lang.Runtime.RuntimeServices.Coerce(countEnumerator.Current, typeof(UnityEngine.Transform))));
-					directController = ((elevatorDirectController)(((UnityEngine.Component)(directPoint)).GetComponent(typeof(elevatorDirectController))));
+					directController = (elevatorDirectController)directPoint.GetComponent(typeof(elevatorDirectController));
 					directCountList.Add(directController.count);
 				}
 			}
@@ -345,7 +345,7 @@ public class elevatorController : baseObject
 			while (resetEnumerator.MoveNext())
 			{
 				UnityEngine.Transform directPoint = ((UnityEngine.Transform)(Boo.Lang.Runtime.RuntimeServices.Coerce(resetEnumerator.Current, typeof(UnityEngine.Transform))));
-				directController = ((elevatorDirectController)(((UnityEngine.Component)(directPoint)).GetComponent(typeof(elevatorDirectController))));
+				directController = (elevatorDirectController)directPoint.GetComponent(typeof(elevatorDirectController));
 				// Undoes the counter advances made by the dry run so real rides start from each
 				// marker's first entry.
 				directController.count = 0;
@@ -366,7 +366,7 @@ public class elevatorController : baseObject
 	
 	public override void returnSavePoint(System.Collections.Hashtable savePoint)
 	{
-		base.isActioning = ((bool)(false));
+		base.isActioning = false;
 		this.pointCount = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(savePoint["pointCount"]);
 		// The index must be within spotPositionList, which holds as long as it came from
 		// createSavePoint on the same route.
@@ -383,7 +383,7 @@ public class elevatorController : baseObject
 			{
 				object directPointObject = this.directPointList[index];
 				UnityEngine.Transform directPoint = ((UnityEngine.Transform)(Boo.Lang.Runtime.RuntimeServices.Coerce(directPointObject, typeof(UnityEngine.Transform))));
-				elevatorDirectController directController = ((elevatorDirectController)(((UnityEngine.Component)(directPoint)).GetComponent(typeof(elevatorDirectController))));
+				elevatorDirectController directController = (elevatorDirectController)directPoint.GetComponent(typeof(elevatorDirectController));
 				// Relies on directPointList keeping the same order as when the counts were
 				// recorded.
 				directController.count = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(nowDirectCountList[index]);
@@ -398,15 +398,15 @@ public class elevatorController : baseObject
 	/// </summary>
 	public virtual void callTouchingAction()
 	{
-		UnityEngine.RaycastHit[] hit = null;
-		hit = UnityEngine.Physics.RaycastAll(new UnityEngine.Vector3(this.myTransform.position.x, this.myTransform.position.y + 0.05f, this.myTransform.position.z), new UnityEngine.Vector3(0, -1, 0), 0.1f);
+		UnityEngine.RaycastHit[] allHits = null;
+		allHits = UnityEngine.Physics.RaycastAll(new UnityEngine.Vector3(this.myTransform.position.x, this.myTransform.position.y + 0.05f, this.myTransform.position.z), new UnityEngine.Vector3(0, -1, 0), 0.1f);
 		{
-			UnityEngine.RaycastHit[] hits = hit;
+			UnityEngine.RaycastHit[] hits = allHits;
 			for (int i = 0; i < hits.Length; ++i)
 			{
-				UnityEngine.RaycastHit hit2 = hits[i];
-				baseObject baseObjectController = ((baseObject)(((UnityEngine.Component)(hit2.collider)).GetComponent(typeof(baseObject))));
-				if (((UnityEngine.Object)(baseObjectController)))
+				UnityEngine.RaycastHit hit = hits[i];
+				baseObject baseObjectController = (baseObject)hit.collider.GetComponent(typeof(baseObject));
+				if (baseObjectController)
 				{
 					baseObjectController.doTouchingAction(this.myTransform);
 				}
