@@ -24,16 +24,14 @@ using Array = UnityScript.Lang.Array;
             // The child list is taken at save time, and restore walks this same list, so restore
             // needs a prior save.
             switchList = new Array();
-            foreach (Transform o in transform)
+            foreach (Transform child in transform)
             {
-                Transform p = (Transform)o;
-                if (p.GetComponent(typeof(baseObject))) switchList.Add(p.gameObject);
+                if (child.GetComponent(typeof(baseObject))) switchList.Add(child.gameObject);
             }
             Array dataList = new Array();
-            foreach (GameObject o2 in switchList)
+            foreach (GameObject switchObject in switchList)
             {
-                GameObject p2 = (GameObject)o2;
-                var savePointInfo = (baseObject)p2.GetComponent(typeof(baseObject));
+                var savePointInfo = (baseObject)switchObject.GetComponent(typeof(baseObject));
                 dataList.Add(savePointInfo.createSavePoint());
             }
             Hashtable saveData = new Hashtable();
@@ -48,15 +46,14 @@ using Array = UnityScript.Lang.Array;
             Hashtable switchSave = null;
             var saveList = savePoint["switchSavePointList"] as Array;
             // Save entries are matched by position, so the list order must match the save order.
-            foreach (GameObject o in switchList.ToBuiltin(typeof(GameObject)))
+            foreach (GameObject switchObject in switchList.ToBuiltin(typeof(GameObject)))
             {
-                GameObject p = (GameObject)o;
                 switchSave = (Hashtable)saveList[i++];
                 // A destroyed child compares false in Unity; it is rebuilt from a prefab named in
                 // its save entry, which therefore needs "name" and "position" keys.
-                if (p)
+                if (switchObject)
                 {
-                    var info = (baseObject)p.GetComponent(typeof(baseObject));
+                    var info = (baseObject)switchObject.GetComponent(typeof(baseObject));
                     info.returnSavePoint(switchSave);
                 }
                 else
