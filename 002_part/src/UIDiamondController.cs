@@ -111,20 +111,20 @@ public class UIDiamondController : UnityEngine.MonoBehaviour
 		int tens;
 		ones = count % 10;
 		tens = count / 10 % 10;
-		UnityEngine.Color color;
-		UnityEngine.Color color3;
+		UnityEngine.Color number0Color;
+		UnityEngine.Color number1Color;
 		UnityEngine.Rect pixelInset;
-		UnityEngine.Rect rect2;
+		UnityEngine.Rect number0Inset;
 		// One digit: number1 is hidden and number0 is centred, 14 pixels left of the centre.
 		if (count >= 0 && count < 10)
 		{
 			this.number0.texture = this.numberTextures[ones];
-			color = this.number0.color;
-			color.a = 0.5f;
-			this.number0.color = color;
-			color3 = this.number1.color;
-			color3.a = 0f;
-			this.number1.color = color3;
+			number0Color = this.number0.color;
+			number0Color.a = 0.5f;
+			this.number0.color = number0Color;
+			number1Color = this.number1.color;
+			number1Color.a = 0f;
+			this.number1.color = number1Color;
 			pixelInset = this.number0.pixelInset;
 			pixelInset.x = this.GetComponent<UnityEngine.GUITexture>().pixelInset.center.x - 14;
 			this.number0.pixelInset = pixelInset;
@@ -133,18 +133,18 @@ public class UIDiamondController : UnityEngine.MonoBehaviour
 		{
 			this.number0.texture = this.numberTextures[ones];
 			this.number1.texture = this.numberTextures[tens];
-			color = this.number0.color;
-			color.a = 0.5f;
-			this.number0.color = color;
-			color3 = this.number1.color;
-			color3.a = 0.5f;
-			this.number1.color = color3;
+			number0Color = this.number0.color;
+			number0Color.a = 0.5f;
+			this.number0.color = number0Color;
+			number1Color = this.number1.color;
+			number1Color.a = 0.5f;
+			this.number1.color = number1Color;
 			pixelInset = this.number1.pixelInset;
 			pixelInset.x = this.GetComponent<UnityEngine.GUITexture>().pixelInset.center.x - 23;
 			this.number1.pixelInset = pixelInset;
-			rect2 = this.number0.pixelInset;
-			rect2.x = this.GetComponent<UnityEngine.GUITexture>().pixelInset.center.x - 5;
-			this.number0.pixelInset = rect2;
+			number0Inset = this.number0.pixelInset;
+			number0Inset.x = this.GetComponent<UnityEngine.GUITexture>().pixelInset.center.x - 5;
+			this.number0.pixelInset = number0Inset;
 		}
 	}
 	
