@@ -48,8 +48,8 @@ public class takeFlyElevatorController : elevatorController
 					this.moveStep = new UnityEngine.Vector3(this.elevatorSpeed, 0, 0);
 					// Emitters are only switched on here and all four are switched off only at a
 					// spot, so those set for an earlier axis keep emitting after a turn.
-					this.leftParticle.emit = ((bool)(true));
-					this.rightParticle.emit = ((bool)(true));
+					this.leftParticle.emit = true;
+					this.rightParticle.emit = true;
 				}
 				else
 				{
@@ -57,8 +57,8 @@ public class takeFlyElevatorController : elevatorController
 					{
 						targetPosition.x = targetPosition.x - 0.8f;
 						this.moveStep = new UnityEngine.Vector3(-this.elevatorSpeed, 0, 0);
-						this.leftParticle.emit = ((bool)(true));
-						this.rightParticle.emit = ((bool)(true));
+						this.leftParticle.emit = true;
+						this.rightParticle.emit = true;
 					}
 					else
 					{
@@ -66,8 +66,8 @@ public class takeFlyElevatorController : elevatorController
 						{
 							targetPosition.z = targetPosition.z + 0.8f;
 							this.moveStep = new UnityEngine.Vector3(0, 0, this.elevatorSpeed);
-							this.forwardParticle.emit = ((bool)(true));
-							this.backParticle.emit = ((bool)(true));
+							this.forwardParticle.emit = true;
+							this.backParticle.emit = true;
 						}
 						else
 						{
@@ -75,17 +75,17 @@ public class takeFlyElevatorController : elevatorController
 							{
 								targetPosition.z = targetPosition.z - 0.8f;
 								this.moveStep = new UnityEngine.Vector3(0, 0, -this.elevatorSpeed);
-								this.forwardParticle.emit = ((bool)(true));
-								this.backParticle.emit = ((bool)(true));
+								this.forwardParticle.emit = true;
+								this.backParticle.emit = true;
 							}
 							else
 							{
 								if (this.saveDirect.directType == ElevatorDirect.spot)
 								{
-									this.forwardParticle.emit = ((bool)(false));
-									this.backParticle.emit = ((bool)(false));
-									this.leftParticle.emit = ((bool)(false));
-									this.rightParticle.emit = ((bool)(false));
+									this.forwardParticle.emit = false;
+									this.backParticle.emit = false;
+									this.leftParticle.emit = false;
+									this.rightParticle.emit = false;
 								}
 							}
 						}
