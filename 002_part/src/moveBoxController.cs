@@ -34,9 +34,9 @@ public class moveBoxController : baseObject
 	{
 		isActioning = false;
 		moveStep = Vector3.zero;
-		myTransform = ((Component)this).transform;
+		myTransform = transform;
 		haveUpBox = false;
-		GameController gameController = (GameController)((Component)((Component)this).transform.root).GetComponent(typeof(GameController));
+		GameController gameController = (GameController)transform.root.GetComponent(typeof(GameController));
 		gameui = gameController.uiController;
 	}
 
@@ -69,7 +69,7 @@ public class moveBoxController : baseObject
 						upBoxObject = (GameObject)item;
 						stone = (stoneController)upBoxObject.GetComponent(typeof(stoneController));
 						UnityRuntimeServices.Update(upBoxEnumerator, upBoxObject);
-						if ((bool)stone)
+						if (stone)
 						{
 							stone.actionEnd();
 						}
@@ -106,7 +106,7 @@ public class moveBoxController : baseObject
 		// the refused move.
 		if (direct == -1 && findDownBox())
 		{
-			((Component)this).GetComponent<Animation>().Play();
+			GetComponent<Animation>().Play();
 			return false;
 		}
 		return true;
@@ -126,7 +126,7 @@ public class moveBoxController : baseObject
 			findUpBox(myTransform.position);
 			if (SaveLoadController.getSoundSetting())
 			{
-				((Component)this).GetComponent<AudioSource>().Play();
+				GetComponent<AudioSource>().Play();
 			}
 		}
 	}
@@ -139,27 +139,26 @@ public class moveBoxController : baseObject
 	{
 		RaycastHit[] hits = null;
 		hits = Physics.RaycastAll(position, Vector3.up, 0.8f);
-		RaycastHit[] hitList = hits;
 		int index = 0;
-		int count = hitList.Length;
+		int count = hits.Length;
 		while (index < count)
 		{
-			if (((Component)hitList[index].collider).gameObject.CompareTag("Box"))
+			if (hits[index].collider.gameObject.CompareTag("Box"))
 			{
 				// Every object tagged "Box" must carry a stoneController, or this dereference
 				// fails.
-				stoneController stone = (stoneController)((Component)hitList[index].collider).gameObject.GetComponent("stoneController");
+				stoneController stone = (stoneController)hits[index].collider.gameObject.GetComponent("stoneController");
 				stone.isActioning = true;
 				stone.beCatched = true;
-				upBoxObjList.Add(((Component)hitList[index].collider).gameObject);
+				upBoxObjList.Add(hits[index].collider.gameObject);
 				haveUpBox = true;
-				findUpBox(((Component)hitList[index].collider).transform.position);
+				findUpBox(hits[index].collider.transform.position);
 			}
-			if (((Object)((Component)hitList[index].collider).gameObject).name == "nimao")
+			if (hits[index].collider.gameObject.name == "nimao")
 			{
 				// The collider named "nimao" is a child; its parent is carried so the whole
 				// character moves with the box.
-				upBoxObjList.Add(((Component)((Component)hitList[index].collider).transform.parent).gameObject);
+				upBoxObjList.Add(hits[index].collider.transform.parent.gameObject);
 				haveUpBox = true;
 				gameui.disableButton();
 			}
@@ -172,12 +171,11 @@ public class moveBoxController : baseObject
 		RaycastHit[] hits = null;
 		hits = Physics.RaycastAll(myTransform.position, Vector3.down, 0.8f);
 		bool result = false;
-		RaycastHit[] hitList = hits;
 		int index = 0;
-		int count = hitList.Length;
+		int count = hits.Length;
 		while (index < count)
 		{
-			if (((Component)hitList[index].collider).gameObject.CompareTag("Box"))
+			if (hits[index].collider.gameObject.CompareTag("Box"))
 			{
 				result = true;
 				break;
@@ -191,16 +189,16 @@ public class moveBoxController : baseObject
 	{
 		targetPosition = myTransform.position;
 		// For example with direct 1 and y at 2.0, the target is 2.8 and the step is 0.08.
-		Vector3 offset = new Vector3(0f, 0.8f * (float)direct, 0f);
+		Vector3 offset = new Vector3(0f, 0.8f * direct, 0f);
 		targetPosition = targetPosition + offset;
-		moveStep = new Vector3(0f, 0.8f / 10f * (float)direct, 0f);
+		moveStep = new Vector3(0f, 0.8f / 10f * direct, 0f);
 	}
 
 	public override void returnSavePoint(Hashtable savePoint)
 	{
 		// Undoes the last move: targetPosition holds the pre-move y plus 0.8*d and direct now
 		// holds -d, so this yields the pre-move y even if the box was still moving.
-		float savedY = targetPosition.y + 0.8f * (float)direct;
+		float savedY = targetPosition.y + 0.8f * direct;
 		Vector3 position = myTransform.position;
 		position.y = savedY;
 		myTransform.position = position;
