@@ -39,8 +39,8 @@ public class moveBoxChangeFace : MonoBehaviour
 	{
 		// The animation is read from the parent, so this component has to sit on a child of the
 		// animated box.
-		myAnimation = ((Component)((Component)this).transform.parent).gameObject.GetComponent<Animation>();
-		Material[] materials = ((Component)this).GetComponent<Renderer>().materials;
+		myAnimation = transform.parent.gameObject.GetComponent<Animation>();
+		Material[] materials = GetComponent<Renderer>().materials;
 		if (moveBoxType == 1)
 		{
 			materials[0].mainTexture = rightFaceTexture;
@@ -49,13 +49,13 @@ public class moveBoxChangeFace : MonoBehaviour
 		{
 			materials[0].mainTexture = leftFaceTexture;
 		}
-		((Component)this).GetComponent<Renderer>().materials = materials;
+		GetComponent<Renderer>().materials = materials;
 		faceType = false;
 	}
 
 	public virtual void Update()
 	{
-		Material[] materials = ((Component)this).GetComponent<Renderer>().materials;
+		Material[] materials = GetComponent<Renderer>().materials;
 		if (myAnimation.isPlaying && !faceType)
 		{
 			if (moveBoxType == 1)
@@ -66,7 +66,7 @@ public class moveBoxChangeFace : MonoBehaviour
 			{
 				materials[0].mainTexture = leftFaceNoTexture;
 			}
-			((Component)this).GetComponent<Renderer>().materials = materials;
+			GetComponent<Renderer>().materials = materials;
 			faceType = true;
 		}
 		if (!myAnimation.isPlaying && faceType)
@@ -79,7 +79,7 @@ public class moveBoxChangeFace : MonoBehaviour
 			{
 				materials[0].mainTexture = leftFaceTexture;
 			}
-			((Component)this).GetComponent<Renderer>().materials = materials;
+			GetComponent<Renderer>().materials = materials;
 			faceType = false;
 		}
 	}
