@@ -76,11 +76,11 @@ public class stoneController : baseObject
 		myTransform = transform;
 		myAnimation = GetComponent<Animation>();
 		upBoxObjList = new UnityScript.Lang.Array();
-		gc = (GameController)((GameController)transform.root.GetComponent(typeof(GameController)));
+		gc = (GameController)transform.root.GetComponent(typeof(GameController));
 		GameObject mouseControllerObj = GameObject.Find("MouseController(Clone)");
 
 		if(mouseControllerObj)
-			mouseController = (MouseController)((MouseController)mouseControllerObj.GetComponent(typeof(MouseController)));
+			mouseController = (MouseController)mouseControllerObj.GetComponent(typeof(MouseController));
 	}
 	
 	public virtual void Update()
@@ -127,7 +127,7 @@ public class stoneController : baseObject
 							// once.
 							if(haveUpBox)
 							{
-								baseObject temBoxObject = (baseObject)((upBoxObj).GetComponent(typeof(baseObject)));
+								baseObject temBoxObject = (baseObject)upBoxObj.GetComponent(typeof(baseObject));
 								temBoxObject.doDownAction();
 								haveUpBox = false;
 							}
@@ -238,7 +238,7 @@ public class stoneController : baseObject
 		{
 			myAnimation.Stop();
 			if(hitExplodePre){
-				GameObject expPreObj = (GameObject)GameObject.Instantiate(hitExplodePre,myTransform.position,myTransform.rotation)as GameObject;
+				GameObject expPreObj = (GameObject)GameObject.Instantiate(hitExplodePre,myTransform.position,myTransform.rotation);
 				expPreObj.transform.parent = this.gc.objs.transform;
 			}
 			targetPosition = myTransform.position;
@@ -350,7 +350,7 @@ public class stoneController : baseObject
 		{
 			if((uah.collider.gameObject).CompareTag("Box"))
 			{
-				baseObject tempObj = (baseObject)((uah.collider.gameObject).GetComponent(typeof(baseObject)) as baseObject);
+				baseObject tempObj = uah.collider.gameObject.GetComponent(typeof(baseObject)) as baseObject;
 				if(tempObj)
 				{
 					upBoxObjList.Add(uah.collider.gameObject);
@@ -387,7 +387,7 @@ public class stoneController : baseObject
 		// Assumes every collider hit carries a baseObject.
 		foreach(RaycastHit ah in allError)
 		{
-			baseObject tempObj = (baseObject)((ah.collider.gameObject).GetComponent("baseObject") as baseObject);
+			baseObject tempObj = ah.collider.gameObject.GetComponent("baseObject") as baseObject;
 			if(tempObj.isStoneHitable)
 			{
 				return false;
@@ -416,7 +416,7 @@ public class stoneController : baseObject
 		bool tempFalse = false;
 		foreach(RaycastHit ah in allError)
 		{
-			baseObject tempObj = (baseObject)((ah.collider.gameObject).GetComponent("baseObject") as baseObject);
+			baseObject tempObj = ah.collider.gameObject.GetComponent("baseObject") as baseObject;
 			if(tempObj && tempObj.canStoneOver)
 			{
 				tempFalse = true;
@@ -457,7 +457,7 @@ public class stoneController : baseObject
 		allerror = Physics.RaycastAll(nowPosition,Vector3.down,0.5f);
 		foreach(RaycastHit ah in allerror)
 		{
-			stoneController tempStone = (stoneController)((ah.collider.gameObject).GetComponent(typeof(stoneController))as stoneController);
+			stoneController tempStone = ah.collider.gameObject.GetComponent(typeof(stoneController)) as stoneController;
 			if(tempStone)
 			{
 				if(!tempStone.isWaitingForDestory)
@@ -467,7 +467,7 @@ public class stoneController : baseObject
 			}
 			else
 			{
-				baseObject tempObj = (baseObject)((ah.collider.gameObject).GetComponent("baseObject") as baseObject);
+				baseObject tempObj = ah.collider.gameObject.GetComponent("baseObject") as baseObject;
 				if(tempObj.isStoneHitable)
 				{
 					return false;
@@ -528,7 +528,7 @@ public class stoneController : baseObject
 		
 		if(haveUpBox)
 		{
-			baseObject temBoxObject = (baseObject)((upBoxObj).GetComponent(typeof(baseObject)));
+			baseObject temBoxObject = (baseObject)upBoxObj.GetComponent(typeof(baseObject));
 			temBoxObject.doDownAction();
 			haveUpBox = false;
 		}
@@ -546,7 +546,7 @@ public class stoneController : baseObject
 	/// </summary>
 	public virtual void playDestory()
 	{
-		GameObject explodeObject = (GameObject)GameObject.Instantiate(explode,myTransform.position,myTransform.rotation)as GameObject;
+		GameObject explodeObject = (GameObject)GameObject.Instantiate(explode,myTransform.position,myTransform.rotation);
 		explodeObject.transform.parent = myTransform.root;
 		if(nimaoStopObj)
 		{
@@ -556,7 +556,7 @@ public class stoneController : baseObject
 		findUpBox();
 		if(haveUpBox)
 		{
-			stoneController tempStone = (stoneController)((upBoxObj).GetComponent(typeof(stoneController)));
+			stoneController tempStone = (stoneController)upBoxObj.GetComponent(typeof(stoneController));
 			if(tempStone)
 			{
 				// A stone also waiting for destruction is left where it is.
@@ -576,10 +576,8 @@ public class stoneController : baseObject
 			Vector3 tempPos = Camera.main.WorldToScreenPoint(myTransform.position);
 			tempPos.x = (tempPos.x - tempRect.width/2);
 			tempPos.y = (tempPos.y - tempRect.height/2);
-			float tempSeX;
-			tempObj.GetComponent<GUITexture>().pixelInset = new Rect((tempSeX = tempPos.x),tempObj.GetComponent<GUITexture>().pixelInset.y,tempObj.GetComponent<GUITexture>().pixelInset.width,tempObj.GetComponent<GUITexture>().pixelInset.height);
-			float tempSeY;
-			tempObj.GetComponent<GUITexture>().pixelInset = new Rect(tempObj.GetComponent<GUITexture>().pixelInset.x,(tempSeY = tempPos.y),tempObj.GetComponent<GUITexture>().pixelInset.width,tempObj.GetComponent<GUITexture>().pixelInset.height);
+			tempObj.GetComponent<GUITexture>().pixelInset = new Rect(tempPos.x,tempObj.GetComponent<GUITexture>().pixelInset.y,tempObj.GetComponent<GUITexture>().pixelInset.width,tempObj.GetComponent<GUITexture>().pixelInset.height);
+			tempObj.GetComponent<GUITexture>().pixelInset = new Rect(tempObj.GetComponent<GUITexture>().pixelInset.x,tempPos.y,tempObj.GetComponent<GUITexture>().pixelInset.width,tempObj.GetComponent<GUITexture>().pixelInset.height);
 			DropItemController tempDrop = (DropItemController)(tempObj.GetComponent(typeof(DropItemController)));
 			tempDrop.starDelay = starDelay;
 			tempDrop.dropItemType2 = dropItem1_type2;
@@ -594,10 +592,8 @@ public class stoneController : baseObject
 			Vector3 tempPos2 = Camera.main.WorldToScreenPoint(myTransform.position);
 			tempPos2.x = (tempPos2.x - tempRect2.width/2);
 			tempPos2.y = (tempPos2.y - tempRect2.height/2);
-			float tempSeX2;
-			tempObj2.GetComponent<GUITexture>().pixelInset = new Rect((tempSeX2 = tempPos2.x),tempObj2.GetComponent<GUITexture>().pixelInset.y,tempObj2.GetComponent<GUITexture>().pixelInset.width,tempObj2.GetComponent<GUITexture>().pixelInset.height);
-			float tempSeY2;
-			tempObj2.GetComponent<GUITexture>().pixelInset = new Rect(tempObj2.GetComponent<GUITexture>().pixelInset.x,(tempSeY2 = tempPos2.y),tempObj2.GetComponent<GUITexture>().pixelInset.width,tempObj2.GetComponent<GUITexture>().pixelInset.height);
+			tempObj2.GetComponent<GUITexture>().pixelInset = new Rect(tempPos2.x,tempObj2.GetComponent<GUITexture>().pixelInset.y,tempObj2.GetComponent<GUITexture>().pixelInset.width,tempObj2.GetComponent<GUITexture>().pixelInset.height);
+			tempObj2.GetComponent<GUITexture>().pixelInset = new Rect(tempObj2.GetComponent<GUITexture>().pixelInset.x,tempPos2.y,tempObj2.GetComponent<GUITexture>().pixelInset.width,tempObj2.GetComponent<GUITexture>().pixelInset.height);
 			DropItemController tempDrop2 = (DropItemController)(tempObj2.GetComponent(typeof(DropItemController)));
 			tempDrop2.dropItemType2 = dropItem2_type2;
 		}
@@ -622,7 +618,7 @@ public class stoneController : baseObject
 		allerrorHitDown = Physics.RaycastAll(myTransform.position,Vector3.down,0.5f);
 		foreach(RaycastHit ah in allerrorHitDown)
 		{
-			baseObject tempObj = (baseObject)(ah.collider.GetComponent(typeof(baseObject))as baseObject);
+			baseObject tempObj = ah.collider.GetComponent(typeof(baseObject)) as baseObject;
 			if(tempObj)
 			{
 				tempObj.doTouchedAction(myTransform);
@@ -636,7 +632,7 @@ public class stoneController : baseObject
 		allerrorHitDown = Physics.RaycastAll(myTransform.position,Vector3.down,0.5f);
 		foreach(RaycastHit ah in allerrorHitDown)
 		{
-			baseObject tempObj = (baseObject)(ah.collider.GetComponent(typeof(baseObject))as baseObject);
+			baseObject tempObj = ah.collider.GetComponent(typeof(baseObject)) as baseObject;
 			if(tempObj)
 			{
 				tempObj.doTouchingAction(myTransform);
