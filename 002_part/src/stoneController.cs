@@ -89,7 +89,7 @@ public class stoneController : baseObject
 		{
 			if(!beCatched)
 			{
-				Vector3 temPosition = new Vector3();
+				Vector3 moveStep = new Vector3();
 				// Positions are compared in tenths, so a 0.1 step lands exactly on a 0.8 grid
 				// target after 8 frames instead of overshooting by float error.
 				if(Mathf.RoundToInt(targetPosition.x * 10) == Mathf.RoundToInt(myTransform.position.x * 10))
@@ -100,8 +100,8 @@ public class stoneController : baseObject
 						// height matches, then finish the action.
 						if(Mathf.RoundToInt(targetPosition.y * 10) != Mathf.RoundToInt(myTransform.position.y * 10))
 						{
-							temPosition = new Vector3(0,-stoneMoveSpeed,0);
-							myTransform.Translate(temPosition);
+							moveStep = new Vector3(0,-stoneMoveSpeed,0);
+							myTransform.Translate(moveStep);
 							// A target under -5 means a fall off the board, so the stop marker is
 							// removed at once.
 							if(targetPosition.y < -5)
@@ -118,7 +118,7 @@ public class stoneController : baseObject
 							{
 								if(temObject)
 								{
-									temObject.transform.Translate(temPosition);
+									temObject.transform.Translate(moveStep);
 								}
 							}
 							
@@ -144,22 +144,22 @@ public class stoneController : baseObject
 						// its target.
 						if(nimaoAngle == 0)
 						{
-							temPosition = new Vector3(0,0,stoneMoveSpeed);
+							moveStep = new Vector3(0,0,stoneMoveSpeed);
 						}
 						else if(nimaoAngle == 90)
 						{
-							temPosition = new Vector3(stoneMoveSpeed,0,0);
+							moveStep = new Vector3(stoneMoveSpeed,0,0);
 						}
 						else if(nimaoAngle == 180)
 						{
-							temPosition = new Vector3(0,0,-stoneMoveSpeed);
+							moveStep = new Vector3(0,0,-stoneMoveSpeed);
 						}
 						else if(nimaoAngle == 270)
 						{
-							temPosition = new Vector3(-stoneMoveSpeed,0,0);
+							moveStep = new Vector3(-stoneMoveSpeed,0,0);
 						}
 						
-						myTransform.Translate(temPosition);
+						myTransform.Translate(moveStep);
 						callTouchingAction();
 					}
 				}
@@ -167,22 +167,22 @@ public class stoneController : baseObject
 				{
 					if(nimaoAngle == 0)
 					{
-						temPosition = new Vector3(0,0,stoneMoveSpeed);
+						moveStep = new Vector3(0,0,stoneMoveSpeed);
 					}
 					else if(nimaoAngle == 90)
 					{
-						temPosition = new Vector3(stoneMoveSpeed,0,0);
+						moveStep = new Vector3(stoneMoveSpeed,0,0);
 					}
 					else if(nimaoAngle == 180)
 					{
-						temPosition = new Vector3(0,0,-stoneMoveSpeed);
+						moveStep = new Vector3(0,0,-stoneMoveSpeed);
 					}
 					else if(nimaoAngle == 270)
 					{
-						temPosition = new Vector3(-stoneMoveSpeed,0,0);
+						moveStep = new Vector3(-stoneMoveSpeed,0,0);
 					}
 					
-					myTransform.Translate(temPosition);
+					myTransform.Translate(moveStep);
 					callTouchingAction();
 				}
 			}
@@ -326,9 +326,9 @@ public class stoneController : baseObject
 	
 	public virtual void findUpBox()
 	{
-		RaycastHit[] allerrorHitUp = null;
-		allerrorHitUp = Physics.RaycastAll(myTransform.position,Vector3.up,0.8f);
-		foreach(RaycastHit uah in allerrorHitUp)
+		RaycastHit[] hits = null;
+		hits = Physics.RaycastAll(myTransform.position,Vector3.up,0.8f);
+		foreach(RaycastHit uah in hits)
 		{
 			if((uah.collider.gameObject).CompareTag("Box"))
 			{
@@ -344,9 +344,9 @@ public class stoneController : baseObject
 	/// </summary>
 	public virtual void findUpBox(Vector3 position)
 	{
-		RaycastHit[] allerrorHitUp = null;
-		allerrorHitUp = Physics.RaycastAll(position,Vector3.up,0.8f);
-		foreach(RaycastHit uah in allerrorHitUp)
+		RaycastHit[] hits = null;
+		hits = Physics.RaycastAll(position,Vector3.up,0.8f);
+		foreach(RaycastHit uah in hits)
 		{
 			if((uah.collider.gameObject).CompareTag("Box"))
 			{
@@ -367,25 +367,25 @@ public class stoneController : baseObject
 	/// </summary>
 	public virtual bool checkMove(Vector3 position,int angle)
 	{
-		RaycastHit[] allError = null;
+		RaycastHit[] hits = null;
 		if(angle == 0)
 		{
-			allError = Physics.RaycastAll(position,Vector3.forward,0.8f);
+			hits = Physics.RaycastAll(position,Vector3.forward,0.8f);
 		}
 		else if(angle == 90)
 		{
-			allError = Physics.RaycastAll(position,Vector3.right,0.8f);
+			hits = Physics.RaycastAll(position,Vector3.right,0.8f);
 		}
 		else if(angle == 180)
 		{
-			allError = Physics.RaycastAll(position,Vector3.back,0.8f);
+			hits = Physics.RaycastAll(position,Vector3.back,0.8f);
 		}
 		else if(angle == 270)
 		{
-			allError = Physics.RaycastAll(position,Vector3.left,0.8f);
+			hits = Physics.RaycastAll(position,Vector3.left,0.8f);
 		}
 		// Assumes every collider hit carries a baseObject.
-		foreach(RaycastHit ah in allError)
+		foreach(RaycastHit ah in hits)
 		{
 			baseObject tempObj = ah.collider.gameObject.GetComponent("baseObject") as baseObject;
 			if(tempObj.isStoneHitable)
@@ -411,32 +411,32 @@ public class stoneController : baseObject
 		{
 			tempPosition.x = tempPosition.x - 0.8f;
 		}
-		allError = Physics.RaycastAll(tempPosition,Vector3.down,0.5f);
-		bool tempTrue = false;
-		bool tempFalse = false;
-		foreach(RaycastHit ah in allError)
+		hits = Physics.RaycastAll(tempPosition,Vector3.down,0.5f);
+		bool goalBoxBelow = false;
+		bool stoneOverBelow = false;
+		foreach(RaycastHit ah in hits)
 		{
 			baseObject tempObj = ah.collider.gameObject.GetComponent("baseObject") as baseObject;
 			if(tempObj && tempObj.canStoneOver)
 			{
-				tempFalse = true;
+				stoneOverBelow = true;
 			}
 			if((ah.collider.gameObject).name == "goalBox")
 			{
-				tempTrue = true;
+				goalBoxBelow = true;
 			}
 		}
-		if(tempTrue)
+		if(goalBoxBelow)
 		{
 			return false;
 		}
-		else if(tempFalse)
+		else if(stoneOverBelow)
 		{
 			return true;
 		}
 		else
 		{
-			if(allError.Length > 0)
+			if(hits.Length > 0)
 			{
 				return false;
 			}
@@ -453,9 +453,9 @@ public class stoneController : baseObject
 	/// </summary>
 	public virtual bool checkDown(Vector3 nowPosition)
 	{
-		RaycastHit[] allerror = null;
-		allerror = Physics.RaycastAll(nowPosition,Vector3.down,0.5f);
-		foreach(RaycastHit ah in allerror)
+		RaycastHit[] hits = null;
+		hits = Physics.RaycastAll(nowPosition,Vector3.down,0.5f);
+		foreach(RaycastHit ah in hits)
 		{
 			stoneController tempStone = ah.collider.gameObject.GetComponent(typeof(stoneController)) as stoneController;
 			if(tempStone)
@@ -614,9 +614,9 @@ public class stoneController : baseObject
 	
 	public virtual void callTouchedAction()
 	{
-		RaycastHit[] allerrorHitDown = null;
-		allerrorHitDown = Physics.RaycastAll(myTransform.position,Vector3.down,0.5f);
-		foreach(RaycastHit ah in allerrorHitDown)
+		RaycastHit[] hits = null;
+		hits = Physics.RaycastAll(myTransform.position,Vector3.down,0.5f);
+		foreach(RaycastHit ah in hits)
 		{
 			baseObject tempObj = ah.collider.GetComponent(typeof(baseObject)) as baseObject;
 			if(tempObj)
@@ -628,9 +628,9 @@ public class stoneController : baseObject
 	
 	public virtual void callTouchingAction()
 	{
-		RaycastHit[] allerrorHitDown = null;
-		allerrorHitDown = Physics.RaycastAll(myTransform.position,Vector3.down,0.5f);
-		foreach(RaycastHit ah in allerrorHitDown)
+		RaycastHit[] hits = null;
+		hits = Physics.RaycastAll(myTransform.position,Vector3.down,0.5f);
+		foreach(RaycastHit ah in hits)
 		{
 			baseObject tempObj = ah.collider.GetComponent(typeof(baseObject)) as baseObject;
 			if(tempObj)
