@@ -39,12 +39,11 @@ using Array = UnityScript.Lang.Array;
             directPointList = new Array();
             // Every sibling counts as a waypoint, so the elevator group must hold only waypoints
             // besides this object.
-            foreach (Transform o in myTransform.parent)
+            foreach (Transform child in myTransform.parent)
             {
-                Transform p = (Transform)o;
-                if (p != myTransform)
+                if (child != myTransform)
                 {
-                    directPointList.Add(p);
+                    directPointList.Add(child);
                 }
             }
             setSpotPositionList();
@@ -114,25 +113,25 @@ using Array = UnityScript.Lang.Array;
         {
             RaycastHit[] hitinfo = null;
             hitinfo = Physics.RaycastAll(position, Vector3.up, 0.8f);
-            foreach (var o in hitinfo)
+            foreach (var hit in hitinfo)
             {
                 // Boxes are flagged caught so their own controller leaves them alone while
                 // carried.
-                if (o.collider.gameObject.CompareTag("Box"))
+                if (hit.collider.gameObject.CompareTag("Box"))
                 {
-                    stoneController scontroller = (stoneController)o.collider.gameObject.GetComponent("stoneController");
+                    stoneController scontroller = (stoneController)hit.collider.gameObject.GetComponent("stoneController");
                     scontroller.isActioning = true;
                     scontroller.beCatched = true;
-                    upBoxObjList.Add(o.collider.gameObject);
+                    upBoxObjList.Add(hit.collider.gameObject);
                     haveUpBox = true;
-                    findUpBox(o.collider.transform.position);
+                    findUpBox(hit.collider.transform.position);
                 }
-                if (o.collider.gameObject.name == "nimao")
+                if (hit.collider.gameObject.name == "nimao")
                 {
                     // The character's collider is a child; its parent is what gets moved.
-                    upBoxObjList.Add(o.collider.transform.parent.gameObject);
+                    upBoxObjList.Add(hit.collider.transform.parent.gameObject);
                     haveUpBox = true;
-                    nimaoController = (nimaoMoveController)o.collider.transform.parent.GetComponent("nimaoMoveController");
+                    nimaoController = (nimaoMoveController)hit.collider.transform.parent.GetComponent("nimaoMoveController");
                     nimaoController.nimaoStatus = NimaoStatus.onElevator;
                 }
             }
@@ -238,22 +237,22 @@ using Array = UnityScript.Lang.Array;
             spotPoint.Add("spotPosition", myTransform.position);
             spotPoint.Add("directCountList", directCountList);
             spotPositionList.Add(spotPoint);
-            Vector3 midPosition = myTransform.position;
-            Vector3 preMidPosition = midPosition;
+            Vector3 stepPosition = myTransform.position;
+            Vector3 nextPosition = stepPosition;
             // Starts at 1 because the start position is the first entry, with all counters zero.
             while (spotPositionList.length < totalSpot)
             {
                 while (true)
                 {
-                    midPosition = preMidPosition;
-                    preMidPosition = findTargetPosition(midPosition);
-                    if (midPosition == preMidPosition)
+                    stepPosition = nextPosition;
+                    nextPosition = findTargetPosition(stepPosition);
+                    if (stepPosition == nextPosition)
                     {
                         break;
                     }
                 }
                 spotPoint = new Hashtable();
-                spotPoint.Add("spotPosition", preMidPosition);
+                spotPoint.Add("spotPosition", nextPosition);
                 directCountList = new Array();
                 foreach (Transform o in directPointList) 
                 {
@@ -283,9 +282,8 @@ using Array = UnityScript.Lang.Array;
             targetPosition = myTransform.position;
             for (var i = 0; i < directCountList.length; i++)
             {
-                var o = directPointList[i];
-                var p = (Transform)o;
-                elevatorDirectController elevatorController = (elevatorDirectController)p.GetComponent(typeof(elevatorDirectController));
+                var point = (Transform)directPointList[i];
+                elevatorDirectController elevatorController = (elevatorDirectController)point.GetComponent(typeof(elevatorDirectController));
                 elevatorController.count = (int)directCountList[i];
             }
         }
