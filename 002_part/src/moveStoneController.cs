@@ -89,8 +89,8 @@ public class MoveStoneController : baseObject{
 					if(haveUpBox){
 						foreach(GameObject upBoxObj in upBoxObjList){
 							if(upBoxObj){
-								stoneController ntc = upBoxObj.GetComponent(typeof(stoneController)) as stoneController;
-								if(ntc)ntc.actionEnd();
+								stoneController stone = upBoxObj.GetComponent(typeof(stoneController)) as stoneController;
+								if(stone)stone.actionEnd();
 							}
 						}
 						if(nimaoController){
@@ -166,9 +166,9 @@ public class MoveStoneController : baseObject{
 		
 		for(int i = 0; i < hits.Length; ++i){
 			if(hits[i].collider.gameObject.CompareTag("Box")){
-				stoneController bo = hits[i].collider.gameObject.GetComponent("stoneController") as stoneController;
-				bo.isActioning=true;
-				bo.beCatched=true;
+				stoneController stone = hits[i].collider.gameObject.GetComponent("stoneController") as stoneController;
+				stone.isActioning=true;
+				stone.beCatched=true;
 				upBoxObjList.Add(hits[i].collider.gameObject);
 				haveUpBox=true;
 				findUpBox(hits[i].collider.transform.position);
@@ -296,46 +296,46 @@ public class MoveStoneController : baseObject{
 	public virtual void setSpotPositionList(){
 		spotPositionList=new Array();
 		int spotCount=0;
-		Array upList=new Array();
+		Array directCountList=new Array();
 		elevatorDirectController ndController=null;
 		foreach(Transform direct_T in directPointList){
 			// Entry 0 is the start position with all counts 0.
-			upList.Add(0);
+			directCountList.Add(0);
 			ndController = direct_T.GetComponent(typeof(elevatorDirectController)) as elevatorDirectController;
-			foreach(ElevatorDirectData GetDirect in ndController.elevatorDirectDatas){
-				if(GetDirect.directType==ElevatorDirect.spot)spotCount++;
+			foreach(ElevatorDirectData directData in ndController.elevatorDirectDatas){
+				if(directData.directType==ElevatorDirect.spot)spotCount++;
 			}
 		}
 
 		Hashtable hash_T=new Hashtable();
 		hash_T.Add("spotPosition",myTransform.position);
-		hash_T.Add("directCountList",upList);
+		hash_T.Add("directCountList",directCountList);
 		spotPositionList.Add(hash_T);
 
 		//step進む方向
 		Vector3 stepPosition=myTransform.position;
-		Vector3 dicPosition=stepPosition;
+		Vector3 nextPosition=stepPosition;
 		//ステップ
 		while(spotPositionList.length < spotCount){
 			//位置情報の決定
 			while(true){
-				stepPosition=dicPosition;
+				stepPosition=nextPosition;
 				// Each call advances counts, just as a real run would.
-				dicPosition=findTargetPosition(stepPosition);
-				if(stepPosition==dicPosition){
+				nextPosition=findTargetPosition(stepPosition);
+				if(stepPosition==nextPosition){
 					break;
 				}
 			}
 			//もう一周
 			hash_T=new Hashtable();
-			hash_T.Add("spotPosition",dicPosition);
-			upList=new Array();
+			hash_T.Add("spotPosition",nextPosition);
+			directCountList=new Array();
 			foreach(Transform direct_T in directPointList){
 				ndController = direct_T.GetComponent(typeof(elevatorDirectController)) as elevatorDirectController;
-				upList.Add(ndController.count);
+				directCountList.Add(ndController.count);
 			}
 			
-			hash_T.Add("directCountList",upList);
+			hash_T.Add("directCountList",directCountList);
 			spotPositionList.Add(hash_T);
 		}
 
@@ -469,8 +469,8 @@ public class PushButtonController : baseObject{
 		// The ray runs from 0.8 to 0.3 below the button's position.
 		hits = Physics.RaycastAll (new Vector3(myTransform.position.x ,myTransform.position.y-0.8f , myTransform.position.z), Vector3.up,0.5f);
 		for(int i = 0; i < hits.Length; ++i){
-			stoneController baseObj = hits[i].collider.GetComponent(typeof(stoneController)) as stoneController;
-			if(baseObj){
+			stoneController stone = hits[i].collider.GetComponent(typeof(stoneController)) as stoneController;
+			if(stone){
 				stoneTran		=hits[i].transform;
 				hasUpStone=true;
 			}
