@@ -27,15 +27,15 @@ public class giftBoxController : MonoBehaviour {
 
 			// Centres the drop item's screen rectangle on the point 1.2 above the box, by half its
 			// width and height.
-			Vector3 temp = Camera.main.WorldToScreenPoint(transform.position + new Vector3(0,1.2f,0));
-			temp.x = temp.x - rect.width/2;
-			temp.y = temp.y - rect.height/2;
-			Rect rectangle = go.GetComponent<GUITexture>().pixelInset;
-			rectangle.x = temp.x;
-			go.GetComponent<GUITexture>().pixelInset = rectangle;
-			Rect rectangle2 = go.GetComponent<GUITexture>().pixelInset;
-			rectangle2.y = temp.y;
-			go.GetComponent<GUITexture>().pixelInset = rectangle2;
+			Vector3 screenPoint = Camera.main.WorldToScreenPoint(transform.position + new Vector3(0,1.2f,0));
+			screenPoint.x = screenPoint.x - rect.width/2;
+			screenPoint.y = screenPoint.y - rect.height/2;
+			Rect xInset = go.GetComponent<GUITexture>().pixelInset;
+			xInset.x = screenPoint.x;
+			go.GetComponent<GUITexture>().pixelInset = xInset;
+			Rect yInset = go.GetComponent<GUITexture>().pixelInset;
+			yInset.y = screenPoint.y;
+			go.GetComponent<GUITexture>().pixelInset = yInset;
 
 			DropItemController dropItemController = (DropItemController)go.GetComponent(typeof(DropItemController));
 			dropItemController.dropItemType2 = giftIdx;
