@@ -18,10 +18,10 @@ using UnityEngine;
                 (nimaoMoveController)
                   GameObject.Find("nimaoSet").GetComponent(typeof (nimaoMoveController));
             // The mouse controller may be absent, so it stays null in that case.
-            var mouseContro = GameObject.Find("MouseController(Clone)");
-            if (mouseContro)
+            var mouseObj = GameObject.Find("MouseController(Clone)");
+            if (mouseObj)
             {
-                mouseController = (MouseController)mouseContro.GetComponent(typeof(MouseController));
+                mouseController = (MouseController)mouseObj.GetComponent(typeof(MouseController));
             }
         }
 
