@@ -38,7 +38,7 @@ public class BrivirexMove : MonoBehaviour {
 					baseLight.intensity = intensity;
 					Quaternion relativeRotation =  Quaternion.identity;
 					relativeRotation.eulerAngles = nRotation;
-					(baseLight as Light).transform.localRotation = relativeRotation;
+					baseLight.transform.localRotation = relativeRotation;
 				}
 			}
 		}
@@ -505,7 +505,7 @@ public class BrivirexMove : MonoBehaviour {
 		{
 			BaseObject baseObject = result.collider.GetComponent<BaseObject> ();
 			if (baseObject && baseObject.canOver) {
-				if (((GameObject)result.collider.gameObject).name.Contains("Jelly")) {
+				if (result.collider.gameObject.name.Contains("Jelly")) {
 					Jelly jellyCon = result.collider.gameObject.GetComponent<Jelly> ();
 					if (jellyCon.canCheckDestroy ()) {
 						canGo = true;
@@ -599,7 +599,7 @@ public class BrivirexMove : MonoBehaviour {
 		RaycastHit[] results = Physics.RaycastAll (position, Vector3.down, 1 * GlobalData.SQUARE_SIZE);
 		foreach (RaycastHit result in results)
 		{
-			if (((GameObject)result.collider.gameObject).name.Contains("Jelly")) {
+			if (result.collider.gameObject.name.Contains("Jelly")) {
 				Jelly jellyCon = result.collider.gameObject.GetComponent<Jelly> ();
 				if (jellyCon && !jellyCon.waitingForDestroy) {
 					return false;

@@ -23,7 +23,7 @@ public class CaptureScene : MonoBehaviour
 
 		GameObject nimao = GameObject.Find ("nimao");
 		if (nimao) {
-			nimao.gameObject.SetActive (false);
+			nimao.SetActive (false);
 		}
 	
 		GetComponent<Canvas> ().enabled = false;
@@ -60,7 +60,7 @@ public class CaptureScene : MonoBehaviour
 		}
 
 		if (nimao) {
-			nimao.gameObject.SetActive (true);
+			nimao.SetActive (true);
 		}
 		
 		GetComponent<Canvas> ().enabled = true;

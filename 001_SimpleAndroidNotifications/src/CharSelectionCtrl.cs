@@ -122,7 +122,7 @@ public class CharSelectionCtrl : MonoBehaviour {
             if(catArray != null && catArray.Count > 0){
                 for (int i = 0; i < catArray.Count; i++) {
 
-                    JSONNode catDic = catArray[i] as JSONNode;
+                    JSONNode catDic = catArray[i];
 
                     //get json data
                     string trueModelName = (string)catDic["model"];
@@ -171,7 +171,7 @@ public class CharSelectionCtrl : MonoBehaviour {
         GameObject newJet = Instantiate (jetPre, Vector3.zero, Quaternion.identity);
         newJet.transform.parent = this.transform;
         newJet.transform.localPosition = new Vector3 (0, 100, 0);
-        newJet.gameObject.GetComponent<ParticleEmitter> ().emit = true;
+        newJet.GetComponent<ParticleEmitter> ().emit = true;
     }
 
 

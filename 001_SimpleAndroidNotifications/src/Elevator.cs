@@ -91,10 +91,10 @@ public class Elevator : BaseObject {
             brivirexCon = pushTransform.GetComponent<BrivirexMove>();
 			brivirexCon.beCatched();
 			positionCount = 0;
-			if ((bool)GetComponent<Animation>()) {
+			if (GetComponent<Animation>()) {
 				GetComponent<Animation>().Play();
 			}
-			if ((bool)GetComponent<AudioSource>() && SaveLoad.Instance.SoundSetting) {
+			if (GetComponent<AudioSource>() && SaveLoad.Instance.SoundSetting) {
 				GetComponent<AudioSource>().Play();
 			}
             foreach (Transform child in transform)

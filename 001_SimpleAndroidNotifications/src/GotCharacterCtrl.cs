@@ -25,7 +25,7 @@ public class GotCharacterCtrl : MonoBehaviour {
     void Start () {
         //动画放慢 1 -> 0.5
         Time.timeScale = 0.5f;
-        CanvasGroup cGroup = (CanvasGroup)this.gameObject.GetComponent<CanvasGroup>();
+        CanvasGroup cGroup = this.gameObject.GetComponent<CanvasGroup>();
         if(cGroup){
             cGroup.alpha = 0;
         }
