@@ -66,15 +66,15 @@ public class DestroyableObject : BaseObject {
 		// Effects are reparented to the root so they outlive this object, which is destroyed right
 		// after.
 		foreach (GameObject go in explodes) {
-			GameObject go6 = (GameObject)Instantiate (go, this.gameObject.transform.position, Quaternion.identity);
+			GameObject explodeObj = Instantiate (go, this.gameObject.transform.position, Quaternion.identity);
 			// （ 別のパーティクル中に作る場合）親を指定 
-			go6.transform.SetParent(this.transform.root);
+			explodeObj.transform.SetParent(this.transform.root);
 		}
 
 		if (particle) {
-			GameObject go7 = (GameObject)Instantiate (particle, this.transform.position + new Vector3 (0f, 0.3f,0f), Quaternion.identity);
+			GameObject particleObj = Instantiate (particle, this.transform.position + new Vector3 (0f, 0.3f,0f), Quaternion.identity);
 			// （ 別のパーティクル中に作る場合）親を指定 
-			go7.transform.SetParent (this.transform.root);
+			particleObj.transform.SetParent (this.transform.root);
 		}
 		GameObject.Destroy (this.gameObject);
 	}

@@ -17,9 +17,9 @@ public class EndPop : BaseObject {
 		if (isActioning) {
 			if(delayCount == 0){
 				//terminate
-				GameObject c = ((GameObject)Instantiate(explodes, this.gameObject.transform.position, this.gameObject.transform.rotation)) as GameObject;
+				GameObject explodeObj = Instantiate(explodes, this.gameObject.transform.position, this.gameObject.transform.rotation);
                 // 別のパーティクル中に作る場合）親を指定 
-                c.transform.SetParent(this.transform.root,false);
+                explodeObj.transform.SetParent(this.transform.root,false);
 
 				beeObj.GetComponent<Animation> ().Play ("escape");
 				MainGameRoot rootCon = this.transform.root.GetComponent<MainGameRoot>();
