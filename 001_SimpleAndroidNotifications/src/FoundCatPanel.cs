@@ -79,10 +79,10 @@ public class FoundCatPanel : MonoBehaviour {
     /// Tells the stage controller the popup is over, then removes itself.
     /// </summary>
     private void dismissCompleted(){
-        GameObject muc = GameObject.Find("NianBoStageMainCtrl");
-        if(muc != null){
-            NianBoStageMainCtrl muic = muc.GetComponent<NianBoStageMainCtrl>();
-            muic.completedfoundNewLand();
+        GameObject stageMainObj = GameObject.Find("NianBoStageMainCtrl");
+        if(stageMainObj != null){
+            NianBoStageMainCtrl stageMainCtrl = stageMainObj.GetComponent<NianBoStageMainCtrl>();
+            stageMainCtrl.completedfoundNewLand();
         }
         Destroy(this.gameObject);
     }

@@ -52,14 +52,14 @@ public class GotCharacterCtrl : MonoBehaviour {
 
         //烟雾粒子
         if(CFXM_SmokePuffsAltPre != null){
-            GameObject tGo = Instantiate(CFXM_SmokePuffsAltPre) as GameObject;
-            tGo.transform.SetParent(catRoot.transform,false);
+            GameObject smokeObj = Instantiate(CFXM_SmokePuffsAltPre);
+            smokeObj.transform.SetParent(catRoot.transform,false);
         }
 
         //集体出现粒子效果
         if(colorClipPre != null){
-            GameObject tGo = Instantiate(colorClipPre) as GameObject;
-            tGo.transform.SetParent(this.transform,false);
+            GameObject colorClipObj = Instantiate(colorClipPre);
+            colorClipObj.transform.SetParent(this.transform,false);
         }
 
         //动画 - 渐入
@@ -90,10 +90,10 @@ public class GotCharacterCtrl : MonoBehaviour {
         //暂时等的时间
         Invoke("willDismissSelf",1f);
 
-        GameObject muc = GameObject.Find("NianBoStageMainCtrl");
-        if(muc != null){
-            NianBoStageMainCtrl muic = muc.GetComponent<NianBoStageMainCtrl>();
-            muic.upShowCat();
+        GameObject stageMainObj = GameObject.Find("NianBoStageMainCtrl");
+        if(stageMainObj != null){
+            NianBoStageMainCtrl stageMainCtrl = stageMainObj.GetComponent<NianBoStageMainCtrl>();
+            stageMainCtrl.upShowCat();
         }
 
     }
@@ -128,13 +128,13 @@ public class GotCharacterCtrl : MonoBehaviour {
             Destroy(cBG);
         }
 
-        GameObject muc = GameObject.Find("NianBoStageMainCtrl");
-        if(muc != null){
-            NianBoStageMainCtrl muic = muc.GetComponent<NianBoStageMainCtrl>();
+        GameObject stageMainObj = GameObject.Find("NianBoStageMainCtrl");
+        if(stageMainObj != null){
+            NianBoStageMainCtrl stageMainCtrl = stageMainObj.GetComponent<NianBoStageMainCtrl>();
             // Screen position of the cat is passed on, likely as a start point for the next
             // effect.
             Vector2 posV =  Camera.main.WorldToScreenPoint(catRoot.transform.position);
-            muic.showCharacterCompleted(posV);
+            stageMainCtrl.showCharacterCompleted(posV);
         }
 
         catRoot.SetActive(false);
