@@ -75,20 +75,19 @@ public class BrivirexMove : MonoBehaviour {
 		}
 		catObj.transform.localScale = vScale;
 		catObj.transform.localPosition = new Vector3(0f,-0.4f,0f);
-		Quaternion qA    = Quaternion.Euler(0, -90f, 0);
-		catObj.transform.rotation = qA;
+		catObj.transform.rotation = Quaternion.Euler(0, -90f, 0);
 
-		BrivirexAnime ya = nimaoSetObj.GetComponent<BrivirexAnime> ();
-		ya.brivirexObj = catObj;
+		BrivirexAnime catAnime = nimaoSetObj.GetComponent<BrivirexAnime> ();
+		catAnime.brivirexObj = catObj;
 
 		// Only the first child named attackLight is wired to the model, and it starts hidden.
 		foreach(Transform child in nimaoSetObj.transform) {
 			if(child.name=="attackLight") {
-				GameObject comobj = child.gameObject;
-				comobj.SetActive(false);
-				BrivirexAttackLight yal = catObj.GetComponent<BrivirexAttackLight>();
-				yal.attackLightObj = comobj;
-				yal.nimaoSetCon = this.transform.gameObject.GetComponent<BrivirexMove>();
+				GameObject attackLightObj = child.gameObject;
+				attackLightObj.SetActive(false);
+				BrivirexAttackLight attackLight = catObj.GetComponent<BrivirexAttackLight>();
+				attackLight.attackLightObj = attackLightObj;
+				attackLight.nimaoSetCon = this.transform.gameObject.GetComponent<BrivirexMove>();
 				break;
 			}
 		}
@@ -100,17 +99,15 @@ public class BrivirexMove : MonoBehaviour {
 				GameObject spObj = Instantiate(spotlightObj,this.transform.position, Quaternion.identity) as GameObject;
 				spObj.transform.parent = nimaoSetObj.transform;
 				spObj.transform.localPosition = new Vector3(0f, 7.5f, 0f);
-				Quaternion qt1   = Quaternion.Euler(90, 0, 0);
-				spObj.transform.rotation = qt1;
+				spObj.transform.rotation = Quaternion.Euler(90, 0, 0);
 
 			}
 
 		} else {
 			GameObject lightObj = (GameObject)Resources.Load("prefab/ucModels/NiaLight", typeof(GameObject));
-			GameObject comObj = Instantiate(lightObj,this.transform.position, Quaternion.identity) as GameObject;
-			comObj.transform.parent = this.transform;
-			Quaternion qt   = Quaternion.Euler(60, 152, 118);
-			comObj.transform.rotation = qt;
+			GameObject niaLightObj = Instantiate(lightObj,this.transform.position, Quaternion.identity) as GameObject;
+			niaLightObj.transform.parent = this.transform;
+			niaLightObj.transform.rotation = Quaternion.Euler(60, 152, 118);
 		}
 
 		// The set starts tiny; playOpenAnime lifts it one square and grows it to 0.85 before
@@ -270,8 +267,7 @@ public class BrivirexMove : MonoBehaviour {
 						if(bOver){
 							//跨える
 							oriPosition = oriPosition + direct * GlobalData.SQUARE_SIZE;
-							Vector3 upper = Vector3.up;
-							Vector3 topLevelPos = myTransform.position + upper * GlobalData.SQUARE_SIZE;
+							Vector3 topLevelPos = myTransform.position + Vector3.up * GlobalData.SQUARE_SIZE;
 							// Head room above is clear or bridged: walk upright; otherwise crouch
 							// (topBlocks) and use the slower PA step count.
 							bool canGo = checkCross(topLevelPos,direct);
@@ -303,8 +299,8 @@ public class BrivirexMove : MonoBehaviour {
 								bool bCanNetGo = false;
 								RaycastHit[] jResults = Physics.RaycastAll(oriPosition, direct,  1 * GlobalData.SQUARE_SIZE);
 								foreach (RaycastHit result in jResults)	{
-									BaseObject baseObject6 = result.collider.GetComponent<BaseObject>();
-									if(!baseObject6.canCross){
+									BaseObject baseObject = result.collider.GetComponent<BaseObject>();
+									if(!baseObject.canCross){
 										bCanNetGo = true;
 										break;
 									}
