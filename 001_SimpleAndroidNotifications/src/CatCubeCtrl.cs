@@ -42,8 +42,8 @@ public class CatCubeCtrl : MonoBehaviour
 	/// The cube's own mesh is hidden; only the spawned model is seen.
 	/// </summary>
 	void Awake(){
-		MeshRenderer tempGameObjectTransform = gameObject.GetComponent<MeshRenderer>();
-		tempGameObjectTransform.enabled = false;
+		MeshRenderer cubeRenderer = gameObject.GetComponent<MeshRenderer>();
+		cubeRenderer.enabled = false;
 	}
 	
 	// Use this for initialization
@@ -109,9 +109,9 @@ public class CatCubeCtrl : MonoBehaviour
 	}
 	
 	public void startFadeOut(){
-		GameObject tempTween = Instantiate(sendLightPre) as GameObject;
-		tempTween.transform.localPosition = new Vector3 (0, -0.5f, 0);
-		tempTween.transform.SetParent( transform,false);
+		GameObject sendLight = Instantiate(sendLightPre) as GameObject;
+		sendLight.transform.localPosition = new Vector3 (0, -0.5f, 0);
+		sendLight.transform.SetParent( transform,false);
 		
 		GameObject goalParticle = Instantiate(goalParticlePre) as GameObject;
 		goalParticle.transform.localPosition = new Vector3(0,-1f,0);
@@ -282,8 +282,8 @@ public class CatCubeCtrl : MonoBehaviour
 			RaycastHit hit;
 			Ray ray = new Ray (transform.position, forward * maxRayDist);
 			if (Physics.Raycast (ray, out hit, maxRayDist)) {
-				Vector3 rotation =Vector3.Reflect (ray.direction, hit.normal);
-				moveTo (getUnitDir(rotation),3);
+				Vector3 reflectDir =Vector3.Reflect (ray.direction, hit.normal);
+				moveTo (getUnitDir(reflectDir),3);
 			} else {
 				Debug.DrawRay (transform.position, forward * maxRayDist, Color.red, 5f,false);
 				Debug.Log ("no ray");
