@@ -96,10 +96,10 @@ public class CharSelectionCtrl : MonoBehaviour {
         // 遮罩
         GameObject slc = Instantiate(beeLoadingViewPre);
         slc.transform.SetParent (mainCanvas.transform,false);
-        CanvasGroup lRect=slc.GetComponent<CanvasGroup>();
-        if (lRect != null)
+        CanvasGroup loadingGroup=slc.GetComponent<CanvasGroup>();
+        if (loadingGroup != null)
         {
-            lRect.alpha = 1.0f;
+            loadingGroup.alpha = 1.0f;
         }
         SampleLoadingViewCtrl lsMC = slc.GetComponent<SampleLoadingViewCtrl>();
         if (lsMC)
@@ -126,10 +126,10 @@ public class CharSelectionCtrl : MonoBehaviour {
 
                     //get json data
                     string trueModelName = (string)catDic["model"];
-                    string muaString = trueModelName + "jump";
+                    string unlockKey = trueModelName + "jump";
                     // Unlock state is stored as an int under model name plus "jump"; a missing key
                     // reads as 0, meaning locked.
-                    int isUnlocked = PlayerPrefs.GetInt(muaString);
+                    int isUnlocked = PlayerPrefs.GetInt(unlockKey);
                     // The default cat is always shown even without an unlock key.
                     if(isUnlocked > 0 || trueModelName.Equals(GlobalData.defCat)){
                         GameObject sc;
@@ -514,11 +514,11 @@ public class CharSelectionCtrl : MonoBehaviour {
         // 遮罩
         GameObject slc = Instantiate(beeLoadingViewPre);
         slc.transform.SetParent (mainCanvas.transform,false);
-        CanvasGroup lRect=slc.GetComponent<CanvasGroup>();
-        if (lRect != null)
+        CanvasGroup loadingGroup=slc.GetComponent<CanvasGroup>();
+        if (loadingGroup != null)
         {
             // Starts transparent so the chosen animation fades it in before loading the map scene.
-            lRect.alpha = 0.0f;
+            loadingGroup.alpha = 0.0f;
         }
         SampleLoadingViewCtrl lsMC = slc.GetComponent<SampleLoadingViewCtrl>();
         if (lsMC)  //加载面板
