@@ -47,8 +47,8 @@ public class ColorDoorSet : BaseObject {
 	
 	private void setButton() {
 		// true-switch to blue a key, f-switch to red a key
-		List<Transform> listA = new List<Transform>();
-		List<Transform> listB = new List<Transform>();
+		List<Transform> offButtons = new List<Transform>();
+		List<Transform> onButtons = new List<Transform>();
 
 
 		UnityEngine.Object buttonOffObj;
@@ -57,32 +57,32 @@ public class ColorDoorSet : BaseObject {
 			buttonOffObj = Resources.Load("prefab/switchAndElevator/buttonDoor/blueButtonOff");
 			buttonOnObj = Resources.Load("prefab/switchAndElevator/buttonDoor/redButtonOn");
 			foreach(Transform child in redButtonSet) {
-				listB.Add(child);
+				onButtons.Add(child);
 			}
 			foreach(Transform child in blueButtonSet) {
-				listA.Add(child);
+				offButtons.Add(child);
 			}
 		} else {
 			buttonOffObj = Resources.Load("prefab/switchAndElevator/buttonDoor/redButtonOff");
 			buttonOnObj = Resources.Load("prefab/switchAndElevator/buttonDoor/blueButtonOn");
 			foreach(Transform child in blueButtonSet) {
-				listB.Add(child);
+				onButtons.Add(child);
 			}
 			foreach(Transform child in redButtonSet) {
-				listA.Add(child);
+				offButtons.Add(child);
 			}
 		}
 		
 		// Replaces each button with a fresh prefab and strips the clone suffix so lookups by name
 		// still match.
-		foreach(Transform child in listB) {
+		foreach(Transform child in onButtons) {
 			GameObject obj = Instantiate(buttonOnObj, child.position, child.rotation) as GameObject;
 			obj.name = obj.name.Replace("(Clone)", string.Empty);
 			obj.transform.SetParent(child.parent);
 			Destroy(child.gameObject);
 		}
 		
-		foreach(Transform child in listA) {
+		foreach(Transform child in offButtons) {
 			GameObject obj = Instantiate(buttonOffObj, child.position, child.rotation) as GameObject;
 			obj.name = obj.name.Replace("(Clone)", string.Empty);
 			obj.transform.SetParent(child.parent);
