@@ -74,9 +74,9 @@ public class BGM : MonoBehaviour {
                 audioSource.clip = ac;
                 return;
             }
-            int a = PlayerPrefs.GetInt(GlobalData.currentStageKey);
+            int stage = PlayerPrefs.GetInt(GlobalData.currentStageKey);
             // Stage numbers cycle through three tracks. For example, stage 4 gives 4 % 3 = 1.
-            int sceneNo = a % 3;
+            int sceneNo = stage % 3;
             if (sceneNo == 0) {
                 AudioClip ac = (AudioClip) Resources.Load("sound/6440AS", typeof(AudioClip));
                 audioSource.clip = ac;

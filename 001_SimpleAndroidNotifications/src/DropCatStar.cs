@@ -50,15 +50,15 @@ public class DropCatStar : MonoBehaviour {
             }
             else {
                 if (targetObjName.Equals("Cap")) {
-                    Animator a = targetObj.GetComponent<Animator>();
-                    if (a != null) {
-                        a.Play("GotCharCapPopani");
+                    Animator targetAnimator = targetObj.GetComponent<Animator>();
+                    if (targetAnimator != null) {
+                        targetAnimator.Play("GotCharCapPopani");
                     }
                 }
                 else if (targetObjName.Equals("specialButton")) {
-                    Animator a = targetObj.GetComponent<Animator>();
-                    if (a != null) {
-                        a.Play("SpBtnPop");
+                    Animator targetAnimator = targetObj.GetComponent<Animator>();
+                    if (targetAnimator != null) {
+                        targetAnimator.Play("SpBtnPop");
                     }
 
                     // Stage -1 is a fixed key for the special collection. With key suffix "-1",

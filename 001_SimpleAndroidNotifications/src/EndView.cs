@@ -77,9 +77,9 @@ public class EndView : MonoBehaviour {
 	private void setNimaoColor(){
 		foreach (Transform child in nimaoObj.transform) {
 			if(child.gameObject.name=="nimaoObj"){
-				foreach(Transform child2 in child){
-					if(child2.GetComponent<Renderer>()){
-						Material[] matArry = child2.GetComponent<Renderer>().materials;
+				foreach(Transform grandChild in child){
+					if(grandChild.GetComponent<Renderer>()){
+						Material[] matArry = grandChild.GetComponent<Renderer>().materials;
 						// ItemSetting[5] indexes colorItems, so it must stay within that array;
 						// only each child's first material changes.
 						matArry[0].mainTexture = colorItems[SaveLoad.Instance.ItemSetting[5]];

@@ -122,8 +122,8 @@ public class GiftView : MonoBehaviour {
 				SaveLoad.Instance.UnusedLeafNumber -= data.cost;
 				SaveLoad.Instance.save();
 
-                ScoreBoard s = GameObject.Find("scoreBoard").GetComponent<ScoreBoard>();
-				s.minusLeaf(data.cost, data.ItemCon);
+                ScoreBoard scoreBoard = GameObject.Find("scoreBoard").GetComponent<ScoreBoard>();
+				scoreBoard.minusLeaf(data.cost, data.ItemCon);
 
 				//구매 중에는 닫아지지 않도록
 				closeButton.interactable = false;
