@@ -48,8 +48,7 @@ public class CanBeAttackedObject : BaseObject {
                     MainGameUI mainUICon = mainUIObj.GetComponent<MainGameUI>();
                     if (mainUICon != null)
                     {
-                        string bType = "FirstRuleBadTree";
-                        mainUICon.popGuideBoard(bType, closeGuide);
+                        mainUICon.popGuideBoard("FirstRuleBadTree", closeGuide);
                     }
                 }
             }

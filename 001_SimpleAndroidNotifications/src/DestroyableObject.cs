@@ -31,8 +31,7 @@ public class DestroyableObject : BaseObject {
                     MainGameUI mainUICon = mainUIObj.GetComponent<MainGameUI>();
                     if (mainUICon != null)
                     {
-                        string bType = "FirstRuleBadTree";
-                        mainUICon.popGuideBoard (bType, closeGuide);
+                        mainUICon.popGuideBoard ("FirstRuleBadTree", closeGuide);
 						SaveLoad.Instance.FirstRuleBadTree = false;
 						SaveLoad.Instance.save ();
                     }
