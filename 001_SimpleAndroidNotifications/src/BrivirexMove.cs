@@ -18,8 +18,8 @@ public class BrivirexMove : MonoBehaviour {
 	private MainGameRoot rootCon;
 	private BaseController control;
 
-	private int  ronateSpeed;
-	private int ronateCount ;
+	private int  rotateSpeed;
+	private int rotateCount ;
 	private Vector3 moveSpeed;
 	private int moveCount ;
 	private int attackDelay;
@@ -250,11 +250,11 @@ public class BrivirexMove : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Moves only after a turn has finished (ronateCount 0) and after the last step's landing ran
+	/// Moves only after a turn has finished (rotateCount 0) and after the last step's landing ran
 	/// (moveCount -1).
 	/// </summary>
 	void checkMove(){
-		if (ronateCount == 0) {
+		if (rotateCount == 0) {
 			if (moveCount < 0){
 				if (control.MoveDirect != Direct.none) {
 					Vector3 oriPosition = myTransform.position;
@@ -339,9 +339,9 @@ public class BrivirexMove : MonoBehaviour {
 	}
 
 	void doRotate(){
-		if (ronateCount > 0) {
-			ronateCount--;
-			nimaoSetObj.transform.Rotate(Vector3.up, ronateSpeed);
+		if (rotateCount > 0) {
+			rotateCount--;
+			nimaoSetObj.transform.Rotate(Vector3.up, rotateSpeed);
 		}
 	}
 
@@ -350,7 +350,7 @@ public class BrivirexMove : MonoBehaviour {
 	/// shifted to +90, so the cat turns through 360 instead of back.
 	/// </summary>
 	void checkRotate(){
-		if (ronateCount == 0 && moveCount <= 0) {
+		if (rotateCount == 0 && moveCount <= 0) {
 			int julerAngle = Mathf.RoundToInt(nimaoSetObj.transform.eulerAngles.y);
 			int targetAngle = 0;
 			switch (control.MoveDirect) {
@@ -379,10 +379,10 @@ public class BrivirexMove : MonoBehaviour {
 			}
 
 			if (angleMinus != 0) {
-				ronateCount = GlobalData.MAX_BRIVIREX_RONATE_COUNT;
+				rotateCount = GlobalData.MAX_BRIVIREX_ROTATE_COUNT;
 				// Integer division; the turn lands exactly only if the angle is a multiple of
-				// MAX_BRIVIREX_RONATE_COUNT.
-				ronateSpeed = angleMinus / GlobalData.MAX_BRIVIREX_RONATE_COUNT;
+				// MAX_BRIVIREX_ROTATE_COUNT.
+				rotateSpeed = angleMinus / GlobalData.MAX_BRIVIREX_ROTATE_COUNT;
 			} 
 		} 
 	}
@@ -556,7 +556,7 @@ public class BrivirexMove : MonoBehaviour {
 	/// </summary>
 	public void returnSavePoint(Hashtable savePoint){
 		moveCount = -1;
-		ronateCount = 0;
+		rotateCount = 0;
 		myTransform.position = (Vector3)savePoint["position"];
 		nimaoSetObj.transform.eulerAngles = new Vector3(0, (int)savePoint["angle"],0);
 	}

@@ -78,7 +78,7 @@ public class GlobalData {
 	
 		public static int MAX_BRIVIREX_N_MOVE_COUNT = 20;
 		public static int MAX_BRIVIREX_PA_MOVE_COUNT = 30;
-		public static int MAX_BRIVIREX_RONATE_COUNT = 5;	
+		public static int MAX_BRIVIREX_ROTATE_COUNT = 5;	
 		public static int MAX_JELLY_MOVE_COUNT = 12;
 		public static int MAX_COLOR_BOX_MOVE_COUNT = 10;
 		public static float PUSH_BUTTON_BOX_SPEED = 0.04f;

@@ -33,8 +33,8 @@ public class nimaoMoveController : MonoBehaviour {
 	/// Degrees per frame; 90 / 18 = 5 frames for a quarter turn, 180 / 36 = 5 frames for a half
 	/// turn.
 	/// </summary>
-	private int nimaoRonateSpeed;
-	private int ronateAngle;
+	private int nimaoRotateSpeed;
+	private int rotateAngle;
 	private int targetAngle;
 	private Vector3 targetPosition;
 	private int actionDelay;
@@ -46,13 +46,13 @@ public class nimaoMoveController : MonoBehaviour {
 
 	public nimaoMoveController () {
 		nimaoSpeed = 0.04f;
-		nimaoRonateSpeed = 18;
+		nimaoRotateSpeed = 18;
 	}
 	
 	public virtual void  Start () {
 		myTransform = transform;
 		targetPosition = myTransform.position;
-		ronateAngle = 0;
+		rotateAngle = 0;
 		actionDelay = 0;
 		// Cast truncates; a yaw of 89.99 becomes 89, which matches no case in the turn tables.
 		targetAngle = ((int)(myTransform.rotation.eulerAngles.y));
@@ -163,22 +163,22 @@ public class nimaoMoveController : MonoBehaviour {
 		{
 			if (moveV == 1)
 			{
-				ronateAngle = 0;
+				rotateAngle = 0;
 				targetAngle = 0;
 			}
 			else if (moveV == -1)
 			{
-				ronateAngle = nimaoRonateSpeed * 2;
+				rotateAngle = nimaoRotateSpeed * 2;
 				targetAngle = 180;
 			}
 			else if (moveH == 1)
 			{
-				ronateAngle = nimaoRonateSpeed;
+				rotateAngle = nimaoRotateSpeed;
 				targetAngle = 90;
 			}
 			else if (moveH == -1)
 			{
-				ronateAngle = -nimaoRonateSpeed;
+				rotateAngle = -nimaoRotateSpeed;
 				targetAngle = 270;
 			}
 		}
@@ -186,22 +186,22 @@ public class nimaoMoveController : MonoBehaviour {
 		{
 			if (moveV == 1)
 			{
-				ronateAngle = -nimaoRonateSpeed;
+				rotateAngle = -nimaoRotateSpeed;
 				targetAngle = 0;
 			}
 			else if (moveV == -1)
 			{
-				ronateAngle = nimaoRonateSpeed;
+				rotateAngle = nimaoRotateSpeed;
 				targetAngle = 180;
 			}
 			else if (moveH == 1)
 			{
-				ronateAngle = 0;
+				rotateAngle = 0;
 				targetAngle = 90;
 			}
 			else if (moveH == -1)
 			{
-				ronateAngle = nimaoRonateSpeed * 2;
+				rotateAngle = nimaoRotateSpeed * 2;
 				targetAngle = 270;
 			}
 		}
@@ -209,22 +209,22 @@ public class nimaoMoveController : MonoBehaviour {
 		{
 			if (moveV == 1)
 			{
-				ronateAngle = nimaoRonateSpeed * 2;
+				rotateAngle = nimaoRotateSpeed * 2;
 				targetAngle = 0;
 			}
 			else if (moveV == -1)
 			{
-				ronateAngle = 0;
+				rotateAngle = 0;
 				targetAngle = 180;
 			}
 			else if (moveH == 1)
 			{
-				ronateAngle = -nimaoRonateSpeed;
+				rotateAngle = -nimaoRotateSpeed;
 				targetAngle = 90;
 			}
 			else if (moveH == -1)
 			{
-				ronateAngle = nimaoRonateSpeed;
+				rotateAngle = nimaoRotateSpeed;
 				targetAngle = 270;
 			}
 		}
@@ -232,27 +232,27 @@ public class nimaoMoveController : MonoBehaviour {
 		{
 			if (moveV == 1)
 			{
-				ronateAngle = nimaoRonateSpeed;
+				rotateAngle = nimaoRotateSpeed;
 				targetAngle = 0;
 			}
 			else if (moveV == -1)
 			{
-				ronateAngle = -nimaoRonateSpeed;
+				rotateAngle = -nimaoRotateSpeed;
 				targetAngle = 180;
 			}
 			else if (moveH == 1)
 			{
-				ronateAngle = nimaoRonateSpeed * 2;
+				rotateAngle = nimaoRotateSpeed * 2;
 				targetAngle = 90;
 			}
 			else if (moveH == -1)
 			{
-				ronateAngle = 0;
+				rotateAngle = 0;
 				targetAngle = 270;
 			}
 		}
 		// Rotates one step per frame until the rounded yaw equals targetAngle.
-		if (nowAngle != targetAngle) myTransform.Rotate(Vector3.up,ronateAngle);
+		if (nowAngle != targetAngle) myTransform.Rotate(Vector3.up,rotateAngle);
 		if (control.isAttack() && !nimaoObj.GetComponent<Animation>().IsPlaying("attack"))
 		{
 			playAnimation("attack");
@@ -292,22 +292,22 @@ public class nimaoMoveController : MonoBehaviour {
 			{
 				if (moveV == 1)
 				{
-					ronateAngle = 0;
+					rotateAngle = 0;
 					targetAngle = 0;
 				}
 				else if (moveV == -1)
 				{
-					ronateAngle = nimaoRonateSpeed * 2;
+					rotateAngle = nimaoRotateSpeed * 2;
 					targetAngle = 180;
 				}
 				else if (moveH == 1)
 				{
-					ronateAngle = nimaoRonateSpeed;
+					rotateAngle = nimaoRotateSpeed;
 					targetAngle = 90;
 				}
 				else if (moveH == -1)
 				{
-					ronateAngle = -nimaoRonateSpeed;
+					rotateAngle = -nimaoRotateSpeed;
 					targetAngle = 270;
 				}
 			}
@@ -315,22 +315,22 @@ public class nimaoMoveController : MonoBehaviour {
 			{
 				if (moveV == 1)
 				{
-					ronateAngle = -nimaoRonateSpeed;
+					rotateAngle = -nimaoRotateSpeed;
 					targetAngle = 0;
 				}
 				else if (moveV == -1)
 				{
-					ronateAngle = nimaoRonateSpeed;
+					rotateAngle = nimaoRotateSpeed;
 					targetAngle = 180;
 				}
 				else if (moveH == 1)
 				{
-					ronateAngle = 0;
+					rotateAngle = 0;
 					targetAngle = 90;
 				}
 				else if (moveH == -1)
 				{
-					ronateAngle = nimaoRonateSpeed * 2;
+					rotateAngle = nimaoRotateSpeed * 2;
 					targetAngle = 270;
 				}
 			}
@@ -338,22 +338,22 @@ public class nimaoMoveController : MonoBehaviour {
 			{
 				if (moveV == 1)
 				{
-					ronateAngle = nimaoRonateSpeed * 2;
+					rotateAngle = nimaoRotateSpeed * 2;
 					targetAngle = 0;
 				}
 				else if (moveV == -1)
 				{
-					ronateAngle = 0;
+					rotateAngle = 0;
 					targetAngle = 180;
 				}
 				else if (moveH == 1)
 				{
-					ronateAngle = -nimaoRonateSpeed;
+					rotateAngle = -nimaoRotateSpeed;
 					targetAngle = 90;
 				}
 				else if (moveH == -1)
 				{
-					ronateAngle = nimaoRonateSpeed;
+					rotateAngle = nimaoRotateSpeed;
 					targetAngle = 270;
 				}
 			}
@@ -361,29 +361,29 @@ public class nimaoMoveController : MonoBehaviour {
 			{
 				if (moveV == 1)
 				{
-					ronateAngle = nimaoRonateSpeed;
+					rotateAngle = nimaoRotateSpeed;
 					targetAngle = 0;
 				}
 				else if (moveV == -1)
 				{
-					ronateAngle = -nimaoRonateSpeed;
+					rotateAngle = -nimaoRotateSpeed;
 					targetAngle = 180;
 				}
 				else if (moveH == 1)
 				{
-					ronateAngle = nimaoRonateSpeed * 2;
+					rotateAngle = nimaoRotateSpeed * 2;
 					targetAngle = 90;
 				}
 				else if (moveH == -1)
 				{
-					ronateAngle = 0;
+					rotateAngle = 0;
 					targetAngle = 270;
 				}
 			}
-			if (nowAngle != targetAngle) myTransform.Rotate(Vector3.up,ronateAngle);
+			if (nowAngle != targetAngle) myTransform.Rotate(Vector3.up,rotateAngle);
 			// Only picks a new tile when already facing that way, so a turn uses up the press and
 			// a step needs input once the turn ends.
-			if (ronateAngle == 0) 
+			if (rotateAngle == 0) 
 			{
 				if (moveV != 0 || moveH != 0) targetPosition = findTargetPosition(myTransform.position, nowAngle);
 			}
