@@ -7,7 +7,7 @@ public class CountTimeController : MonoBehaviour
 	public GUITexture[] numberObj;
 	public Texture[] numberTexture;
 
-	private int[] tagetNumbers = new int[5];
+	private int[] targetNumbers = new int[5];
 	private int[] nowNumbers = new int[5];
 	private bool isActive = false;
 
@@ -21,7 +21,7 @@ public class CountTimeController : MonoBehaviour
 	{
 		if(isActive)
 			for(int i = 0; i < numberObj.Length; i++)
-				if(nowNumbers[i] < tagetNumbers[i])
+				if(nowNumbers[i] < targetNumbers[i])
 				{
 					nowNumbers[i]++;
 					numberObj[i].texture = numberTexture[nowNumbers[i]];
@@ -39,35 +39,35 @@ public class CountTimeController : MonoBehaviour
 			// Four digits hold mm:ss, so 3600 and up is clamped to 59:59.
 			if(targetTime > 0 && targetTime < 3600)
 			{
-				tagetNumbers[0] = targetTime % 10;
-				tagetNumbers[1] = targetTime % 60 / 10;
-				tagetNumbers[2] = targetTime / 60 % 10;
-				tagetNumbers[3] = targetTime / 60 / 10;
+				targetNumbers[0] = targetTime % 10;
+				targetNumbers[1] = targetTime % 60 / 10;
+				targetNumbers[2] = targetTime / 60 % 10;
+				targetNumbers[3] = targetTime / 60 / 10;
 			}
 			else if(targetTime >= 3600)
 			{
-				tagetNumbers[0] = 9;
-				tagetNumbers[1] = 5;
-				tagetNumbers[2] = 9;
-				tagetNumbers[3] = 5;
+				targetNumbers[0] = 9;
+				targetNumbers[1] = 5;
+				targetNumbers[2] = 9;
+				targetNumbers[3] = 5;
 			}
 		}
 		else if(numberObj.Length == 5)
 			if(targetTime > 0 && targetTime <36000)
 			{
-				tagetNumbers[0] = targetTime % 10;
-				tagetNumbers[1] = targetTime % 60 / 10;
-				tagetNumbers[2] = targetTime % 3600 / 60 % 10;
-				tagetNumbers[3] = targetTime % 3600 / 60 / 10;
-				tagetNumbers[4] = targetTime / 3600;
+				targetNumbers[0] = targetTime % 10;
+				targetNumbers[1] = targetTime % 60 / 10;
+				targetNumbers[2] = targetTime % 3600 / 60 % 10;
+				targetNumbers[3] = targetTime % 3600 / 60 / 10;
+				targetNumbers[4] = targetTime / 3600;
 			}
 			else if(targetTime >= 36000)
 			{
-				tagetNumbers[0] = 9;
-				tagetNumbers[1] = 5;
-				tagetNumbers[2] = 9;
-				tagetNumbers[3] = 5;
-				tagetNumbers[4] = 9;
+				targetNumbers[0] = 9;
+				targetNumbers[1] = 5;
+				targetNumbers[2] = 9;
+				targetNumbers[3] = 5;
+				targetNumbers[4] = 9;
 			}
 
 		isActive = true;

@@ -67,11 +67,11 @@ public class ItemIconController : MonoBehaviour {
 		Texture2D texture = new Texture2D(diffuse.width, diffuse.height, TextureFormat.ARGB32, false);
 		Color[] pixels = diffuse.GetPixels();
 		
-		// Rows at or above boderY become transparent, so the icon fills from the bottom row up.
+		// Rows at or above borderY become transparent, so the icon fills from the bottom row up.
 		// For example, 50 percent of a 64-pixel-high icon clears rows 32 to 63.
-		int boderY = percent*diffuse.height/100;
-		if(percent >= 100) boderY = diffuse.height;
-		for(int y=diffuse.height-1; y>=boderY;y--) {
+		int borderY = percent*diffuse.height/100;
+		if(percent >= 100) borderY = diffuse.height;
+		for(int y=diffuse.height-1; y>=borderY;y--) {
 			for(int x=0; x<diffuse.width;x++){
 				pixels[y*diffuse.width+x].a=0;
 			}

@@ -267,7 +267,7 @@ public class nimaoMoveController : MonoBehaviour {
 	/// </summary>
 	public virtual void  doNormal () {
 		int moveV = 0;//1前後，-1後退
-		Vector3 vertorV = new Vector3();
+		Vector3 vectorV = new Vector3();
 		RaycastHit[] hits = null;
 		RaycastHit hit;
 		int moveH = 0;//1往左，-1往右
@@ -411,11 +411,11 @@ public class nimaoMoveController : MonoBehaviour {
 			// no hit is applied.
 			if(actionDelay==0)
 			{
-				if (nowAngle == 0) vertorV = new Vector3(0,0,1); else if (nowAngle == 90) vertorV = new Vector3(1,0,0); else if (nowAngle == 180) vertorV = new Vector3(0,0,-1); else if (nowAngle == 270) vertorV = new Vector3(-1,0,0);
+				if (nowAngle == 0) vectorV = new Vector3(0,0,1); else if (nowAngle == 90) vectorV = new Vector3(1,0,0); else if (nowAngle == 180) vectorV = new Vector3(0,0,-1); else if (nowAngle == 270) vectorV = new Vector3(-1,0,0);
 				// Probes half a tile ahead at 0.2 above the feet; every baseObject hit gets
 				// doAction, not only the first.
-				hits = Physics.RaycastAll(new Vector3(myTransform.position.x,myTransform.position.y + 0.2f,myTransform.position.z), vertorV, 0.5f);
-				Debug.DrawRay(new Vector3(myTransform.position.x, myTransform.position.y + 0.2f, myTransform.position.z), vertorV * 0.5f, Color.green, 2);
+				hits = Physics.RaycastAll(new Vector3(myTransform.position.x,myTransform.position.y + 0.2f,myTransform.position.z), vectorV, 0.5f);
+				Debug.DrawRay(new Vector3(myTransform.position.x, myTransform.position.y + 0.2f, myTransform.position.z), vectorV * 0.5f, Color.green, 2);
 				for (int ix = 0; ix < hits.Length; ix++)
 				{
 					hit = hits[ix];
@@ -425,11 +425,11 @@ public class nimaoMoveController : MonoBehaviour {
 				}
 			}
 		}
-		if (nowAngle == 0) vertorV = new Vector3(0,0,1); else if (nowAngle == 90) vertorV = new Vector3(1,0,0); else if (nowAngle == 180) vertorV = new Vector3(0,0,-1); else if (nowAngle == 270) vertorV = new Vector3(-1,0,0);
+		if (nowAngle == 0) vectorV = new Vector3(0,0,1); else if (nowAngle == 90) vectorV = new Vector3(1,0,0); else if (nowAngle == 180) vectorV = new Vector3(0,0,-1); else if (nowAngle == 270) vectorV = new Vector3(-1,0,0);
 		// Cleared every frame, then set to the last baseObject found ahead, so it is null when
 		// nothing is in front.
 		blockedObj = null;
-		hits = Physics.RaycastAll(new Vector3(myTransform.position.x,myTransform.position.y + 0.2f,myTransform.position.z), vertorV, 0.5f);
+		hits = Physics.RaycastAll(new Vector3(myTransform.position.x,myTransform.position.y + 0.2f,myTransform.position.z), vectorV, 0.5f);
 		for (int ix = 0; ix < hits.Length; ix++)
 		{
 			hit = hits[ix];
@@ -473,10 +473,10 @@ public class nimaoMoveController : MonoBehaviour {
 	//<returns>true為可以移動，false為不可以移動。</returns>
 	public virtual bool  checkMove (Vector3 nowPosition, int angle) {
 		RaycastHit[] hits = null;
-		Vector3 vertorV = new Vector3();
-		if (angle == 0) vertorV = new Vector3(0, 0, 1); else if (angle == 90) vertorV = new Vector3(1, 0, 0); else if (angle == 180) vertorV = new Vector3(0, 0, -1); else if (angle == 270) vertorV = new Vector3(-1, 0, 0);
+		Vector3 vectorV = new Vector3();
+		if (angle == 0) vectorV = new Vector3(0, 0, 1); else if (angle == 90) vectorV = new Vector3(1, 0, 0); else if (angle == 180) vectorV = new Vector3(0, 0, -1); else if (angle == 270) vectorV = new Vector3(-1, 0, 0);
 		// Casts one full tile at 0.4 height; only baseObjects flagged isHitable block.
-		hits = Physics.RaycastAll(new Vector3(nowPosition.x, nowPosition.y + 0.4f, nowPosition.z), vertorV, 0.8F);
+		hits = Physics.RaycastAll(new Vector3(nowPosition.x, nowPosition.y + 0.4f, nowPosition.z), vectorV, 0.8F);
 		bool result = true;
 		foreach (RaycastHit hit in hits)
 		{
