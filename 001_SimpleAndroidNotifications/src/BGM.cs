@@ -19,7 +19,7 @@ public class BGM : MonoBehaviour {
     void Start() {
         fadein = true;
         audioSource = GetComponent<AudioSource>();
-        setSond();
+        setSound();
         setMusic();
     }
     /// <summary>
@@ -56,7 +56,7 @@ public class BGM : MonoBehaviour {
         ctrlMusic(musicSetting);
     }
 
-    void setSond() {
+    void setSound() {
         string name = Application.loadedLevelName;
         if (name.Equals("NiaStageLandMap") || name.Equals("Top")) {
             AudioClip ac = (AudioClip) Resources.Load("sound/6316AS", typeof(AudioClip));

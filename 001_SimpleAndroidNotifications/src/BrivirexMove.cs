@@ -203,8 +203,8 @@ public class BrivirexMove : MonoBehaviour {
 		// The pose follows whatever sits half a square plus 0.3 ahead, so the swing starts before
 		// doAttack's shorter 0.1 reach registers a hit.
 		if (control.Attack) {	
-			int ejulerAngle = Mathf.RoundToInt (nimaoSetObj.transform.eulerAngles.y);
-			Vector3 eDirect = GlobalData.getDirectByAngle (ejulerAngle);
+			int eEulerAngle = Mathf.RoundToInt (nimaoSetObj.transform.eulerAngles.y);
+			Vector3 eDirect = GlobalData.getDirectByAngle (eEulerAngle);
 			RaycastHit[] eResults = Physics.RaycastAll(myTransform.position, eDirect, (GlobalData.SQUARE_SIZE/2) + 0.3f);
 			Debug.DrawRay (myTransform.position, eDirect * (GlobalData.SQUARE_SIZE/2 + 0.1f), Color.green, 2);
 			if (eResults.Length > 0) {
@@ -258,8 +258,8 @@ public class BrivirexMove : MonoBehaviour {
 			if (moveCount < 0){
 				if (control.MoveDirect != Direct.none) {
 					Vector3 oriPosition = myTransform.position;
-					int julerAngle = Mathf.RoundToInt (nimaoSetObj.transform.eulerAngles.y);
-					Vector3 direct = GlobalData.getDirectByAngle (julerAngle);
+					int eulerAngle = Mathf.RoundToInt (nimaoSetObj.transform.eulerAngles.y);
+					Vector3 direct = GlobalData.getDirectByAngle (eulerAngle);
 					bool bCross = checkCross (oriPosition, direct);
 					if (bCross) {
 						//跨えるか
@@ -296,17 +296,17 @@ public class BrivirexMove : MonoBehaviour {
 						if (bBridge) {
 							bool canGo = checkOver(oriPosition,direct);
 							if(canGo){
-								bool bCanNetGo = false;
+								bool bCanNotGo = false;
 								RaycastHit[] jResults = Physics.RaycastAll(oriPosition, direct,  1 * GlobalData.SQUARE_SIZE);
 								foreach (RaycastHit result in jResults)	{
 									BaseObject baseObject = result.collider.GetComponent<BaseObject>();
 									if(!baseObject.canCross){
-										bCanNetGo = true;
+										bCanNotGo = true;
 										break;
 									}
 								}
 
-								if(!bCanNetGo){
+								if(!bCanNotGo){
 									topBlocks = true;
 									oriPosition = oriPosition + direct * GlobalData.SQUARE_SIZE;
 									moveCount = GlobalData.MAX_BRIVIREX_PA_MOVE_COUNT;
@@ -351,7 +351,7 @@ public class BrivirexMove : MonoBehaviour {
 	/// </summary>
 	void checkRotate(){
 		if (rotateCount == 0 && moveCount <= 0) {
-			int julerAngle = Mathf.RoundToInt(nimaoSetObj.transform.eulerAngles.y);
+			int eulerAngle = Mathf.RoundToInt(nimaoSetObj.transform.eulerAngles.y);
 			int targetAngle = 0;
 			switch (control.MoveDirect) {
 			case Direct.forward:
@@ -367,11 +367,11 @@ public class BrivirexMove : MonoBehaviour {
 				targetAngle = 270;
 				break;
 			case Direct.none:
-				targetAngle = julerAngle;
+				targetAngle = eulerAngle;
 				break;
 			}
 
-			int angleMinus = targetAngle - julerAngle;
+			int angleMinus = targetAngle - eulerAngle;
 			if (angleMinus > 180) {
 				angleMinus = angleMinus - 360;
 			} else if (angleMinus < -90) {
@@ -545,8 +545,8 @@ public class BrivirexMove : MonoBehaviour {
 	public Hashtable createSavePoint(){		
 		Hashtable savePoint = new Hashtable ();
 		savePoint.Add ("position", myTransform.position);
-		int julerAngle =Mathf.RoundToInt( nimaoSetObj.transform.eulerAngles.y);
-		savePoint.Add ("angle", julerAngle);
+		int eulerAngle =Mathf.RoundToInt( nimaoSetObj.transform.eulerAngles.y);
+		savePoint.Add ("angle", eulerAngle);
 		return savePoint;
 	}
 

@@ -416,9 +416,9 @@ public class CatCubeCtrl : MonoBehaviour
 		rocketFlame.transform.SetParent( transform,false);
 		rocketFlame2.transform.SetParent( transform,false);
 		
-		GameObject rocketLignt = Instantiate(RocketLightPre) as GameObject;
-		rocketLignt.transform.localPosition = new Vector3(0,-0.2f,0);
-		rocketLignt.transform.SetParent( transform,false);
+		GameObject rocketLight = Instantiate(RocketLightPre) as GameObject;
+		rocketLight.transform.localPosition = new Vector3(0,-0.2f,0);
+		rocketLight.transform.SetParent( transform,false);
 		
 		GameObject rocketHole = Instantiate(RocketHolePre) as GameObject;
 		rocketHole.transform.localPosition = new Vector3(0,-0.2f,0.35f);
